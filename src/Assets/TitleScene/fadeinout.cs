@@ -1,0 +1,52 @@
+using UnityEngine;
+
+public class fadeinout : MonoBehaviour {
+
+	public float fadespeed;
+	public bool ready;
+	public GUITexture tex;
+	public float alpha;
+	private GameObject black;
+	private GameObject end;
+
+	// Use this for initialization
+	void Start () {
+
+		tex = this.gameObject.GetComponent<GUITexture>();
+		tex.color =  new Color(0.5f , 0.5f , 0.5f , alpha); 
+		black = GameObject.Find("black");
+		end = GameObject.Find("touch");
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+		if(black.GetComponent<baclkfade>().ready&&!end.GetComponent<fadeinout3>().end){
+			if(alpha < 0.5){
+			alpha += 0.01f;
+		}
+		else{
+			alpha = 0.5f;
+			ready = true;
+		}
+
+		tex.color =  new Color(0.5f , 0.5f , 0.5f , alpha); 
+
+		}
+
+		if(end.GetComponent<fadeinout3>().end){
+			alpha -= 0.01f;
+
+			if(alpha <= 0){
+				alpha = 0;
+				Destroy(this.gameObject);
+			}
+
+		}
+
+		tex.color =  new Color(0.5f , 0.5f , 0.5f , alpha); 
+
+		
+
+	}
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class guard_indicate : MonoBehaviour {
+
+	void Start () {
+		unko = GameObject.Find("Player").GetComponent<chara>();
+	}
+	
+	void Update () {
+		if(unko.movef == true){
+			GetComponent<GUITexture>().color = new Color(1, 1, 1, 0);
+		}else{
+			GetComponent<GUITexture>().color = new Color(1, 1, 1, 0.5f);
+		}
+	}
+
+	chara unko;
+}

@@ -1,0 +1,200 @@
+using UnityEngine;
+using System.Collections;
+
+public class sunasasori : EnemyBase {
+	SphereCollider sc;
+	private ImpactReceiver imp;
+	private NavMeshAgent nav;
+	private chara ca;
+	private Animator am;
+	public GameObject target;
+	private bool noticef=false;
+	private RaycastHit hitobj;
+	public bool firstnotice=false;
+	private chara targ;
+	private CharacterMotorZ cmo;
+
+	int preatt;
+
+
+	public sas_unique su;
+
+
+
+	void OnTriggerStay (Collider coll){
+		if (checkpara.nowparalysis) {
+			return;
+		}
+
+		if (!noticef) {
+			chara co = coll.gameObject.GetComponent<chara> ();
+			if (co != null) {
+				if (co.attribute != ca.attribute && co.nowhp>0) {
+					Vector3 eyepos=this.transform.position;
+					int layer = ~(1 << 9 | 1 << 11);
+					eyepos.y += 0.5f;
+					if(Physics.Raycast (eyepos+this.transform.forward, coll.gameObject.transform.position-(eyepos+this.transform.forward), out hitobj, 245f, layer )){
+						if (hitobj.transform.gameObject.GetComponent<chara> () != null  && hitobj.transform.gameObject.GetComponent<chara> ().attribute != ca.attribute ) {
+							target = hitobj.transform.gameObject;
+							targ = target.GetComponent<chara> ();
+							noticef = true;
+							ca.noticef = true;
+							sc.enabled = false;
+							nav.enabled = true;
+							am.SetBool ("notice", true);
+							cmo.inputMoveDirection=Vector3.zero;
+
+							NavMeshHit hit;
+							if(NavMesh.SamplePosition(transform.parent.position, out hit, 500.0f, 1)){
+								transform.parent.position=hit.position;
+							}
+						}
+					}
+				}
+			}
+		}
+		
+	}
+
+
+	bool CheckDist(float dist){
+		return (target.transform.position - transform.position).sqrMagnitude < dist*dist;
+	}
+	
+	bool KeepSight(){
+		float directionZ = Quaternion.LookRotation(target.transform.position-transform.position).eulerAngles.y;
+		return directionZ-this.transform.rotation.eulerAngles.y<4 && directionZ-this.transform.rotation.eulerAngles.y>-4;
+	}
+	
+	void NoticeEnemy(){
+		if (target == null) {
+			if (ca.target_chara != null) {
+				target = ca.target_chara;
+				targ = target.GetComponent<chara> ();
+				noticef = true;
+				ca.noticef = true;
+				sc.enabled = false;
+				am.SetBool ("notice", true);
+				nav.enabled = true;
+				NavMeshHit hit;
+				if(NavMesh.SamplePosition(transform.parent.position, out hit, 500.0f, 1)){
+					transform.parent.position=hit.position;
+				}
+			}
+		} else {
+			if (ca.target_chara != null) {
+				if(Random.Range(0,1f)<0.3f){
+					targ=target.GetComponent<chara>();
+					target = ca.target_chara;
+					noticef = true;
+					sc.enabled = false;
+					am.SetBool ("notice", true);
+				}
+			}
+		}
+	}
+	
+	void StopChase(){
+		if (noticef) {
+			if (target == null || targ.nowhp==0 ) {
+				target =null;
+				targ = null;
+				ca.target_chara = null;
+				noticef = false;
+				ca.noticef = false;
+				cmo.inputMoveDirection=Vector3.zero;
+			}
+		}
+		if(preatt!=ca.attribute){
+			target =null;
+			targ = null;
+			ca.target_chara = null;
+			noticef = false;
+			ca.noticef = false;
+			cmo.inputMoveDirection=Vector3.zero;
+		}
+		preatt = ca.attribute;
+	}
+	
+	int Dead(){
+		if (ca.nowhp <= 0) {
+			am.SetBool ("die", true);
+			nav.Stop (true);
+			cmo.inputMoveDirection=Vector3.zero;
+			if (ca.disf) {
+				transform.parent.localScale = new Vector3 (transform.parent.localScale.x / 1.05f, transform.parent.localScale.y / 1.05f, transform.parent.localScale.z / 1.05f);
+			}
+			if (transform.parent.localScale.x < 0.1f) {
+				Destroy (transform.parent.gameObject);
+			}
+			return 1;
+		}
+		return 0;
+	}
+	
+	void MainAction(){
+		
+		if (noticef) {
+			if(su.canmovef){
+					Vector3 target2 = this.target.transform.position;
+					target2.y = transform.position.y;
+
+					Vector3 target = transform.position;
+					int layer = ~(1 << 9 | 1 << 11);
+					target.y += 0.8f;
+					transform.parent.rotation = Quaternion.RotateTowards(transform.parent.rotation, Quaternion.LookRotation(target2 - transform.parent.position), ca.noticerotatespeed);
+
+					cmo.inputMoveDirection=Vector3.zero;
+
+					nav.Resume();
+					nav.SetDestination (this.target.transform.position);
+					
+			}else{
+				cmo.inputMoveDirection=Vector3.zero;
+				nav.Stop(true);
+			}
+		}
+	}
+	
+	IEnumerator SetAttackFalse(){
+		yield return new WaitForSeconds(0.1f);
+		am.SetBool ("attack", false);
+	}
+	
+	// Use this for initialization
+	void Start () {
+		cmo=transform.parent.GetComponent<CharacterMotorZ>();
+		sc = transform.GetComponent<SphereCollider>();
+		nav = transform.parent.GetComponent<NavMeshAgent>();
+		am = transform.parent.GetComponent<Animator>();
+		ca = transform.parent.GetComponent<chara>();
+		imp = transform.parent.GetComponent<ImpactReceiver>();
+		preatt = ca.attribute;
+		if (firstnotice) {
+			targ=target.GetComponent<chara>();
+			noticef = true;
+			ca.noticef = true;
+			if(sc!=null){
+				sc.enabled = false;
+			}
+			nav.enabled = true;
+			NavMeshHit hit;
+			
+			if(NavMesh.SamplePosition(transform.parent.position, out hit, 500.0f, 1)){
+				transform.parent.position=hit.position;
+			}
+		}
+	}
+	
+	void LateUpdate () {
+		if (checkpara.nowparalysis) {
+			return;
+		}
+		NoticeEnemy ();
+		StopChase ();
+		if (Dead () == 1) {
+			return;
+		}
+		MainAction ();
+	}
+}
