@@ -1,5 +1,4 @@
 using UnityEngine;
-using Extensions;
 
 //画面を暗くしたら
 public class colorendand : MonoBehaviour 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Extensions;
 using PreviewLabs;
 
 public class rewardmanager : MonoBehaviour {

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+//床の火　hostatt以外の属性のキャラが立っていると毎秒ダメージ、しばらくしたら消える
+public class firefloor : MonoBehaviour {
+	public int hostatt;//出した側の属性
+	public float firetime = 6f;//燃えている時間
+	public int damage = 15;//1秒ごとのダメージ
+	float time = 0;
+	float span = 0;
+	bool hitf = false;
+
+	void OnTriggerStay(Collider other){
+		if(hitf){
+			chara ch = other.gameObject.GetComponent<chara>();
+			if(ch!=null && ch.attribute!=hostatt){
+				ch.damaged(damage,transform.position,null,false);
+			}
+		}
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		hitf = false;
+		time += Time.deltaTime;
+		span += Time.deltaTime;
+		if(span>=1f){
+			span = 0;
+			hitf = true;
+		}
+		if(time>=firetime){
+			Destroy(gameObject);
+		}
+	}
+}
