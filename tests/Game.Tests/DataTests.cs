@@ -12,7 +12,7 @@ public class DataTests
 	public void Holders_load_their_tables_from_the_shipped_resources()
 	{
 		Stage.Fresh();
-		Stage.Holders();
+		FieldScene.Holders();
 
 		Assert.Equal(Rows("weapon"), Stage.Find<weapondata>("ALL_weapondata").data.Count);
 		Assert.Equal(Rows("misc"), Stage.Find<miscdata>("ALL_miscdata").data.Count);
@@ -34,7 +34,7 @@ public class DataTests
 	public void Weapon_status_rises_with_level_by_kind()
 	{
 		Stage.Fresh();
-		Stage.Holders();
+		FieldScene.Holders();
 		var wd = Stage.Find<weapondata>("ALL_weapondata");
 		WDATA w = wd.data[0];
 
