@@ -62,6 +62,7 @@ public static class FieldScene
 			var pl = g.AddComponent<player>();
 			pl.forstartup = true;
 			pl.forcity = true;
+			pl.forfirst_loadslot = 10;
 		});
 		Host.Frame();
 	}
