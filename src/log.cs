@@ -32,6 +32,7 @@ public class log : MonoBehaviour
             for (int i = 0; i < 3; i++)
             {
                 prelog[i] = prelog[i + 1];
+                count[i] = count[i + 1];
                 prelog[i].transform.position = new Vector3(0.09f, 0.795f - 0.035f*i, zmax);
             }
             prelog[3] = Instantiate(logdraw, new Vector3(0.09f, 0.795f - 0.035f*3, zmax), Quaternion.identity) as GameObject;
