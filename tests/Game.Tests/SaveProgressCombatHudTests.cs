@@ -63,8 +63,10 @@ public class SaveProgressCombatHudTests
 			.OrderByDescending(t => t.transform.position.y).Select(t => t.text).ToArray();
 	}
 
-	[Fact]
-	public void A_game_saved_on_leaving_the_field_loads_back_into_a_new_player_in_a_later_run()
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void A_game_saved_on_leaving_the_field_loads_back_into_a_new_player_in_a_later_run(bool loadScreen)
 	{
 		Stage.Fresh();
 		Title();
@@ -86,12 +88,14 @@ public class SaveProgressCombatHudTests
 		Host.Frame();
 
 		Restart();
-		Host.Build(() => { var g = new GameObject("slot"); g.AddComponent<instandsaveslotchange>().slot = 2; });
+		savedata.nowsaveslot = 0;
+		savedata.lasttimeload = false;
+		if (loadScreen) Host.Build(() => new GameObject("slot").AddComponent<instandsaveslotchange>().slot = 2);
 		Host.Frame();
 		Host.RegisterScene("dosvil", 7, null);
 		Host.Load("dosvil");
 		FieldScene.Holders();
-		pl = FieldScene.Player(Vector3.zero).GetComponent<player>();
+		pl = FieldScene.Player(Vector3.zero, loadScreen ? 10 : 2).GetComponent<player>();
 		pl.maxexp = 100;
 		Host.Frame();
 		var ca = pl.GetComponent<chara>();
@@ -103,7 +107,7 @@ public class SaveProgressCombatHudTests
 		Assert.Equal(1, pl.equipcardindex[0]);
 		Assert.Equal(0, pl.weapon[0].dataindex);
 		Assert.Equal(hunt.data[1].questname, pl.qstdata.questname);
-		Assert.False(pl.nowquestf); // a loaded game starts without the quest running
+		Assert.Equal(!loadScreen, pl.nowquestf); // a game from the load screen starts without the quest running
 		Assert.False(savedata.lasttimeload);
 		Assert.Contains(7, pl.visitedarea);
 		Assert.Empty(Host.Errors);
