@@ -100,6 +100,7 @@ public static class FieldScene
 			var pl = pg.AddComponent<player>();
 			pl.gameover = Blank("prehab/ui/gameover");
 			pl.forfirst_loadslot = loadslot;
+			pl.maxexp = 100;
 
 			GameObject pc = Child("playercamera", pg, new Vector3(0, 1.6f, 0));
 			pc.AddComponent<dashcamera>();

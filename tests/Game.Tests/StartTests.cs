@@ -15,13 +15,13 @@ public class StartTests
 
 		Assert.Null(GameObject.Find("ハエ"));
 		var pl = GameObject.Find("Player").GetComponent<player>();
-		Assert.Equal(2, pl.GetComponent<chara>().lv);
+		Assert.Equal(30, pl.exp);
 		Assert.NotEqual(-1, pl.ItemSearch(4));
 		Assert.Empty(Host.Errors);
 
 		Host.Reset();
 		Host.SaveFolder(saves);
 		Assert.True(PreviewLabs.PlayerPrefs.GetBool("exist0"));
-		Assert.Equal(2, PreviewLabs.PlayerPrefs.GetInt("level0"));
+		Assert.Equal(30, PreviewLabs.PlayerPrefs.GetInt("exp0"));
 	}
 }
