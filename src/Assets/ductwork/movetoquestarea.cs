@@ -4,7 +4,7 @@ public class movetoquestarea : MonoBehaviour {
 
 	string path;
 	public GameObject bgmchange;
-	int i;
+	int i = 6;//ロードシーンを抜けるまで待つ
 	void Start () {
 		path =  GameObject.Find ("Player").GetComponent<player>().qstdata.prefabpath;
 		DontDestroyOnLoad (gameObject);
