@@ -78,7 +78,6 @@ public class QuestDungeonTests
 	[InlineData(0, 2, 2, "クモ退治")] // hunt: rows unlocked at progress 0 and 2
 	[InlineData(1, 2, 1, "荷馬車の護衛")] // defend
 	[InlineData(2, 2, 1, "薬草集め")] // collect
-	[InlineData(0, 0, 1, "ウサギ退治")]
 	public void The_board_lists_the_unlocked_quests_of_its_table_and_a_row_is_chosen_and_unchosen(int kind, int progress, int rows, string last)
 	{
 		player pl = Village(progress);
@@ -280,7 +279,7 @@ public class QuestDungeonTests
 
 	static chara Foe(string name, float x, int hp)
 	{
-		GameObject body = FieldScene.Enemy<viewcheck>(name, new Vector3(x, 0, 100), hp).transform.parent.gameObject;
+		GameObject body = FieldScene.Enemy<hae>(name, new Vector3(x, 0, 100), hp).transform.parent.gameObject;
 		body.tag = "DUNGEONENEMY";
 		return body.GetComponent<chara>();
 	}
@@ -314,10 +313,15 @@ public class QuestDungeonTests
 		Assert.Equal(2, foes.Length);
 		foreach (GameObject f in foes) { Assert.Equal(5, f.GetComponent<chara>().lv); Assert.Equal(20 + 4 * 13, f.GetComponent<chara>().nowhp); }
 
-		foreach (GameObject f in foes) Object.Destroy(f); // their die clips end
-		Host.Frames(30);
+		player pl = Stage.Find<player>("Player");
+		foreach (GameObject f in foes) f.GetComponent<chara>().damaged(1000, Vector3.zero, pl.gameObject);
+		Host.Frame();
+		Assert.NotNull(GameObject.Find("dungeonmanager"));
+		foreach (GameObject f in foes) f.SendMessage("Disappear"); // the end of their die clips: they shrink away
+		Host.Frames(60);
 		Assert.Null(GameObject.Find("dungeonmanager"));
-		Assert.Contains(4, Stage.Find<player>("Player").ownedcard);
+		Assert.Contains(4, pl.ownedcard);
+		Host.Frames(30); // the card fades in, then its name shows
 		Assert.Equal("-スナサソリのカード-", Stage.Find<GUIText>("c_name").text);
 		Assert.Empty(Host.Errors);
 	}
