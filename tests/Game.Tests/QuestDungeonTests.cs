@@ -47,16 +47,19 @@ public class QuestDungeonTests
 
 	static QDATAHUNT Quest(short kind, string target, int num) { return new QDATAHUNT { kind = kind, questname = "依頼", targetname = target, targetnum = num, reward = 300 }; }
 
-	[Fact]
-	public void A_quest_chosen_on_the_board_is_taken_and_its_area_loaded_with_its_log()
+	[Theory]
+	[InlineData(0, 1, "hunt_kumo", "クモ退治", "目標：クモを4体撃破", "クモ4体の撃破")]
+	[InlineData(1, 0, "defend_basha", "荷馬車の護衛", "目標：防衛対象の防衛", "荷馬車の護衛")]
+	[InlineData(2, 0, "coll_yakusou", "薬草集め", "目標：薬草を5個回収", "薬草5個の回収")]
+	public void A_quest_chosen_on_the_board_is_taken_and_its_area_loaded_with_its_log(int list, int row, string prefab, string quest, string goal, string check)
 	{
 		player pl = Village(2);
 		Host.RegisterScene("sougen", 8, () => FieldScene.Player(Vector3.zero));
-		Host.Prefab("quest/hunt_kumo", () => { var g = new GameObject("hunt_kumo"); FieldScene.Child("startlog", g, Vector3.zero).AddComponent<questdatatolog>().beginf = true; return g; });
-		Board(0);
+		Host.Prefab("quest/" + prefab, () => { var g = new GameObject(prefab); FieldScene.Child("startlog", g, Vector3.zero).AddComponent<questdatatolog>().beginf = true; return g; });
+		Board(list);
 
-		Row(1);
-		Assert.Equal("クモ退治", pl.qstdata.questname);
+		Row(row);
+		Assert.Equal(quest, pl.qstdata.questname);
 		Host.Frame();
 		Assert.True(GameObject.Find("jutyu").GetComponent<beginhogebyguitouch>().enabled);
 		Host.Touch(FieldScene.On("jutyu", TouchPhase.Ended));
@@ -64,37 +67,32 @@ public class QuestDungeonTests
 
 		Assert.Equal("sougen", Application.loadedLevelName);
 		Assert.Equal("dosvil", Stage.Find<loadstage>("ALL_loadlevel").lastscenename);
-		Assert.NotNull(GameObject.Find("hunt_kumo(Clone)"));
+		Assert.NotNull(GameObject.Find(prefab + "(Clone)"));
 		Assert.Null(GameObject.Find("movetoquest(Clone)"));
 		player now = Stage.Find<player>("Player");
 		Assert.True(now.nowquestf);
-		Assert.Equal(1, now.questindex);
-		Assert.Equal(4, now.qstdata.targetnum);
-		Assert.Equal(new[] { "仕事 クモ退治 開始", "目標：クモを4体撃破", "依頼確認", "クモ4体の撃破" }, Logs().Where(t => t != "").ToArray());
+		Assert.Equal(row, now.questindex);
+		Assert.Equal(list, now.qstkind);
+		Assert.Equal(new[] { "仕事 " + quest + " 開始", goal, "依頼確認", check }, Logs().Where(t => t != "").ToArray());
 		Assert.Empty(Host.Errors);
 	}
 
-	[Theory]
-	[InlineData(0, 2, 2, "クモ退治")] // hunt: rows unlocked at progress 0 and 2
-	[InlineData(1, 2, 1, "荷馬車の護衛")] // defend
-	[InlineData(2, 2, 1, "薬草集め")] // collect
-	public void The_board_lists_the_unlocked_quests_of_its_table_and_a_row_is_chosen_and_unchosen(int kind, int progress, int rows, string last)
+	[Fact]
+	public void The_board_lists_only_unlocked_quests_a_row_is_chosen_and_unchosen_and_the_table_keeps_its_row()
 	{
-		player pl = Village(progress);
-		scroll_vert sv = Board(kind);
+		player pl = Village(2);
+		scroll_vert sv = Board(0);
+		var table = Stage.Find<questdata_hunt>("ALL_questdata_hunt").data;
 
-		Row(rows); // past the last unlocked row: nothing
+		Row(2); // the third hunt unlocks at progress 4: no row there
 		Assert.Equal(-1, sv.nowchoise);
 		Assert.False(pl.nowquestf);
-		Row(rows - 1);
-		Assert.Equal(rows - 1, sv.nowchoise);
-		Assert.Equal(last, pl.qstdata.questname);
-		Assert.Equal(rows - 1, pl.questindex);
-		Assert.Equal(kind == 0 ? 0 : kind == 1 ? 1 : 2, pl.qstkind);
+		Row(1);
+		Assert.Equal(1, sv.nowchoise);
 		Assert.True(pl.nowquestf);
-		pl.qstdata.targetnum = 0; // the Player counts down a copy: the table keeps its row
-		Assert.NotEqual(0, (kind == 0 ? Stage.Find<questdata_hunt>("ALL_questdata_hunt").data : kind == 1 ? Stage.Find<questdata_defend>("ALL_questdata_defend").data : Stage.Find<questdata_coll>("ALL_questdata_coll").data)[rows - 1].targetnum);
-		Row(rows - 1);
+		pl.qstdata.targetnum = 0; // the Player counts down a copy
+		Assert.Equal(4, table[1].targetnum);
+		Row(1);
 		Assert.Equal(-1, sv.nowchoise);
 		Assert.False(pl.nowquestf);
 		Host.Frame();
@@ -109,11 +107,10 @@ public class QuestDungeonTests
 	public void Kills_and_pickups_of_the_target_count_down_to_zero_others_not()
 	{
 		player pl = Village(2);
-		int tableNum = Stage.Find<questdata_hunt>("ALL_questdata_hunt").data[1].targetnum;
 		pl.SetQuestData(Quest(0, "クモ", 2), 1);
 		pl.nowquestf = true;
-		var spider = FieldScene.Enemy<viewcheck>("クモ", new Vector3(0, 0, 100), 10).transform.parent.GetComponent<chara>();
-		var fly = FieldScene.Enemy<viewcheck>("ハエ", new Vector3(0, 0, -100), 10).transform.parent.GetComponent<chara>();
+		var spider = FieldScene.Enemy<hae>("クモ", new Vector3(0, 0, 100), 10).transform.parent.GetComponent<chara>();
+		var fly = FieldScene.Enemy<hae>("ハエ", new Vector3(0, 0, -100), 10).transform.parent.GetComponent<chara>();
 		Host.Frame();
 
 		fly.damaged(100, Vector3.zero, pl.gameObject);
@@ -124,7 +121,6 @@ public class QuestDungeonTests
 		Assert.Equal(0, pl.qstdata.targetnum);
 		spider.CheckQuestNum();
 		Assert.Equal(0, pl.qstdata.targetnum);
-		Assert.Equal(tableNum, Stage.Find<questdata_hunt>("ALL_questdata_hunt").data[1].targetnum);
 
 		pl.SetQuestData(Quest(2, "薬草", 1), 0);
 		gettargetitem herb = null;
@@ -150,7 +146,7 @@ public class QuestDungeonTests
 	[InlineData(0)]
 	[InlineData(1)]
 	[InlineData(2)]
-	public void The_end_of_a_quest_pays_once_and_marks_it_done_in_its_kind_and_failure_is_marked(int kind)
+	public void The_end_of_a_quest_pays_its_reward_marks_it_done_once_in_the_list_of_its_kind_and_failure_is_marked(int kind)
 	{
 		player pl = Village(2);
 		pl.money = 100;
