@@ -1,0 +1,241 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+// Jobs 9, 10 and 11: menus, ammo shop, title and scene flow
+public class MenuShopTitleTests
+{
+	static readonly string[] tabs = { "status", "weapon", "madoki", "item", "objective", "map", "option" };
+
+	static GameObject Tex(string name, GameObject parent, float x, float y, float w = 0.06f, float h = 0.06f)
+	{
+		GameObject g = FieldScene.Child(name, parent, new Vector3(x, y, 0));
+		g.transform.localScale = new Vector3(w, h, 1);
+		g.AddComponent<GUITexture>();
+		return g;
+	}
+
+	static GUIText Text(string name, GameObject parent) { return FieldScene.Child(name, parent, Vector3.zero).AddComponent<GUIText>(); }
+
+	static void Tap(string button, TouchPhase phase, int frames = 2) { Host.Touch(FieldScene.On(button, phase)); Host.Frames(frames); }
+
+	static void TapAt(float x, float y, TouchPhase phase) { Host.Touch(Host.At(x, y, phase)); Host.Frames(2); }
+
+	// the menu prefabs as the host's project holds them
+	static void MenuPrefabs()
+	{
+		Host.Prefab("prehab/ui/inv_manager", () =>
+		{
+			var m = new GameObject("inv_manager");
+			Tex("inv_close", m, 0.95f, 0.05f);
+			Tex("inventback", m, 0.5f, 0.5f, 1, 1);
+			Tex("whiteline", m, 0.5f, 0.5f);
+			for (int i = 0; i < tabs.Length; i++)
+			{
+				Tex("inv_" + tabs[i], m, 0.04f, 0.9f - 0.1f * i);
+				Tex("inv_" + tabs[i] + "_pushed", m, 0.04f, 0.9f - 0.1f * i);
+			}
+			m.AddComponent<inv_inputmanager>().auds = m.AddComponent<AudioSource>();
+			return m;
+		});
+		Host.Prefab("prehab/ui/inv_statustab", () =>
+		{
+			var g = new GameObject("inv_statustab");
+			foreach (string n in new[] { "lv", "maxhp", "nowhp", "atk", "def", "exp", "expmax", "money", "w1", "w2" }) Text("stat_" + n, g);
+			g.AddComponent<statmanager>();
+			return g;
+		});
+		Host.Prefab("prehab/ui/inv_madokitab", () =>
+		{
+			var g = new GameObject("inv_madokitab");
+			foreach (string n in new[] { "sumcp", "cardname", "cp" }) Text(n, g);
+			Tex("toslot", g, 0.6f, 0.15f);
+			Tex("chosencard", g, 0.9f, 0.8f);
+			for (int i = 0; i < 4; i++) { Tex("slot" + i, g, 0.2f + 0.1f * i, 0.15f); Tex("slot" + i + "_card", g, 0.2f + 0.1f * i, 0.3f); }
+			g.AddComponent<AudioSource>();
+			g.AddComponent<madokimanager>().trush = Tex("trush", g, 0.8f, 0.15f).GetComponent<GUITexture>();
+			Switch(g);
+			return g;
+		});
+		Host.Prefab("prehab/ui/inv_madokitab2", () =>
+		{
+			var g = new GameObject("inv_madokitab2");
+			foreach (string n in new[] { "skillexplain", "skillname", "skilllist" }) Text(n, g);
+			Tex("toslot", g, 0.9f, 0.5f);
+			Tex("choise_mado", g, 0.9f, 0.8f);
+			for (int i = 0; i < 4; i++) { Tex("slot" + i, g, 0.1f + 0.05f * i, 0.5f, 0.04f); Tex("slot" + i + "_mado", g, 0.1f + 0.05f * i, 0.6f, 0.04f); }
+			g.AddComponent<madokimanager2>().gstyle = new GUIStyle();
+			Switch(g);
+			return g;
+		});
+	}
+
+	static void Switch(GameObject tab)
+	{
+		GameObject s = Tex("madotab", tab, 0.95f, 0.95f, 0.05f, 0.05f);
+		s.AddComponent<AudioSource>();
+		s.AddComponent<madotab_switch>();
+	}
+
+	// a field scene with the Player, the pause button and the menu prefabs
+	static player Field()
+	{
+		Stage.Fresh();
+		FieldScene.Holders();
+		FieldScene.NewGame();
+		Host.Errors.Clear(); // the start-up Player's own load of the empty slot fails (job 2), not the menus
+		GameObject pg = FieldScene.Player(Vector3.zero);
+		MenuPrefabs();
+		Host.Build(() => FieldScene.Button("pausebutton", 0.95f, 0.75f, 0.05f, 0.08f).gameObject.AddComponent<pause>());
+		Host.Frames(2);
+		return pg.GetComponent<player>();
+	}
+
+	static inv_inputmanager Open()
+	{
+		Tap("pausebutton", TouchPhase.Began, 70);
+		return GameObject.FindObjectsOfType(typeof(inv_inputmanager)).Cast<inv_inputmanager>().Single();
+	}
+
+	static string Shown(string name) { return Stage.Find<GUIText>(name).text; }
+
+	[Fact]
+	public void Pause_opens_the_menu_its_status_page_shows_the_player_and_closing_resumes()
+	{
+		player pl = Field();
+		pl.money = 345;
+		var ca = pl.GetComponent<chara>();
+
+		Open();
+		Assert.Equal(0, Time.timeScale);
+		Tap("inv_status", TouchPhase.Began);
+
+		Assert.Equal("Lv: " + ca.lv, Shown("stat_lv"));
+		Assert.Equal(ca.nowhp + "/", Shown("stat_nowhp"));
+		Assert.Equal(ca.maxhp.ToString(), Shown("stat_maxhp"));
+		Assert.Equal(ca.pw.ToString(), Shown("stat_atk"));
+		Assert.Equal(ca.df.ToString(), Shown("stat_def"));
+		Assert.Equal(pl.exp + "/", Shown("stat_exp"));
+		Assert.Equal(pl.maxexp.ToString(), Shown("stat_expmax"));
+		Assert.Equal("345", Shown("stat_money"));
+		Assert.Equal(Stage.Find<weapondata>("ALL_weapondata").data[pl.weapon[pl.nowequip].dataindex].name, Shown("stat_w1"));
+		Assert.Equal("なし", Shown("stat_w2"));
+
+		Tap("inv_close", TouchPhase.Ended, 40);
+		Assert.Null(GameObject.Find("inv_manager(Clone)"));
+		Assert.Null(GameObject.Find("inv_statustab(Clone)"));
+		Assert.Equal(1, Time.timeScale);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Theory]
+	[InlineData("canpause")]
+	[InlineData("dead")]
+	[InlineData("reloading")]
+	[InlineData("handbusy")]
+	[InlineData("timestopped")]
+	public void Pause_does_nothing_when_the_player_may_not_pause(string why)
+	{
+		player pl = Field();
+		if (why == "canpause") pl.canpause = false;
+		if (why == "dead") pl.GetComponent<chara>().nowhp = 0;
+		if (why == "reloading") Stage.Find<reload>("hand").nowreloadf = true;
+		if (why == "handbusy") Tap("magicbutton", TouchPhase.Began); // a spell is out
+		if (why == "timestopped") Time.timeScale = 0;
+
+		Tap("pausebutton", TouchPhase.Began);
+		Assert.Null(GameObject.Find("inv_manager(Clone)"));
+	}
+
+	[Fact]
+	public void Each_tab_opens_its_page_in_place_of_the_last()
+	{
+		player pl = Field();
+		pl.weapon.Add(new miscowndata { dataindex = 1, num = 1 });
+		pl.subequip = 1;
+		inv_inputmanager menu = Open();
+
+		string[] pages = { "inv_statustab", "inv_weapon", "inv_madokitab", "inv_itemtab", "inv_objective", "inv_map", "inv_option" };
+		for (int i = 0; i < tabs.Length; i++)
+		{
+			Tap("inv_" + tabs[i], TouchPhase.Began);
+			Assert.Equal(i, menu.nowchoise);
+			Assert.NotNull(GameObject.Find(pages[i] + "(Clone)"));
+			if (i > 0) Assert.Null(GameObject.Find(pages[i - 1] + "(Clone)"));
+			if (i == 0) Assert.Equal(Stage.Find<weapondata>("ALL_weapondata").data[1].name, Shown("stat_w2"));
+		}
+		GameObject page = menu.preleft;
+		Tap("inv_option", TouchPhase.Began); // the same tab again keeps its page
+		Assert.Same(page, menu.preleft);
+		Assert.True(page);
+		Assert.Equal(0, Time.timeScale);
+		Assert.Empty(Host.Errors);
+	}
+
+	// card t of the madoki page's list sits at column t/3, row t%3
+	static void Card(int t) { TapAt(180 + 130 * (t / 3), 720 - 80 - 130 * (t % 3), TouchPhase.Ended); }
+
+	[Fact]
+	public void Madoki_cards_are_equipped_removed_and_thrown_away_by_their_CP()
+	{
+		player pl = Field();
+		pl.GetCard(11); pl.GetCard(1); pl.GetCard(3); // CP 6, 1, 2
+		pl.shortcutmagic[1] = 1; // 火炎弾 needs CP 4
+		Open();
+		Tap("inv_madoki", TouchPhase.Began);
+
+		Card(0); Tap("slot0", TouchPhase.Ended); Tap("toslot", TouchPhase.Ended);
+		Assert.Equal(new[] { 0, -1, -1, -1 }, pl.equipcardindex);
+		Assert.Equal("合計CP:6", Shown("sumcp"));
+		Assert.Null(GameObject.Find("passive_hpregen(Clone)"));
+
+		Card(2); Tap("slot1", TouchPhase.Ended); Tap("toslot", TouchPhase.Ended);
+		Assert.Equal("合計CP:8", Shown("sumcp"));
+		Assert.NotNull(GameObject.Find("passive_hpregen(Clone)")); // the passive magic at CP 8
+
+		Card(0); Tap("trush", TouchPhase.Ended); // an equipped card stays
+		Assert.Equal(3, pl.cardnum);
+		Card(1); Tap("trush", TouchPhase.Ended);
+		Assert.Equal(new[] { 11, 3 }, pl.ownedcard);
+		Assert.Equal(new[] { 0, 1, -1, -1 }, pl.equipcardindex);
+
+		Card(0); Tap("slot0", TouchPhase.Ended); Tap("toslot", TouchPhase.Ended);
+		Assert.Equal(new[] { -1, 1, -1, -1 }, pl.equipcardindex);
+		Assert.Equal("合計CP:2", Shown("sumcp"));
+		Assert.Equal(new[] { 0, -1, -1, -1 }, pl.shortcutmagic); // 火炎弾 dropped, the homing shot kept
+		Assert.Empty(Host.Errors);
+	}
+
+	// row k of the magic list on the second madoki page
+	static void Magic(int k) { TapAt(800, 720 - 350 - 50 * k, TouchPhase.Ended); }
+
+	[Fact]
+	public void Madoki_tabs_swap_and_unlocked_active_magic_goes_on_a_shortcut()
+	{
+		player pl = Field();
+		pl.GetCard(11); pl.GetCard(3);
+		pl.equipcardindex[0] = 0; pl.equipcardindex[1] = 1; // CP 8
+		inv_inputmanager menu = Open();
+		Tap("inv_madoki", TouchPhase.Began);
+
+		Tap("madotab", TouchPhase.Began);
+		Assert.Null(GameObject.Find("inv_madokitab(Clone)"));
+		Assert.Equal(GameObject.Find("inv_madokitab2(Clone)"), menu.preleft);
+		Assert.Equal("■魔導一覧■現在のCP:8", Shown("skilllist"));
+
+		Tap("slot2", TouchPhase.Began); Magic(1); Tap("toslot", TouchPhase.Began);
+		Assert.Equal(1, pl.shortcutmagic[2]);
+		Assert.Equal("火炎弾", Shown("skillname"));
+
+		Tap("slot3", TouchPhase.Began); Magic(2); Tap("toslot", TouchPhase.Began); // passive: not for a shortcut
+		Assert.Equal(-1, pl.shortcutmagic[3]);
+		Magic(3); // CP 12 not reached: cannot be chosen
+		Assert.Equal("自然治癒", Shown("skillname"));
+
+		Tap("madotab", TouchPhase.Began);
+		Assert.Null(GameObject.Find("inv_madokitab2(Clone)"));
+		Assert.Equal(GameObject.Find("inv_madokitab(Clone)"), menu.preleft);
+		Assert.Empty(Host.Errors);
+	}
+}
