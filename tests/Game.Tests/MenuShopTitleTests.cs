@@ -238,4 +238,90 @@ public class MenuShopTitleTests
 		Assert.Equal(GameObject.Find("inv_madokitab(Clone)"), menu.preleft);
 		Assert.Empty(Host.Errors);
 	}
+
+	// the street stall's ammo shop as the city scene holds it
+	static player Shop(int money)
+	{
+		player pl = Field();
+		pl.money = money;
+		Host.Build(() =>
+		{
+			FieldScene.Button("bullet_buy", 0.6f, 0.15f);
+			foreach (string n in new[] { "buy_ownvalue", "buy_value", "buynum", "keidan", "judan", "sandan" }) new GameObject(n).AddComponent<GUIText>();
+			FieldScene.Button("rotensell_kei", 0.2f, 0.8f);
+			FieldScene.Button("rotensell_ju", 0.2f, 0.6f);
+			FieldScene.Button("rotensell_san", 0.2f, 0.4f);
+			FieldScene.Button("buy_plus", 0.4f, 0.15f, 0.05f, 0.08f);
+			FieldScene.Button("buy_plus10", 0.5f, 0.15f, 0.05f, 0.08f);
+			FieldScene.Button("buy_minus", 0.3f, 0.15f, 0.05f, 0.08f);
+			FieldScene.Button("buy_minus10", 0.2f, 0.15f, 0.05f, 0.08f);
+			var g = new GameObject("bulletshop");
+			g.AddComponent<AudioSource>();
+			g.AddComponent<bulletbuy>();
+		});
+		Host.Frame();
+		return pl;
+	}
+
+	[Fact]
+	public void Ammo_shop_sells_the_chosen_ammo_for_its_price()
+	{
+		player pl = Shop(100);
+		int owned = pl.ownedmag[0];
+
+		Tap("rotensell_kei", TouchPhase.Began);
+		Tap("buy_plus10", TouchPhase.Ended);
+		Tap("buy_plus", TouchPhase.Ended);
+		Assert.Equal("11", Shown("buynum"));
+		Assert.Equal("11 G", Shown("buy_value"));
+		Tap("bullet_buy", TouchPhase.Ended);
+
+		Assert.Equal(owned + 11, pl.ownedmag[0]);
+		Assert.Equal(89, pl.money);
+		Assert.Equal("0", Shown("buynum"));
+		Assert.Equal("89", Shown("buy_ownvalue"));
+		Assert.Equal("軽弾  1G  所持 x" + (owned + 11), Shown("keidan"));
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void Ammo_shop_keeps_the_count_at_zero_or_more_and_refuses_what_the_money_does_not_cover()
+	{
+		player pl = Shop(20);
+		int[] owned = (int[])pl.ownedmag.Clone();
+
+		Tap("buy_plus", TouchPhase.Ended); // no ammo chosen: no count
+		Assert.Equal("0", Shown("buynum"));
+		Tap("rotensell_san", TouchPhase.Began);
+		Tap("buy_plus10", TouchPhase.Ended);
+		Assert.Equal("30 G", Shown("buy_value"));
+		Assert.Equal(new Color(0.8f, 0, 0), Stage.Find<GUIText>("buy_value").color);
+		Tap("bullet_buy", TouchPhase.Ended);
+		Assert.Equal(owned[2], pl.ownedmag[2]);
+		Assert.Equal(20, pl.money);
+
+		Tap("buy_minus", TouchPhase.Ended);
+		Assert.Equal("9", Shown("buynum"));
+		Tap("buy_minus10", TouchPhase.Ended);
+		Assert.Equal("0", Shown("buynum"));
+		Tap("buy_minus", TouchPhase.Ended);
+		Assert.Equal("0", Shown("buynum"));
+		Tap("bullet_buy", TouchPhase.Ended); // nothing to buy
+		Assert.Equal(20, pl.money);
+
+		Tap("buy_plus10", TouchPhase.Ended);
+		Tap("rotensell_ju", TouchPhase.Began); // another type starts from zero
+		Assert.Equal("0", Shown("buynum"));
+		Tap("buy_plus10", TouchPhase.Ended);
+		Assert.Equal("20 G", Shown("buy_value"));
+		Assert.Equal(new Color(0, 0, 0), Stage.Find<GUIText>("buy_value").color);
+		Tap("bullet_buy", TouchPhase.Ended);
+		Assert.Equal(owned[1] + 10, pl.ownedmag[1]);
+		Assert.Equal(0, pl.money);
+
+		Tap("rotensell_ju", TouchPhase.Began); // chosen again: unchosen
+		Tap("buy_plus", TouchPhase.Ended);
+		Assert.Equal("0", Shown("buynum"));
+		Assert.Empty(Host.Errors);
+	}
 }
