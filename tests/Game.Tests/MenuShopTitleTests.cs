@@ -324,4 +324,109 @@ public class MenuShopTitleTests
 		Assert.Equal("0", Shown("buynum"));
 		Assert.Empty(Host.Errors);
 	}
+
+	// the logo scene and the title scene with its menu prefabs
+	static void TitleScenes()
+	{
+		GameObject ng2 = Host.Prefab("prehab/title/newgame2", () => { var g = FieldScene.Button("newgame2", 0.3f, 0.4f).gameObject; g.AddComponent<newgame2>().inst = FieldScene.Blank("prehab/title/tonew"); return g; });
+		GameObject lg1 = Host.Prefab("prehab/title/loadgame2", () => { var g = FieldScene.Button("loadgame2", 0.3f, 0.25f).gameObject; g.AddComponent<loadgame1>().inst = FieldScene.Blank("prehab/title/toload"); return g; });
+		GameObject ng = Host.Prefab("prehab/title/newgame", () =>
+		{
+			var g = FieldScene.Button("newgame", -0.2f, 0.4f, 0.2f, 0.1f).gameObject;
+			g.AddComponent<AudioSource>();
+			g.AddComponent<newgame>().newgame2 = ng2;
+			return g;
+		});
+		GameObject lg = Host.Prefab("prehab/title/loadgame", () =>
+		{
+			var g = FieldScene.Button("loadgame", -0.2f, 0.25f, 0.2f, 0.1f).gameObject;
+			g.AddComponent<AudioSource>();
+			g.AddComponent<loadgame>().loadgame2 = lg1;
+			return g;
+		});
+		Host.RegisterScene("logo", 0, () => FieldScene.Button("logo", 0.5f, 0.5f).gameObject.AddComponent<logo>().scene = "title");
+		Host.RegisterScene("title", 1, () =>
+		{
+			GameObject t = FieldScene.Button("touch", 0.5f, 0.1f).gameObject;
+			t.AddComponent<AudioSource>();
+			var f = t.AddComponent<fadeinout3>();
+			f.config = FieldScene.Blank("prehab/title/config");
+			f.extra = FieldScene.Blank("prehab/title/extra");
+			f.credit = FieldScene.Blank("prehab/title/credit");
+			f.speed = FieldScene.Blank("prehab/title/speed");
+			f.newgame = ng;
+			f.loadgame = lg;
+			FieldScene.Button("black", 0.5f, 0.5f, 1, 1).gameObject.AddComponent<baclkfade>();
+			FieldScene.Button("jpdese", 0.5f, 0.7f).gameObject.AddComponent<fadeinout>();
+			FieldScene.Button("deserted2", 0.5f, 0.6f).gameObject.AddComponent<fadeinout2>();
+		});
+	}
+
+	static readonly Touch anywhere = Host.At(640, 600, TouchPhase.Ended);
+
+	// the title: its pictures fade in turn, a touch brings the menu in and it slides in
+	static void TitleMenu()
+	{
+		Host.Frames(225);
+		Assert.True(Stage.Find<fadeinout2>("deserted2").ready);
+		Host.Touch(anywhere);
+		Host.Frames(90);
+		Assert.Null(GameObject.Find("touch"));
+		Assert.Null(GameObject.Find("jpdese"));
+		Assert.NotNull(GameObject.Find("config(Clone)"));
+	}
+
+	[Fact]
+	public void Logo_leads_to_the_title_whose_menu_starts_a_new_game()
+	{
+		Stage.Fresh();
+		TitleScenes();
+		Host.Load("logo");
+		Host.Frames(120);
+		Assert.Equal("logo", Application.loadedLevelName);
+		Host.Frames(50);
+		Assert.Equal("title", Application.loadedLevelName);
+
+		TitleMenu();
+		Tap("newgame(Clone)", TouchPhase.Ended, 70);
+		Assert.NotNull(GameObject.Find("tonew(Clone)"));
+		Assert.Null(GameObject.Find("newgame(Clone)"));
+		Assert.Null(GameObject.Find("loadgame(Clone)"));
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void A_touch_skips_the_logo_but_not_the_title_fades()
+	{
+		Stage.Fresh();
+		TitleScenes();
+		Host.Load("logo");
+		Host.Frames(50);
+		Host.Touch(anywhere);
+		Host.Frames(50);
+		Assert.Equal("title", Application.loadedLevelName);
+
+		Host.Frames(60);
+		Host.Touch(anywhere); // the pictures are still fading in
+		Host.Frames(2);
+		Assert.False(Stage.Find<fadeinout3>("touch").end);
+		Assert.False(Stage.Find<fadeinout>("jpdese").ready);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void Load_game_goes_on_and_new_game_stops()
+	{
+		Stage.Fresh();
+		TitleScenes();
+		Host.Load("title");
+		TitleMenu();
+		Tap("loadgame(Clone)", TouchPhase.Ended);
+		Assert.True(Stage.Find<newgame>("newgame(Clone)").endf);
+		Tap("newgame(Clone)", TouchPhase.Ended, 70);
+		Assert.Null(GameObject.Find("newgame2(Clone)"));
+		Assert.NotNull(GameObject.Find("toload(Clone)"));
+		foreach (string gone in new[] { "newgame", "loadgame", "speed", "credit", "config", "extra" }) Assert.Null(GameObject.Find(gone + "(Clone)"));
+		Assert.Empty(Host.Errors);
+	}
 }
