@@ -429,4 +429,155 @@ public class MenuShopTitleTests
 		foreach (string gone in new[] { "newgame", "loadgame", "speed", "credit", "config", "extra" }) Assert.Null(GameObject.Find(gone + "(Clone)"));
 		Assert.Empty(Host.Errors);
 	}
+
+	static GUIText tip;
+
+	// the load scene with its tip, and a field whose entrances place the Player by the last scene
+	static loadstage Flow()
+	{
+		Stage.Fresh();
+		FieldScene.Holders();
+		FieldScene.NewGame();
+		Host.Errors.Clear();
+		Host.RegisterScene("loadscene", 2, () => { tip = new GameObject("tip").AddComponent<GUIText>(); new GameObject("tipback").AddComponent<GUIText>(); });
+		Host.RegisterScene("field1", 3, () => { FieldScene.Player(Vector3.zero); Entrance("city", 10); Entrance("dosvil", -10); });
+		return Stage.Find<loadstage>("ALL_loadlevel");
+	}
+
+	static moveplayerbylastscene Entrance(string last, float x)
+	{
+		var m = FieldScene.Child("entrance", null, new Vector3(x, 0, 0)).AddComponent<moveplayerbylastscene>();
+		m.neededlastscene = last;
+		return m;
+	}
+
+	[Fact]
+	public void A_level_load_passes_the_load_scene_with_a_tip_and_the_player_enters_by_the_last_scene()
+	{
+		loadstage ls = Flow();
+		Host.RegisterScene("city", 5, () =>
+		{
+			var g = new GameObject("se");
+			g.AddComponent<AudioSource>();
+			var se = g.AddComponent<playse>();
+			se.sound = new AudioClip { length = 0.5f };
+			se.nextscene = "field1";
+		});
+		Host.Load("city");
+		Host.Frames(12);
+		Assert.Equal("city", Application.loadedLevelName);
+		Host.Frames(10);
+
+		Assert.Equal("field1", Application.loadedLevelName);
+		Assert.Equal("city", ls.lastscenename);
+		string[] tips = Resources.Load<TextAsset>("data/loadtips").text.Split('\n');
+		Assert.Contains(tip.text, tips.Select(t => t.Replace("_", "\n")));
+		Assert.Equal(new Vector3(10, 1, 0), GameObject.Find("Player").transform.position);
+		Assert.Null(GameObject.Find("entrance"));
+		Assert.Empty(Host.Errors);
+	}
+
+	[Theory]
+	[InlineData("dosvil", false, false, -10)]
+	[InlineData("city", true, false, 20)]
+	[InlineData("city", false, true, 30)]
+	[InlineData("nowhere", false, false, 0)]
+	public void The_player_enters_by_the_last_scene_or_for_a_quest_or_fast_travel(string last, bool quest, bool ft, float x)
+	{
+		loadstage ls = Flow();
+		player pl = FieldScene.Player(Vector3.zero).GetComponent<player>();
+		Host.Frame();
+		ls.lastscenename = last;
+		pl.nowquestf = quest;
+		pl.lastFT = ft;
+		Host.Build(() => { Entrance("city", 10); Entrance("dosvil", -10); Entrance("", 20).whenquest = true; Entrance("", 30).whenFT = true; });
+		Host.Frame();
+		Assert.Equal(new Vector3(x, x == 0 ? 0 : 1, 0), pl.transform.position);
+	}
+
+	[Fact]
+	public void When_the_music_ends_the_village_loads_and_a_load_without_picture_shows_no_tip()
+	{
+		loadstage ls = Flow();
+		Host.RegisterScene("dosvil", 7, null);
+		Host.RegisterScene("ending", 9, () =>
+		{
+			var a = new GameObject("music").AddComponent<AudioSource>();
+			a.clip = new AudioClip { length = 1 };
+			a.Play(); // play on awake
+			a.gameObject.AddComponent<loadnextbymusic>();
+		});
+		Host.Load("ending");
+		Host.Frames(25);
+		Assert.Equal("ending", Application.loadedLevelName);
+		Host.Frames(10);
+		Assert.Equal("dosvil", Application.loadedLevelName);
+		Assert.Equal("ending", ls.lastscenename);
+		Assert.NotEqual("", tip.text);
+
+		ls.LoadLevel("ending", false);
+		Host.Frames(2);
+		Assert.Equal("ending", Application.loadedLevelName);
+		Assert.Equal("", tip.text);
+		Assert.Empty(Host.Errors);
+	}
+
+	static T Picture<T>(string name) where T : MonoBehaviour
+	{
+		GUITexture g = FieldScene.Button(name, 0.5f, 0.5f);
+		g.color = new Color(0.5f, 0.5f, 0.5f, 0);
+		return g.gameObject.AddComponent<T>();
+	}
+
+	[Fact]
+	public void Pictures_fade_in_and_out_and_hand_on_to_what_follows()
+	{
+		Stage.Fresh();
+		GameObject next = null; picturefade pic = null; colorendand dark = null; areanamedraw area = null; bossnamedraw boss = null;
+		Host.Build(() =>
+		{
+			pic = Picture<picturefade>("pic");
+			pic.skipf = pic.middlefirstf = true;
+			pic.drawtime = 3;
+			pic.middleinstant = FieldScene.Blank("prehab/ui/mid");
+			pic.nextinstant = FieldScene.Blank("prehab/ui/next");
+			next = new GameObject("next");
+			next.SetActive(false);
+			dark = Picture<colorendand>("dark");
+			dark.next = next;
+			area = Picture<areanamedraw>("area");
+			area.begintime = area.drawtime = 1;
+			boss = Picture<bossnamedraw>("boss");
+			boss.drawtime = 1;
+		});
+		Host.Frames(20);
+		Assert.Equal(0, area.GetComponent<GUITexture>().color.a);
+		Assert.Null(GameObject.Find("mid(Clone)"));
+		Host.Frames(20);
+		Assert.NotNull(GameObject.Find("mid(Clone)"));
+		Assert.Null(GameObject.Find("next(Clone)"));
+		Host.Touch(anywhere); // skips the picture
+		Host.Frames(5);
+		Assert.False(pic);
+		Assert.NotNull(GameObject.Find("next(Clone)"));
+		Host.Frames(15);
+		Assert.True(next.activeSelf);
+		Assert.False(dark);
+
+		Time.timeScale = 0;
+		Host.Frame();
+		Assert.False(area.GetComponent<GUITexture>().enabled);
+		Time.timeScale = 1;
+		Host.Frames(40);
+		Assert.True(area.GetComponent<GUITexture>().enabled);
+		Assert.True(area.GetComponent<GUITexture>().color.a > 0.49f);
+		Assert.Equal(0, boss.GetComponent<GUITexture>().color.a);
+		boss.SendMessage("BeginDraw");
+		Host.Frames(30);
+		Assert.True(boss.GetComponent<GUITexture>().color.a > 0.4f);
+		Host.Frames(150);
+		Assert.False(area);
+		Assert.False(boss);
+		Assert.Empty(Host.Errors);
+	}
 }
