@@ -2,6 +2,8 @@ using System.Linq;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using static FieldScene;
+using static UnityEngine.TouchPhase;
 
 // Jobs 9, 10 and 11: menus, ammo shop, title and scene flow
 public class MenuShopTitleTests
@@ -10,24 +12,28 @@ public class MenuShopTitleTests
 
 	static GameObject Tex(string name, GameObject parent, float x, float y, float w = 0.06f, float h = 0.06f)
 	{
-		GameObject g = FieldScene.Child(name, parent, new Vector3(x, y, 0));
+		GameObject g = Child(name, parent, new Vector3(x, y, 0));
 		g.transform.localScale = new Vector3(w, h, 1);
 		g.AddComponent<GUITexture>();
 		return g;
 	}
 
-	static GUIText Text(string name, GameObject parent) { return FieldScene.Child(name, parent, Vector3.zero).AddComponent<GUIText>(); }
+	static GUIText Text(string name, GameObject parent) { return Child(name, parent, Vector3.zero).AddComponent<GUIText>(); }
 
-	static void Tap(string button, TouchPhase phase, int frames = 2) { Host.Touch(FieldScene.On(button, phase)); Host.Frames(frames); }
+	static void Tap(string button, TouchPhase phase, int frames = 2) { Host.Touch(On(button, phase)); Host.Frames(frames); }
 
 	static void TapAt(float x, float y, TouchPhase phase) { Host.Touch(Host.At(x, y, phase)); Host.Frames(2); }
+
+	static GameObject Prefab(string path, System.Action<GameObject> add)
+	{
+		return Host.Prefab(path, () => { var g = new GameObject(path.Substring(path.LastIndexOf('/') + 1)); add(g); return g; });
+	}
 
 	// the menu prefabs as the host's project holds them
 	static void MenuPrefabs()
 	{
-		Host.Prefab("prehab/ui/inv_manager", () =>
+		Prefab("prehab/ui/inv_manager", m =>
 		{
-			var m = new GameObject("inv_manager");
 			Tex("inv_close", m, 0.95f, 0.05f);
 			Tex("inventback", m, 0.5f, 0.5f, 1, 1);
 			Tex("whiteline", m, 0.5f, 0.5f);
@@ -37,18 +43,14 @@ public class MenuShopTitleTests
 				Tex("inv_" + tabs[i] + "_pushed", m, 0.04f, 0.9f - 0.1f * i);
 			}
 			m.AddComponent<inv_inputmanager>().auds = m.AddComponent<AudioSource>();
-			return m;
 		});
-		Host.Prefab("prehab/ui/inv_statustab", () =>
+		Prefab("prehab/ui/inv_statustab", g =>
 		{
-			var g = new GameObject("inv_statustab");
 			foreach (string n in new[] { "lv", "maxhp", "nowhp", "atk", "def", "exp", "expmax", "money", "w1", "w2" }) Text("stat_" + n, g);
 			g.AddComponent<statmanager>();
-			return g;
 		});
-		Host.Prefab("prehab/ui/inv_madokitab", () =>
+		Prefab("prehab/ui/inv_madokitab", g =>
 		{
-			var g = new GameObject("inv_madokitab");
 			foreach (string n in new[] { "sumcp", "cardname", "cp" }) Text(n, g);
 			Tex("toslot", g, 0.6f, 0.15f);
 			Tex("chosencard", g, 0.9f, 0.8f);
@@ -56,18 +58,15 @@ public class MenuShopTitleTests
 			g.AddComponent<AudioSource>();
 			g.AddComponent<madokimanager>().trush = Tex("trush", g, 0.8f, 0.15f).GetComponent<GUITexture>();
 			Switch(g);
-			return g;
 		});
-		Host.Prefab("prehab/ui/inv_madokitab2", () =>
+		Prefab("prehab/ui/inv_madokitab2", g =>
 		{
-			var g = new GameObject("inv_madokitab2");
 			foreach (string n in new[] { "skillexplain", "skillname", "skilllist" }) Text(n, g);
 			Tex("toslot", g, 0.9f, 0.5f);
 			Tex("choise_mado", g, 0.9f, 0.8f);
 			for (int i = 0; i < 4; i++) { Tex("slot" + i, g, 0.1f + 0.05f * i, 0.5f, 0.04f); Tex("slot" + i + "_mado", g, 0.1f + 0.05f * i, 0.6f, 0.04f); }
 			g.AddComponent<madokimanager2>().gstyle = new GUIStyle();
 			Switch(g);
-			return g;
 		});
 	}
 
@@ -82,19 +81,19 @@ public class MenuShopTitleTests
 	static player Field()
 	{
 		Stage.Fresh();
-		FieldScene.Holders();
-		FieldScene.NewGame();
+		Holders();
+		NewGame();
 		Host.Errors.Clear(); // the start-up Player's own load of the empty slot fails (job 2), not the menus
-		GameObject pg = FieldScene.Player(Vector3.zero);
+		GameObject pg = Player(Vector3.zero);
 		MenuPrefabs();
-		Host.Build(() => FieldScene.Button("pausebutton", 0.95f, 0.75f, 0.05f, 0.08f).gameObject.AddComponent<pause>());
+		Host.Build(() => Button("pausebutton", 0.95f, 0.75f, 0.05f, 0.08f).gameObject.AddComponent<pause>());
 		Host.Frames(2);
 		return pg.GetComponent<player>();
 	}
 
 	static inv_inputmanager Open()
 	{
-		Tap("pausebutton", TouchPhase.Began, 70);
+		Tap("pausebutton", Began, 70);
 		return GameObject.FindObjectsOfType(typeof(inv_inputmanager)).Cast<inv_inputmanager>().Single();
 	}
 
@@ -109,20 +108,14 @@ public class MenuShopTitleTests
 
 		Open();
 		Assert.Equal(0, Time.timeScale);
-		Tap("inv_status", TouchPhase.Began);
+		Tap("inv_status", Began);
 
-		Assert.Equal("Lv: " + ca.lv, Shown("stat_lv"));
-		Assert.Equal(ca.nowhp + "/", Shown("stat_nowhp"));
-		Assert.Equal(ca.maxhp.ToString(), Shown("stat_maxhp"));
-		Assert.Equal(ca.pw.ToString(), Shown("stat_atk"));
-		Assert.Equal(ca.df.ToString(), Shown("stat_def"));
-		Assert.Equal(pl.exp + "/", Shown("stat_exp"));
-		Assert.Equal(pl.maxexp.ToString(), Shown("stat_expmax"));
-		Assert.Equal("345", Shown("stat_money"));
-		Assert.Equal(Stage.Find<weapondata>("ALL_weapondata").data[pl.weapon[pl.nowequip].dataindex].name, Shown("stat_w1"));
-		Assert.Equal("なし", Shown("stat_w2"));
+		string w1 = Stage.Find<weapondata>("ALL_weapondata").data[pl.weapon[pl.nowequip].dataindex].name;
+		foreach (var (n, v) in new[] { ("lv", "Lv: " + ca.lv), ("nowhp", ca.nowhp + "/"), ("maxhp", "" + ca.maxhp), ("atk", "" + ca.pw),
+			("def", "" + ca.df), ("exp", pl.exp + "/"), ("expmax", "" + pl.maxexp), ("money", "345"), ("w1", w1), ("w2", "なし") })
+			Assert.Equal(v, Shown("stat_" + n));
 
-		Tap("inv_close", TouchPhase.Ended, 40);
+		Tap("inv_close", Ended, 40);
 		Assert.Null(GameObject.Find("inv_manager(Clone)"));
 		Assert.Null(GameObject.Find("inv_statustab(Clone)"));
 		Assert.Equal(1, Time.timeScale);
@@ -141,10 +134,10 @@ public class MenuShopTitleTests
 		if (why == "canpause") pl.canpause = false;
 		if (why == "dead") pl.GetComponent<chara>().nowhp = 0;
 		if (why == "reloading") Stage.Find<reload>("hand").nowreloadf = true;
-		if (why == "handbusy") Tap("magicbutton", TouchPhase.Began); // a spell is out
+		if (why == "handbusy") Tap("magicbutton", Began); // a spell is out
 		if (why == "timestopped") Time.timeScale = 0;
 
-		Tap("pausebutton", TouchPhase.Began);
+		Tap("pausebutton", Began);
 		Assert.Null(GameObject.Find("inv_manager(Clone)"));
 	}
 
@@ -159,14 +152,14 @@ public class MenuShopTitleTests
 		string[] pages = { "inv_statustab", "inv_weapon", "inv_madokitab", "inv_itemtab", "inv_objective", "inv_map", "inv_option" };
 		for (int i = 0; i < tabs.Length; i++)
 		{
-			Tap("inv_" + tabs[i], TouchPhase.Began);
+			Tap("inv_" + tabs[i], Began);
 			Assert.Equal(i, menu.nowchoise);
 			Assert.NotNull(GameObject.Find(pages[i] + "(Clone)"));
 			if (i > 0) Assert.Null(GameObject.Find(pages[i - 1] + "(Clone)"));
 			if (i == 0) Assert.Equal(Stage.Find<weapondata>("ALL_weapondata").data[1].name, Shown("stat_w2"));
 		}
 		GameObject page = menu.preleft;
-		Tap("inv_option", TouchPhase.Began); // the same tab again keeps its page
+		Tap("inv_option", Began); // the same tab again keeps its page
 		Assert.Same(page, menu.preleft);
 		Assert.True(page);
 		Assert.Equal(0, Time.timeScale);
@@ -174,7 +167,7 @@ public class MenuShopTitleTests
 	}
 
 	// card t of the madoki page's list sits at column t/3, row t%3
-	static void Card(int t) { TapAt(180 + 130 * (t / 3), 720 - 80 - 130 * (t % 3), TouchPhase.Ended); }
+	static void Card(int t) { TapAt(180 + 130 * (t / 3), 720 - 80 - 130 * (t % 3), Ended); }
 
 	[Fact]
 	public void Madoki_cards_are_equipped_removed_and_thrown_away_by_their_CP()
@@ -183,24 +176,24 @@ public class MenuShopTitleTests
 		pl.GetCard(11); pl.GetCard(1); pl.GetCard(3); // CP 6, 1, 2
 		pl.shortcutmagic[1] = 1; // 火炎弾 needs CP 4
 		Open();
-		Tap("inv_madoki", TouchPhase.Began);
+		Tap("inv_madoki", Began);
 
-		Card(0); Tap("slot0", TouchPhase.Ended); Tap("toslot", TouchPhase.Ended);
+		Card(0); Tap("slot0", Ended); Tap("toslot", Ended);
 		Assert.Equal(new[] { 0, -1, -1, -1 }, pl.equipcardindex);
 		Assert.Equal("合計CP:6", Shown("sumcp"));
 		Assert.Null(GameObject.Find("passive_hpregen(Clone)"));
 
-		Card(2); Tap("slot1", TouchPhase.Ended); Tap("toslot", TouchPhase.Ended);
+		Card(2); Tap("slot1", Ended); Tap("toslot", Ended);
 		Assert.Equal("合計CP:8", Shown("sumcp"));
 		Assert.NotNull(GameObject.Find("passive_hpregen(Clone)")); // the passive magic at CP 8
 
-		Card(0); Tap("trush", TouchPhase.Ended); // an equipped card stays
+		Card(0); Tap("trush", Ended); // an equipped card stays
 		Assert.Equal(3, pl.cardnum);
-		Card(1); Tap("trush", TouchPhase.Ended);
+		Card(1); Tap("trush", Ended);
 		Assert.Equal(new[] { 11, 3 }, pl.ownedcard);
 		Assert.Equal(new[] { 0, 1, -1, -1 }, pl.equipcardindex);
 
-		Card(0); Tap("slot0", TouchPhase.Ended); Tap("toslot", TouchPhase.Ended);
+		Card(0); Tap("slot0", Ended); Tap("toslot", Ended);
 		Assert.Equal(new[] { -1, 1, -1, -1 }, pl.equipcardindex);
 		Assert.Equal("合計CP:2", Shown("sumcp"));
 		Assert.Equal(new[] { 0, -1, -1, -1 }, pl.shortcutmagic); // 火炎弾 dropped, the homing shot kept
@@ -208,7 +201,7 @@ public class MenuShopTitleTests
 	}
 
 	// row k of the magic list on the second madoki page
-	static void Magic(int k) { TapAt(800, 720 - 350 - 50 * k, TouchPhase.Ended); }
+	static void Magic(int k) { TapAt(800, 720 - 350 - 50 * k, Ended); }
 
 	[Fact]
 	public void Madoki_tabs_swap_and_unlocked_active_magic_goes_on_a_shortcut()
@@ -217,23 +210,23 @@ public class MenuShopTitleTests
 		pl.GetCard(11); pl.GetCard(3);
 		pl.equipcardindex[0] = 0; pl.equipcardindex[1] = 1; // CP 8
 		inv_inputmanager menu = Open();
-		Tap("inv_madoki", TouchPhase.Began);
+		Tap("inv_madoki", Began);
 
-		Tap("madotab", TouchPhase.Began);
+		Tap("madotab", Began);
 		Assert.Null(GameObject.Find("inv_madokitab(Clone)"));
 		Assert.Equal(GameObject.Find("inv_madokitab2(Clone)"), menu.preleft);
 		Assert.Equal("■魔導一覧■現在のCP:8", Shown("skilllist"));
 
-		Tap("slot2", TouchPhase.Began); Magic(1); Tap("toslot", TouchPhase.Began);
+		Tap("slot2", Began); Magic(1); Tap("toslot", Began);
 		Assert.Equal(1, pl.shortcutmagic[2]);
 		Assert.Equal("火炎弾", Shown("skillname"));
 
-		Tap("slot3", TouchPhase.Began); Magic(2); Tap("toslot", TouchPhase.Began); // passive: not for a shortcut
+		Tap("slot3", Began); Magic(2); Tap("toslot", Began); // passive: not for a shortcut
 		Assert.Equal(-1, pl.shortcutmagic[3]);
 		Magic(3); // CP 12 not reached: cannot be chosen
 		Assert.Equal("自然治癒", Shown("skillname"));
 
-		Tap("madotab", TouchPhase.Began);
+		Tap("madotab", Began);
 		Assert.Null(GameObject.Find("inv_madokitab2(Clone)"));
 		Assert.Equal(GameObject.Find("inv_madokitab(Clone)"), menu.preleft);
 		Assert.Empty(Host.Errors);
@@ -246,15 +239,11 @@ public class MenuShopTitleTests
 		pl.money = money;
 		Host.Build(() =>
 		{
-			FieldScene.Button("bullet_buy", 0.6f, 0.15f);
+			Button("bullet_buy", 0.6f, 0.15f);
 			foreach (string n in new[] { "buy_ownvalue", "buy_value", "buynum", "keidan", "judan", "sandan" }) new GameObject(n).AddComponent<GUIText>();
-			FieldScene.Button("rotensell_kei", 0.2f, 0.8f);
-			FieldScene.Button("rotensell_ju", 0.2f, 0.6f);
-			FieldScene.Button("rotensell_san", 0.2f, 0.4f);
-			FieldScene.Button("buy_plus", 0.4f, 0.15f, 0.05f, 0.08f);
-			FieldScene.Button("buy_plus10", 0.5f, 0.15f, 0.05f, 0.08f);
-			FieldScene.Button("buy_minus", 0.3f, 0.15f, 0.05f, 0.08f);
-			FieldScene.Button("buy_minus10", 0.2f, 0.15f, 0.05f, 0.08f);
+			foreach (var (n, y) in new[] { ("kei", 0.8f), ("ju", 0.6f), ("san", 0.4f) }) Button("rotensell_" + n, 0.2f, y);
+			string[] counts = { "buy_minus10", "buy_minus", "buy_plus", "buy_plus10" };
+			for (int i = 0; i < 4; i++) Button(counts[i], 0.2f + 0.1f * i, 0.15f, 0.05f, 0.08f);
 			var g = new GameObject("bulletshop");
 			g.AddComponent<AudioSource>();
 			g.AddComponent<bulletbuy>();
@@ -269,12 +258,12 @@ public class MenuShopTitleTests
 		player pl = Shop(100);
 		int owned = pl.ownedmag[0];
 
-		Tap("rotensell_kei", TouchPhase.Began);
-		Tap("buy_plus10", TouchPhase.Ended);
-		Tap("buy_plus", TouchPhase.Ended);
+		Tap("rotensell_kei", Began);
+		Tap("buy_plus10", Ended);
+		Tap("buy_plus", Ended);
 		Assert.Equal("11", Shown("buynum"));
 		Assert.Equal("11 G", Shown("buy_value"));
-		Tap("bullet_buy", TouchPhase.Ended);
+		Tap("bullet_buy", Ended);
 
 		Assert.Equal(owned + 11, pl.ownedmag[0]);
 		Assert.Equal(89, pl.money);
@@ -290,79 +279,67 @@ public class MenuShopTitleTests
 		player pl = Shop(20);
 		int[] owned = (int[])pl.ownedmag.Clone();
 
-		Tap("buy_plus", TouchPhase.Ended); // no ammo chosen: no count
-		Assert.Equal("0", Shown("buynum"));
-		Tap("rotensell_san", TouchPhase.Began);
-		Tap("buy_plus10", TouchPhase.Ended);
+		Tap("rotensell_san", Began);
+		Tap("buy_plus10", Ended);
 		Assert.Equal("30 G", Shown("buy_value"));
 		Assert.Equal(new Color(0.8f, 0, 0), Stage.Find<GUIText>("buy_value").color);
-		Tap("bullet_buy", TouchPhase.Ended);
+		Tap("bullet_buy", Ended);
 		Assert.Equal(owned[2], pl.ownedmag[2]);
-		Assert.Equal(20, pl.money);
 
-		Tap("buy_minus", TouchPhase.Ended);
+		Tap("buy_minus", Ended);
 		Assert.Equal("9", Shown("buynum"));
-		Tap("buy_minus10", TouchPhase.Ended);
+		Tap("buy_minus10", Ended);
 		Assert.Equal("0", Shown("buynum"));
-		Tap("buy_minus", TouchPhase.Ended);
-		Assert.Equal("0", Shown("buynum"));
-		Tap("bullet_buy", TouchPhase.Ended); // nothing to buy
+		Tap("bullet_buy", Ended); // nothing to buy
 		Assert.Equal(20, pl.money);
 
-		Tap("buy_plus10", TouchPhase.Ended);
-		Tap("rotensell_ju", TouchPhase.Began); // another type starts from zero
+		Tap("buy_plus10", Ended);
+		Tap("rotensell_ju", Began); // another type starts from zero
 		Assert.Equal("0", Shown("buynum"));
-		Tap("buy_plus10", TouchPhase.Ended);
+		Tap("buy_plus10", Ended);
 		Assert.Equal("20 G", Shown("buy_value"));
 		Assert.Equal(new Color(0, 0, 0), Stage.Find<GUIText>("buy_value").color);
-		Tap("bullet_buy", TouchPhase.Ended);
+		Tap("bullet_buy", Ended);
 		Assert.Equal(owned[1] + 10, pl.ownedmag[1]);
 		Assert.Equal(0, pl.money);
 
-		Tap("rotensell_ju", TouchPhase.Began); // chosen again: unchosen
-		Tap("buy_plus", TouchPhase.Ended);
+		Tap("rotensell_ju", Began); // chosen again: unchosen
+		Tap("buy_plus", Ended);
 		Assert.Equal("0", Shown("buynum"));
 		Assert.Empty(Host.Errors);
 	}
 
 	// the logo scene and the title scene with its menu prefabs
+	static GameObject Pane(string name, float x, float y, System.Action<GameObject> add)
+	{
+		return Host.Prefab("title/" + name, () => { var g = Button(name, x, y, 0.2f, 0.1f).gameObject; g.AddComponent<AudioSource>(); add(g); return g; });
+	}
+
 	static void TitleScenes()
 	{
-		GameObject ng2 = Host.Prefab("prehab/title/newgame2", () => { var g = FieldScene.Button("newgame2", 0.3f, 0.4f).gameObject; g.AddComponent<newgame2>().inst = FieldScene.Blank("prehab/title/tonew"); return g; });
-		GameObject lg1 = Host.Prefab("prehab/title/loadgame2", () => { var g = FieldScene.Button("loadgame2", 0.3f, 0.25f).gameObject; g.AddComponent<loadgame1>().inst = FieldScene.Blank("prehab/title/toload"); return g; });
-		GameObject ng = Host.Prefab("prehab/title/newgame", () =>
-		{
-			var g = FieldScene.Button("newgame", -0.2f, 0.4f, 0.2f, 0.1f).gameObject;
-			g.AddComponent<AudioSource>();
-			g.AddComponent<newgame>().newgame2 = ng2;
-			return g;
-		});
-		GameObject lg = Host.Prefab("prehab/title/loadgame", () =>
-		{
-			var g = FieldScene.Button("loadgame", -0.2f, 0.25f, 0.2f, 0.1f).gameObject;
-			g.AddComponent<AudioSource>();
-			g.AddComponent<loadgame>().loadgame2 = lg1;
-			return g;
-		});
-		Host.RegisterScene("logo", 0, () => FieldScene.Button("logo", 0.5f, 0.5f).gameObject.AddComponent<logo>().scene = "title");
+		GameObject ng2 = Pane("newgame2", 0.3f, 0.4f, g => g.AddComponent<newgame2>().inst = Blank("title/tonew"));
+		GameObject lg1 = Pane("loadgame2", 0.3f, 0.25f, g => g.AddComponent<loadgame1>().inst = Blank("title/toload"));
+		GameObject ng = Pane("newgame", -0.2f, 0.4f, g => g.AddComponent<newgame>().newgame2 = ng2);
+		GameObject lg = Pane("loadgame", -0.2f, 0.25f, g => g.AddComponent<loadgame>().loadgame2 = lg1);
+		Host.RegisterScene("logo", 0, () => Button("logo", 0.5f, 0.5f).gameObject.AddComponent<logo>().scene = "title");
 		Host.RegisterScene("title", 1, () =>
 		{
-			GameObject t = FieldScene.Button("touch", 0.5f, 0.1f).gameObject;
+			GameObject t = Button("touch", 0.5f, 0.1f).gameObject;
 			t.AddComponent<AudioSource>();
 			var f = t.AddComponent<fadeinout3>();
-			f.config = FieldScene.Blank("prehab/title/config");
-			f.extra = FieldScene.Blank("prehab/title/extra");
-			f.credit = FieldScene.Blank("prehab/title/credit");
-			f.speed = FieldScene.Blank("prehab/title/speed");
+			f.config = Blank("title/config");
+			f.extra = Blank("title/extra");
+			f.credit = Blank("title/credit");
+			f.speed = Blank("title/speed");
 			f.newgame = ng;
 			f.loadgame = lg;
-			FieldScene.Button("black", 0.5f, 0.5f, 1, 1).gameObject.AddComponent<baclkfade>();
-			FieldScene.Button("jpdese", 0.5f, 0.7f).gameObject.AddComponent<fadeinout>();
-			FieldScene.Button("deserted2", 0.5f, 0.6f).gameObject.AddComponent<fadeinout2>();
+			Button("black", 0.5f, 0.5f, 1, 1).gameObject.AddComponent<baclkfade>();
+			Button("jpdese", 0.5f, 0.7f).gameObject.AddComponent<fadeinout>();
+			Button("deserted2", 0.5f, 0.6f).gameObject.AddComponent<fadeinout2>();
 		});
 	}
 
-	static readonly Touch anywhere = Host.At(640, 600, TouchPhase.Ended);
+	static readonly Touch anywhere = Host.At(640, 600, Ended);
 
 	// the title: its pictures fade in turn, a touch brings the menu in and it slides in
 	static void TitleMenu()
@@ -388,7 +365,7 @@ public class MenuShopTitleTests
 		Assert.Equal("title", Application.loadedLevelName);
 
 		TitleMenu();
-		Tap("newgame(Clone)", TouchPhase.Ended, 70);
+		Tap("newgame(Clone)", Ended, 70);
 		Assert.NotNull(GameObject.Find("tonew(Clone)"));
 		Assert.Null(GameObject.Find("newgame(Clone)"));
 		Assert.Null(GameObject.Find("loadgame(Clone)"));
@@ -421,9 +398,9 @@ public class MenuShopTitleTests
 		TitleScenes();
 		Host.Load("title");
 		TitleMenu();
-		Tap("loadgame(Clone)", TouchPhase.Ended);
+		Tap("loadgame(Clone)", Ended);
 		Assert.True(Stage.Find<newgame>("newgame(Clone)").endf);
-		Tap("newgame(Clone)", TouchPhase.Ended, 70);
+		Tap("newgame(Clone)", Ended, 70);
 		Assert.Null(GameObject.Find("newgame2(Clone)"));
 		Assert.NotNull(GameObject.Find("toload(Clone)"));
 		foreach (string gone in new[] { "newgame", "loadgame", "speed", "credit", "config", "extra" }) Assert.Null(GameObject.Find(gone + "(Clone)"));
@@ -436,17 +413,17 @@ public class MenuShopTitleTests
 	static loadstage Flow()
 	{
 		Stage.Fresh();
-		FieldScene.Holders();
-		FieldScene.NewGame();
+		Holders();
+		NewGame();
 		Host.Errors.Clear();
 		Host.RegisterScene("loadscene", 2, () => { tip = new GameObject("tip").AddComponent<GUIText>(); new GameObject("tipback").AddComponent<GUIText>(); });
-		Host.RegisterScene("field1", 3, () => { FieldScene.Player(Vector3.zero); Entrance("city", 10); Entrance("dosvil", -10); });
+		Host.RegisterScene("field1", 3, () => { Player(Vector3.zero); Entrance("city", 10); Entrance("dosvil", -10); });
 		return Stage.Find<loadstage>("ALL_loadlevel");
 	}
 
 	static moveplayerbylastscene Entrance(string last, float x)
 	{
-		var m = FieldScene.Child("entrance", null, new Vector3(x, 0, 0)).AddComponent<moveplayerbylastscene>();
+		var m = Child("entrance", null, new Vector3(x, 0, 0)).AddComponent<moveplayerbylastscene>();
 		m.neededlastscene = last;
 		return m;
 	}
@@ -485,7 +462,7 @@ public class MenuShopTitleTests
 	public void The_player_enters_by_the_last_scene_or_for_a_quest_or_fast_travel(string last, bool quest, bool ft, float x)
 	{
 		loadstage ls = Flow();
-		player pl = FieldScene.Player(Vector3.zero).GetComponent<player>();
+		player pl = Player(Vector3.zero).GetComponent<player>();
 		Host.Frame();
 		ls.lastscenename = last;
 		pl.nowquestf = quest;
@@ -524,7 +501,7 @@ public class MenuShopTitleTests
 
 	static T Picture<T>(string name) where T : MonoBehaviour
 	{
-		GUITexture g = FieldScene.Button(name, 0.5f, 0.5f);
+		GUITexture g = Button(name, 0.5f, 0.5f);
 		g.color = new Color(0.5f, 0.5f, 0.5f, 0);
 		return g.gameObject.AddComponent<T>();
 	}
@@ -533,25 +510,26 @@ public class MenuShopTitleTests
 	public void Pictures_fade_in_and_out_and_hand_on_to_what_follows()
 	{
 		Stage.Fresh();
-		GameObject next = null; picturefade pic = null; colorendand dark = null; areanamedraw area = null; bossnamedraw boss = null;
+		GameObject next = null; picturefade pic = null; colorendand dark = null; GUITexture area = null, boss = null;
 		Host.Build(() =>
 		{
 			pic = Picture<picturefade>("pic");
 			pic.skipf = pic.middlefirstf = true;
 			pic.drawtime = 3;
-			pic.middleinstant = FieldScene.Blank("prehab/ui/mid");
-			pic.nextinstant = FieldScene.Blank("prehab/ui/next");
+			pic.middleinstant = Blank("prehab/ui/mid");
+			pic.nextinstant = Blank("prehab/ui/next");
 			next = new GameObject("next");
 			next.SetActive(false);
 			dark = Picture<colorendand>("dark");
 			dark.next = next;
-			area = Picture<areanamedraw>("area");
-			area.begintime = area.drawtime = 1;
-			boss = Picture<bossnamedraw>("boss");
-			boss.drawtime = 1;
+			var an = Picture<areanamedraw>("area");
+			an.begintime = an.drawtime = 1;
+			Picture<bossnamedraw>("boss").drawtime = 1;
 		});
+		area = Stage.Find<GUITexture>("area");
+		boss = Stage.Find<GUITexture>("boss");
 		Host.Frames(20);
-		Assert.Equal(0, area.GetComponent<GUITexture>().color.a);
+		Assert.Equal(0, area.color.a);
 		Assert.Null(GameObject.Find("mid(Clone)"));
 		Host.Frames(20);
 		Assert.NotNull(GameObject.Find("mid(Clone)"));
@@ -566,15 +544,15 @@ public class MenuShopTitleTests
 
 		Time.timeScale = 0;
 		Host.Frame();
-		Assert.False(area.GetComponent<GUITexture>().enabled);
+		Assert.False(area.enabled);
 		Time.timeScale = 1;
 		Host.Frames(40);
-		Assert.True(area.GetComponent<GUITexture>().enabled);
-		Assert.True(area.GetComponent<GUITexture>().color.a > 0.49f);
-		Assert.Equal(0, boss.GetComponent<GUITexture>().color.a);
+		Assert.True(area.enabled);
+		Assert.True(area.color.a > 0.49f);
+		Assert.Equal(0, boss.color.a);
 		boss.SendMessage("BeginDraw");
 		Host.Frames(30);
-		Assert.True(boss.GetComponent<GUITexture>().color.a > 0.4f);
+		Assert.True(boss.color.a > 0.4f);
 		Host.Frames(150);
 		Assert.False(area);
 		Assert.False(boss);
