@@ -83,7 +83,6 @@ public class MenuShopTitleTests
 		Stage.Fresh();
 		Holders();
 		NewGame();
-		Host.Errors.Clear(); // the start-up Player's own load of the empty slot fails (job 2), not the menus
 		GameObject pg = Player(Vector3.zero);
 		MenuPrefabs();
 		Host.Build(() => Button("pausebutton", 0.95f, 0.75f, 0.05f, 0.08f).gameObject.AddComponent<pause>());
@@ -415,7 +414,6 @@ public class MenuShopTitleTests
 		Stage.Fresh();
 		Holders();
 		NewGame();
-		Host.Errors.Clear();
 		Host.RegisterScene("loadscene", 2, () => { tip = new GameObject("tip").AddComponent<GUIText>(); new GameObject("tipback").AddComponent<GUIText>(); });
 		Host.RegisterScene("field1", 3, () => { Player(Vector3.zero); Entrance("city", 10); Entrance("dosvil", -10); });
 		return Stage.Find<loadstage>("ALL_loadlevel");

@@ -15,7 +15,6 @@ public class QuestDungeonTests
 		Host.Load("dosvil");
 		FieldScene.Holders();
 		FieldScene.NewGame();
-		Host.Errors.Clear(); // the start-up Player, once it has saved slot 10, loads the empty slot 0 and fails (job 2, not ours)
 		var pl = FieldScene.Player(Vector3.zero).GetComponent<player>();
 		Host.Frame();
 		pl.mainprogress = progress;

@@ -13,16 +13,14 @@ public class SaveProgressCombatHudTests
 		Host.RegisterScene("dosvil", 7, null);
 		Host.Load("dosvil");
 		FieldScene.Holders();
-		savedata.nowsaveslot = 10; // the start-up Player loads it after writing it
 		FieldScene.NewGame();
 	}
 
-	// the field's Player loaded from slot 10, maxexp as the Player prefab holds it
+	// the field's Player loaded from slot 10
 	static player Field()
 	{
 		savedata.lasttimeload = false;
 		var pl = FieldScene.Player(Vector3.zero).GetComponent<player>();
-		pl.maxexp = 100;
 		Host.Frame();
 		return pl;
 	}
@@ -96,7 +94,6 @@ public class SaveProgressCombatHudTests
 		Host.Load("dosvil");
 		FieldScene.Holders();
 		pl = FieldScene.Player(Vector3.zero, loadScreen ? 10 : 2).GetComponent<player>();
-		pl.maxexp = 100;
 		Host.Frame();
 		var ca = pl.GetComponent<chara>();
 

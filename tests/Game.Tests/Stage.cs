@@ -13,6 +13,8 @@ public static class Stage
 	public static void Fresh()
 	{
 		Host.Reset();
+		savedata.nowsaveslot = 0; // a new run of the game starts with its statics fresh
+		savedata.lasttimeload = false;
 		Host.SaveFolder(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
 	}
 
