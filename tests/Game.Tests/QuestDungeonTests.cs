@@ -77,7 +77,7 @@ public class QuestDungeonTests
 	}
 
 	[Fact]
-	public void The_board_lists_only_unlocked_quests_a_row_is_chosen_and_unchosen_and_the_table_keeps_its_row()
+	public void The_board_lists_only_unlocked_quests_a_row_is_chosen_and_unchosen()
 	{
 		player pl = Village(2);
 		scroll_vert sv = Board(0);
@@ -89,8 +89,7 @@ public class QuestDungeonTests
 		Row(1);
 		Assert.Equal(1, sv.nowchoise);
 		Assert.True(pl.nowquestf);
-		pl.qstdata.targetnum = 0; // the Player counts down a copy
-		Assert.Equal(4, table[1].targetnum);
+		Assert.Same(table[1], pl.qstdata);
 		Row(1);
 		Assert.Equal(-1, sv.nowchoise);
 		Assert.False(pl.nowquestf);

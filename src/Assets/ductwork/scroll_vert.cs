@@ -56,7 +56,7 @@ public class scroll_vert : MonoBehaviour {
 					if(k<index.Count){
 						if(nowchoise!=k){
 							nowchoise = k;
-							pl.SetQuestData(Copy(data[index[k]]),index[k]);
+							pl.SetQuestData(data[index[k]],index[k]);
 							pl.nowquestf = true;
 						}else{
 							nowchoise = -1;
@@ -78,24 +78,6 @@ public class scroll_vert : MonoBehaviour {
 		if(scrollPosition.y<0){
 			scrollPosition.y = 0;
 		}
-	}
-
-	//表の依頼はそのままにして写しを渡す(目標数が減っていくので)
-	QDATAHUNT Copy(QDATAHUNT q){
-		QDATAHUNT c = new QDATAHUNT();
-		c.kind = q.kind;
-		c.enemylv = q.enemylv;
-		c.unlockprogress = q.unlockprogress;
-		c.questname = q.questname;
-		c.targetname = q.targetname;
-		c.targetnum = q.targetnum;
-		c.reward = q.reward;
-		c.regionname = q.regionname;
-		c.prefabpath = q.prefabpath;
-		c.scene = q.scene;
-		c.hostname = q.hostname;
-		c.explane = q.explane;
-		return c;
 	}
 
 	void OnGUI(){
