@@ -1,0 +1,191 @@
+using System;
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+// Jobs 5 and 6: the gun and the enemies
+public class GunEnemyTests
+{
+	// a field scene: holders, the Player with hand, cameras, gun and HUD, an enemy ahead facing it
+	static GameObject Field(out mazzleflash gun, out player pl)
+	{
+		Stage.Fresh();
+		UnityEngine.Random.seed = 5;
+		FieldScene.Holders();
+		FieldScene.NewGame();
+		Host.Errors.Clear(); // the start-up Player also loads the empty slot 0 of a fresh folder (job 2's matter)
+		GameObject pg = FieldScene.Player(Vector3.zero);
+		gun = GameObject.Find("mz").GetComponent<mazzleflash>();
+		pl = pg.GetComponent<player>();
+		return pg;
+	}
+
+	static chara Target(Vector3 at, int hp = 60)
+	{
+		chara c = FieldScene.Enemy<hae>("ハエ", at, hp).transform.parent.GetComponent<chara>();
+		c.transform.rotation = Quaternion.LookRotation(Vector3.back);
+		return c;
+	}
+
+	static void Fire(int frames = 1)
+	{
+		Host.Touch(FieldScene.On("Fire", TouchPhase.Began));
+		Host.Frames(frames);
+	}
+
+	[Fact]
+	public void A_touch_on_Fire_spends_a_round_and_damages_the_chara_ahead_by_power_and_fire_level()
+	{
+		GameObject pg = Field(out mazzleflash gun, out player pl);
+		gun.changeddamagebylv = 5;
+		gun.enabled = false;
+		Host.Frame();
+		pl.weapon[0].dataindex = 2; // ライフル: 重弾
+		pl.weapon[0].lv_fire = 2;
+		pg.GetComponent<chara>().pw = 20;
+		chara foe = Target(new Vector3(0, 0, 12), 200);
+		gun.enabled = true;
+		Host.Frame();
+
+		Assert.Equal(1, gun.magtype);
+		Fire();
+		Assert.Equal(14, gun.nowmag);
+		Assert.Equal(14, pl.weapon[0].num);
+		Assert.Equal(200 - 2 * (25 + 5 * 2), foe.nowhp);
+		Assert.Same(pg, foe.target_chara ?? pg);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void No_shot_with_an_empty_magazine_or_while_reloading_nor_at_a_neutral_chara()
+	{
+		Field(out mazzleflash gun, out player pl);
+		chara foe = Target(new Vector3(0, 0, 12));
+		Host.Frames(2);
+		pl.ownedmag[0] = 0;
+		gun.nowmag = 0;
+		Fire(4);
+		Assert.Equal(60, foe.nowhp);
+
+		gun.nowmag = 5;
+		GameObject.Find("hand").GetComponent<Animator>().SetBool("reload", true);
+		Fire(4);
+		Assert.Equal(60, foe.nowhp);
+		Assert.Equal(5, gun.nowmag);
+
+		GameObject.Find("hand").GetComponent<Animator>().SetBool("reload", false);
+		foe.attribute = 0;
+		Fire(4);
+		Assert.Equal(60, foe.nowhp);
+		Assert.Equal(4, gun.nowmag);
+		Assert.Empty(Host.Errors);
+	}
+
+	// reload: the hand's clip calls Ready; the magazine fills from the owned ammo of the weapon's type
+	[Theory]
+	[InlineData(100, 4, 15, 89)]
+	[InlineData(3, 4, 7, 0)]
+	public void Reload_fills_the_magazine_from_owned_ammo_as_far_as_it_goes(int owned, int left, int mag, int rest)
+	{
+		Field(out mazzleflash gun, out player pl);
+		Host.Frames(50);
+		pl.ownedmag[0] = owned;
+		gun.nowmag = left;
+		Host.Touch(FieldScene.On("reload", TouchPhase.Began));
+		Host.Frame();
+		var hand = GameObject.Find("hand");
+		Assert.True(hand.GetComponent<Animator>().GetBool("reload"));
+		hand.SendMessage("Ready");
+		for (int i = 0; i < 200 && hand.GetComponent<reload>().nowreloadf; i++) Host.Frame();
+		Assert.False(hand.GetComponent<reload>().nowreloadf);
+		Assert.Equal(mag, gun.nowmag);
+		Assert.Equal(mag, pl.weapon[0].num);
+		Assert.Equal(rest, pl.ownedmag[0]);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void Fire_on_an_empty_magazine_starts_the_reload()
+	{
+		Field(out mazzleflash gun, out player pl);
+		Host.Frames(50);
+		gun.nowmag = 0;
+		Fire();
+		Assert.True(GameObject.Find("hand").GetComponent<reload>().nowreloadf);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void Sight_mode_locks_on_the_nearest_live_enemy_and_lets_go_when_it_dies()
+	{
+		Field(out mazzleflash gun, out player pl);
+		chara far = Target(new Vector3(-8, 0, 30));
+		chara near = Target(new Vector3(6, 0, 12), 5000);
+		Host.Frames(2);
+		var cam = GameObject.Find("handcamera");
+		var lo = cam.GetComponent<lockon>();
+		cam.GetComponent<asight>().sightmode = true;
+		Host.Frames(20);
+		Assert.True(lo.alreadylocked);
+		Assert.Same(near, lo.charadata[lo.minindex]);
+		Vector3 look = GameObject.Find("playercamera").transform.forward;
+		Assert.True(look.x > 0.1f, look.ToString());
+		Assert.True(cam.GetComponent<Camera>().fieldOfView < 40);
+		near.nowhp = 0;
+		Host.Frames(2);
+		Assert.NotSame(near, lo.charadata.Count > 0 ? lo.charadata[lo.minindex] : null);
+		Assert.Empty(Host.Errors);
+	}
+
+	// ---- enemies ----
+
+	static readonly Type[] AIs = { typeof(hae), typeof(hollow), typeof(kaniman), typeof(kumo), typeof(ishl_black), typeof(usagi), typeof(rodis),
+		typeof(soldier_gunner), typeof(soldier_sword), typeof(sunasasori), typeof(maeashi), typeof(niku), typeof(superkani), typeof(trileg) };
+
+	// the AIs with a sight trigger notice the player in it; the others when hit (target_chara)
+	public static TheoryData<string> Names() { var d = new TheoryData<string>(); foreach (var t in AIs) d.Add(t.Name); return d; }
+
+	static float Off(Transform body, Vector3 to) { Vector3 d = to - body.position; d.y = 0; return Vector3.Angle(body.forward, d); }
+
+	static MonoBehaviour Spawn(string ai, Vector3 at)
+	{
+		Type t = AIs.First(a => a.Name == ai);
+		var m = (MonoBehaviour)typeof(FieldScene).GetMethod("Enemy").MakeGenericMethod(t).Invoke(null, new object[] { ai, at, 60 });
+		m.transform.parent.rotation = Quaternion.LookRotation(Vector3.back);
+		if (m is superkani k) { k.tacklerange = m.gameObject.AddComponent<SphereCollider>(); k.tacklerange.isTrigger = true; k.tacklerange.radius = 2; k.hitef = FieldScene.Blank("prehab/effect/hit"); }
+		if (m is sunasasori s) s.su = m.transform.parent.gameObject.AddComponent<sas_unique>(); // the body's dive/fly events
+		return m;
+	}
+
+	[Theory]
+	[MemberData(nameof(Names))]
+	public void Each_enemy_notices_the_player_chases_and_dies_and_goes(string ai)
+	{
+		GameObject pg = Field(out mazzleflash gun, out player pl);
+		MonoBehaviour m = Spawn(ai, new Vector3(8, 0, 12));
+		GameObject body = m.transform.parent.gameObject;
+		var ca = body.GetComponent<chara>();
+		float d0 = Vector3.Distance(body.transform.position, pg.transform.position), a0 = Off(body.transform, pg.transform.position);
+		Host.Frames(3);
+		bool sees = m.GetType().GetMethod("OnTriggerStay", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) != null;
+		Assert.Equal(sees, ca.noticef);
+		if (!sees) { ca.damaged(1, pg.transform.position, pg); Host.Frames(2); }
+		Assert.True(ca.noticef);
+		Assert.True(body.GetComponent<NavMeshAgent>().enabled);
+		body.GetComponent<Animator>().Play("wait"); // the clips' states and events
+		body.SendMessage("Dive");
+		Host.Frames(150);
+		Assert.True(Vector3.Distance(body.transform.position, pg.transform.position) < d0 - 1 || Off(body.transform, pg.transform.position) < a0 - 5, ai);
+
+		ca.damaged(1000, pg.transform.position, pg);
+		Host.Frame();
+		Assert.True(body.GetComponent<Animator>().GetBool("die"));
+		Host.Frames(10);
+		Assert.True(body);
+		body.SendMessage("Disappear");
+		Host.Frames(80);
+		Assert.False(body);
+		Assert.Empty(Host.Errors);
+	}
+}
