@@ -188,4 +188,163 @@ public class GunEnemyTests
 		Assert.False(body);
 		Assert.Empty(Host.Errors);
 	}
+
+	// ---- attack parts: the clips' events are sent as the clips would ----
+
+	// a prefab: a trigger sphere with a script on it
+	static T Ball<T>(string path, float r) where T : MonoBehaviour
+	{
+		return Host.Prefab(path, () => { var g = new GameObject(path); var c = g.AddComponent<SphereCollider>(); c.isTrigger = true; c.radius = r; g.AddComponent<T>(); return g; }).GetComponent<T>();
+	}
+
+	[Fact]
+	public void Superkani_tackles_through_its_tacklerange_trigger_only_while_dashing()
+	{
+		GameObject pg = Field(out mazzleflash gun, out player pl);
+		var k = (superkani)Spawn("superkani", new Vector3(0, 0, 4));
+		var me = pg.GetComponent<chara>();
+		int hp = me.nowhp;
+		Host.Frames(40); // notices, menaces; the sight trigger does not tackle
+		Assert.True(k.transform.parent.GetComponent<chara>().noticef);
+		Assert.Equal(hp, me.nowhp);
+		var am = k.transform.parent.GetComponent<Animator>();
+		am.Play("dash");
+		for (int i = 0; i < 30 && me.nowhp == hp; i++) Host.Frame();
+		Assert.True(me.nowhp < hp);
+		Assert.True(am.GetBool("hit"));
+		Assert.False(k.tacklerange.enabled);
+		Assert.Empty(Host.Errors);
+	}
+
+	// the leg and head hitboxes strike while the animator is in their attack state, once per melee_ready
+	[Theory]
+	[InlineData("trileg", "tri_head", 2, "attack1")]
+	[InlineData("trileg", "tri_migiashi", 3, "attack0")]
+	[InlineData("maeashi", "maeashi_hidari", 3, "dashattack")]
+	[InlineData("maeashi", "maeashi_migiashi", 3, "attack")]
+	public void Hitboxes_strike_in_their_attack_state_once_per_melee_ready(string ai, string part, int depth, string state)
+	{
+		GameObject pg = Field(out mazzleflash gun, out player pl);
+		GameObject body = Spawn(ai, new Vector3(0, 0, 2)).transform.parent.gameObject;
+		GameObject hb = body;
+		for (int i = 0; i < depth; i++) hb = FieldScene.Child(i == depth - 1 ? part : "bone", hb, Vector3.zero);
+		hb.transform.localPosition = Vector3.up;
+		Collider c = part == "maeashi_migiashi" ? (Collider)hb.AddComponent<CapsuleCollider>() : hb.AddComponent<SphereCollider>();
+		c.isTrigger = true;
+		c.enabled = false;
+		if (c is SphereCollider sp) sp.radius = 1.5f; else ((CapsuleCollider)c).radius = 1.5f;
+		hb.AddComponent<AudioSource>();
+		var m = hb.AddComponent(AIs[0].Assembly.GetType(part));
+		m.GetType().GetField("hitef").SetValue(m, FieldScene.Blank("prehab/effect/hit"));
+		var me = pg.GetComponent<chara>();
+		int hp = me.nowhp;
+		Host.Frames(5);
+		Assert.Equal(hp, me.nowhp);
+		var am = body.GetComponent<Animator>();
+		am.Play(state);
+		Host.Frames(5);
+		int once = me.nowhp;
+		Assert.True(once < hp);
+		Assert.True(body.GetComponent<chara>().melee_ready);
+		body.SendMessage("ResetMelee");
+		pg.transform.position = Vector3.zero; // back in reach after the knock-back
+		Host.Frames(2);
+		Assert.True(me.nowhp < once);
+		am.Play("wait");
+		Host.Frame();
+		body.SendMessage("ResetMelee");
+		int after = me.nowhp;
+		Host.Frames(3);
+		Assert.Equal(after, me.nowhp);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void Hollow_shock_and_Shot_damage_the_player_through_shockwave_and_cannon()
+	{
+		GameObject pg = Field(out mazzleflash gun, out player pl);
+		var h = (hollow)Spawn("hollow", new Vector3(0, 0, 6));
+		GameObject body = h.transform.parent.gameObject;
+		var ua = body.AddComponent<hollow_uniqueattack>();
+		ua.shockwave = Ball<shockwave>("prehab/AI/shockwave", 3).gameObject;
+		ua.shot = Ball<cannon>("prehab/AI/cannon", 0.3f).gameObject;
+		ua.shotplace = FieldScene.Child("shotplace", body, new Vector3(0, 1, 1.5f));
+		var me = pg.GetComponent<chara>();
+		body.GetComponent<chara>().damaged(1, Vector3.zero, pg);
+		Host.Frames(2);
+		Assert.Same(pg, h.target);
+		h.GetComponent<SphereCollider>().enabled = false; // hollow holds no sight trigger
+		int hp = me.nowhp;
+		body.SendMessage("shock");
+		Host.Frames(5);
+		int once = me.nowhp;
+		Assert.True(once < hp);
+		Host.Frames(20);
+		Assert.Equal(once, me.nowhp); // once per chara, then gone
+		Assert.Empty(GameObject.FindObjectsOfType(typeof(shockwave)));
+		body.SendMessage("Shot");
+		Host.Frames(15);
+		Assert.True(me.nowhp < once);
+		Assert.Empty(GameObject.FindObjectsOfType(typeof(cannon)));
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void Kaniman_Shot_gunner_fire_levia_sphere_and_AttackKai_damage_the_player()
+	{
+		GameObject pg = Field(out mazzleflash gun, out player pl);
+		var me = pg.GetComponent<chara>();
+		var boom = Ball<damageball>("prehab/AI/boom", 2);
+		var fc = Ball<firecannonshot>("prehab/AI/firecannon", 0.3f);
+		fc.gameObject.AddComponent<Rigidbody>();
+		fc.boom = boom.gameObject;
+		fc.forspeed = 20;
+		GameObject kani = Spawn("kaniman", new Vector3(0, 0, 8)).transform.parent.gameObject;
+		var ks = kani.AddComponent<kanishot>();
+		ks.fire = fc.gameObject;
+		ks.shotplace = FieldScene.Child("shotplace", kani, new Vector3(0, 1, 1.5f)).transform;
+		Host.Frame();
+		int hp = me.nowhp;
+		kani.SendMessage("Shot");
+		Host.Frames(15);
+		Assert.True(me.nowhp < hp, "kanishot");
+		UnityEngine.Object.Destroy(kani);
+
+		GameObject sol = Spawn("soldier_gunner", new Vector3(0, 0, 8)).transform.parent.gameObject;
+		var sg = sol.AddComponent<sol_gun_unique>();
+		sg.gundamage = 30;
+		sg.firerayplace = FieldScene.Child("muzzle", sol, new Vector3(0, 1.2f, 1));
+		sg.mazzleparticle = sg.firerayplace;
+		sg.firerayplace.AddComponent<ParticleSystem>();
+		sg.soundball = sg.enemyhiteffect = FieldScene.Blank("prehab/effect/hit");
+		Host.Frames(3);
+		hp = me.nowhp;
+		for (int i = 0; i < 20 && me.nowhp == hp; i++) { sol.SendMessage("fire"); Host.Frame(); }
+		Assert.True(me.nowhp < hp, "sol_gun_unique");
+		UnityEngine.Object.Destroy(sol);
+
+		GameObject hae = Spawn("hae", new Vector3(0, 0, 8)).transform.parent.gameObject;
+		var lv = FieldScene.Child("sphere", hae, new Vector3(0, 3, 0)).AddComponent<levia_sphere>();
+		lv.ca = hae.GetComponent<chara>();
+		lv.target = pg;
+		lv.shotcount = 3;
+		lv.shot = Ball<cannon>("prehab/AI/cannon", 0.3f).gameObject;
+		Host.Frames(40); // the knock-backs die down
+		pg.transform.position = Vector3.zero;
+		hp = me.nowhp;
+		Host.Frames(15);
+		Assert.True(me.nowhp < hp, "levia_sphere");
+		UnityEngine.Object.Destroy(lv.gameObject);
+		Host.Frame();
+
+		Host.Frames(40);
+		hae.transform.position = new Vector3(0, 0, 3);
+		pg.transform.position = Vector3.zero;
+		hae.GetComponent<chara>().attackball = Ball<damageball>("prehab/AI/attackball", 1.5f).gameObject;
+		hp = me.nowhp;
+		hae.SendMessage("AttackKai");
+		Host.Frames(3);
+		Assert.True(me.nowhp < hp, "AttackKai");
+		Assert.Empty(Host.Errors);
+	}
 }

@@ -99,6 +99,8 @@ public class superkani : EnemyBase
 		}
 	}
 
+	void OnTriggerEnter(Collider coll){ if(tacklerange.enabled) RedirectedOnTriggerEnter(coll); }//tacklerangeのトリガー
+
 	void RedirectedOnTriggerEnter(Collider coll)
 	{
 		chara cp = coll.gameObject.GetComponent<chara>();
