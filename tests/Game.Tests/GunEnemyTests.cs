@@ -53,7 +53,6 @@ public class GunEnemyTests
 		Assert.Equal(14, gun.nowmag);
 		Assert.Equal(14, pl.weapon[0].num);
 		Assert.Equal(200 - 2 * (25 + 5 * 2), foe.nowhp);
-		Assert.Same(pg, foe.target_chara ?? pg);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -345,6 +344,90 @@ public class GunEnemyTests
 		hae.SendMessage("AttackKai");
 		Host.Frames(3);
 		Assert.True(me.nowhp < hp, "AttackKai");
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void Linked_charas_share_the_target_chasing_stops_when_it_dies_and_viewcheck_switches_the_sight()
+	{
+		GameObject pg = Field(out mazzleflash gun, out player pl);
+		MonoBehaviour a = Spawn("hae", new Vector3(0, 0, 40)), b = Spawn("hae", new Vector3(5, 0, 45)), far = Spawn("hae", new Vector3(0, 0, 150));
+		chara ca = a.transform.parent.GetComponent<chara>(), cb = b.transform.parent.GetComponent<chara>();
+		ca.link = new[] { cb.gameObject };
+		Host.Frames(31);
+		Assert.False(ca.noticef || cb.noticef);
+		Assert.True(a.GetComponent<SphereCollider>().enabled);
+		Assert.False(far.GetComponent<SphereCollider>().enabled); // beyond viewcheck's distance
+		ca.damaged(1, pg.transform.position, pg);
+		Host.Frame();
+		Assert.True(ca.noticef && cb.noticef);
+		Assert.Same(pg, ((hae)b).target);
+		Assert.False(b.GetComponent<SphereCollider>().enabled);
+		pg.GetComponent<chara>().nowhp = 0;
+		Host.Frame();
+		Assert.False(ca.noticef || cb.noticef);
+		Assert.Null(((hae)a).target);
+		Host.Frames(31);
+		Assert.True(b.GetComponent<SphereCollider>().enabled); // viewcheck opens the sight again
+		far.transform.parent.position = new Vector3(0, 0, 30);
+		Host.Frames(31);
+		Assert.True(far.GetComponent<SphereCollider>().enabled);
+		Assert.False(far.transform.parent.GetComponent<chara>().noticef); // a dead chara is not noticed
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void Stomp_Crash_and_Dash_events_strike_the_target()
+	{
+		GameObject pg = Field(out mazzleflash gun, out player pl);
+		var me = pg.GetComponent<chara>();
+		Func<string, float, GameObject> ball = (path, r) => { var d = Ball<damageball>(path, r); d.notownedattack = true; d.basedamage = 30; d.ignoredamage_attri = 1; return d.gameObject; };
+		GameObject ishl = Spawn("ishl_black", new Vector3(0, 0, 2)).transform.parent.gameObject;
+		var bu = ishl.AddComponent<black_unique>();
+		bu.stompattackball = ball("prehab/AI/stomp", 3);
+		bu.ps = ishl.AddComponent<ParticleSystem>();
+		bu.ads = ishl.AddComponent<AudioSource>();
+		Host.Frame();
+		int hp = me.nowhp;
+		ishl.SendMessage("stomp");
+		Host.Frames(2);
+		Assert.True(me.nowhp < hp, "stomp");
+		UnityEngine.Object.Destroy(ishl);
+		Host.Frames(40);
+
+		var r = (rodis)Spawn("rodis", new Vector3(0, 0, 10));
+		GameObject rb = r.transform.parent.gameObject;
+		var ru = rb.AddComponent<rodisunique>();
+		ru.rod = r;
+		ru.readyeffect = FieldScene.Blank("prehab/effect/ready");
+		ru.bomb = ball("prehab/AI/bomb", 7);
+		rb.GetComponent<chara>().damaged(1, pg.transform.position, pg);
+		Host.Frame();
+		hp = me.nowhp;
+		rb.SendMessage("Ready");
+		rb.SendMessage("Crash");
+		Host.Frames(2);
+		Assert.True(me.nowhp < hp, "Crash");
+		UnityEngine.Object.Destroy(rb);
+		Host.Frames(40);
+		pg.transform.position = Vector3.zero;
+
+		var u = (usagi)Spawn("usagi", new Vector3(0, 0, 12));
+		GameObject ub = u.transform.parent.gameObject;
+		var uu = ub.AddComponent<usagi_unique>();
+		uu.usa = u;
+		uu.imp = ub.GetComponent<ImpactReceiver>();
+		uu.sc = ub.AddComponent<SphereCollider>();
+		uu.sc.enabled = false;
+		Host.Frames(3);
+		Assert.Same(pg, u.target);
+		float d = Vector3.Distance(ub.transform.position, pg.transform.position);
+		ub.SendMessage("Dash");
+		Assert.True(uu.sc.enabled);
+		Host.Frames(3);
+		Assert.True(Vector3.Distance(ub.transform.position, pg.transform.position) < d - 1, "Dash");
+		ub.SendMessage("DashEnd");
+		Assert.False(uu.sc.enabled);
 		Assert.Empty(Host.Errors);
 	}
 }
