@@ -132,8 +132,8 @@ public class GunEnemyTests
 		Assert.True(look.x > 0.1f, look.ToString());
 		Assert.True(cam.GetComponent<Camera>().fieldOfView < 40);
 		near.nowhp = 0;
-		Host.Frames(2);
-		Assert.NotSame(near, lo.charadata.Count > 0 ? lo.charadata[lo.minindex] : null);
+		Host.Frames(3);
+		Assert.Same(far, lo.charadata[lo.minindex]); // let go of the dead one, on to the next seen
 		Assert.Empty(Host.Errors);
 	}
 
