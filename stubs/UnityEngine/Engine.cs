@@ -238,10 +238,11 @@ namespace UnityEngine
 		public Color startColor = Color.white;
 		public float startSize = 1, startSpeed = 5, startLifetime = 5, emissionRate = 10, duration = 5, playbackSpeed = 1;
 		public bool loop = true, playOnAwake = true, enableEmission = true;
-		public bool isPlaying { get; private set; }
+		bool playing; float endTime;
+		public bool isPlaying { get { return playing && (loop || Time.time < endTime); } } // a one-shot ends after its duration
 		public bool isStopped { get { return !isPlaying; } }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { playing = true; endTime = Time.time + duration; }
+		public void Stop() { playing = false; }
 		public void Clear() { }
 		public void Emit(int count) { }
 	}
