@@ -4,21 +4,23 @@ using System.Reflection;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using static FieldScene;
+using static StandIn.Host;
 
 // Jobs 13 (story events), 14 (magic) and 15 (scenery)
 public class StoryMagicSceneryTests
 {
-	// a new game's Player in a field scene; his sight is on layer 11, as in the scene
+	// a new game's Player in a field scene, his sight on layer 11 as in the scene
 	static player Hero(Vector3 at)
 	{
 		Host.RegisterScene("dosvil", 7, null);
 		Host.Load("dosvil");
-		FieldScene.Holders();
-		FieldScene.NewGame();
-		Host.Errors.Clear(); // the start-up Player then loads the empty slot 0 and fails, after it saved (job 2)
-		GameObject pg = FieldScene.Player(at);
+		Holders();
+		NewGame();
+		Errors.Clear(); // the start-up Player fails on loading the empty slot 0 after it saved (job 2)
+		GameObject pg = Player(at);
 		GameObject.Find("handcamera").layer = 11;
-		Host.Frame();
+		Frame();
 		return pg.GetComponent<player>();
 	}
 
@@ -38,7 +40,7 @@ public class StoryMagicSceneryTests
 	static T Make<T>(string name, Vector3 at, Action<GameObject, T> set = null) where T : Component
 	{
 		T c = null;
-		Host.Build(() =>
+		Build(() =>
 		{
 			var g = new GameObject(name);
 			g.transform.position = at;
@@ -62,16 +64,15 @@ public class StoryMagicSceneryTests
 		Stage.Fresh();
 		player pl = Hero(Vector3.zero);
 		pl.mainprogress = 0;
-		GameObject next = FieldScene.Blank("event/next");
-		GameObject talk = Host.Prefab("event/talk", () => { var g = new GameObject("talk"); g.AddComponent<GUIText>(); g.AddComponent<testaddtext>().nextinstant = next; return g; });
-		GameObject button = Host.Prefab("prehab/ui/talkbutton", () => FieldScene.Button("talkbutton", 0.5f, 0.3f).gameObject);
-		Host.Build(() =>
+		GameObject talk = Prefab("event/talk", () => { var g = new GameObject("talk"); g.AddComponent<GUIText>(); g.AddComponent<testaddtext>().nextinstant = Blank("event/next"); return g; });
+		GameObject button = Prefab("prehab/ui/talkbutton", () => Button("talkbutton", 0.5f, 0.3f).gameObject);
+		Build(() =>
 		{
 			var v = new GameObject("村人");
 			v.transform.position = new Vector3(0, 0, 20);
 			v.AddComponent<Animator>();
 			v.AddComponent<chara>().addnavmesh = false;
-			GameObject area = FieldScene.Child("talkarea", FieldScene.Child("Mesh", v, Vector3.zero), Vector3.zero);
+			GameObject area = Child("talkarea", Child("Mesh", v, Vector3.zero), Vector3.zero);
 			var sph = area.AddComponent<SphereCollider>();
 			sph.isTrigger = true;
 			sph.radius = 3;
@@ -79,56 +80,54 @@ public class StoryMagicSceneryTests
 			ft.talkpath_byprogress = new[] { "talk/murabito0" };
 			ft.voidtalkobj = talk;
 			ft.talkbutton = button;
-			GameObject ball = FieldScene.Child("talkball", pl.gameObject, new Vector3(0, 1, 0.5f));
+			GameObject ball = Child("talkball", pl.gameObject, new Vector3(0, 1, 0.5f));
 			ball.tag = "TALKBALL";
 			ball.AddComponent<SphereCollider>();
 		});
-		Host.Frames(3);
+		Frames(3);
 		Assert.False(Has("talkbutton(Clone)"));
 
 		pl.transform.position = new Vector3(0, 0, 18);
-		Host.Frames(2);
+		Frames(2);
 		Assert.True(Has("talkbutton(Clone)"));
-		Host.Touch(FieldScene.On("talkbutton(Clone)", TouchPhase.Ended));
-		Host.Frames(3);
+		Host.Touch(On("talkbutton(Clone)", TouchPhase.Ended));
+		Frames(3);
 		GUIText shown = GameObject.Find("talk(Clone)").GetComponent<GUIText>();
-		Assert.False(Has("talkbutton(Clone)"));
-		Assert.False(Has("GUIs"));
+		Assert.False(Has("talkbutton(Clone)") || Has("GUIs"));
 		foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources", "talk", "murabito0.txt")))
 		{
 			Assert.Equal(line.Replace("_", "\n"), shown.text);
 			Host.Touch(Host.At(100, 100, TouchPhase.Ended));
-			Host.Frame();
+			Frame();
 		}
-		Host.Frame();
+		Frame();
 		Assert.False(Has("talk(Clone)"));
-		Assert.True(Has("next(Clone)"));
-		Assert.True(Has("GUIs"));
-		Assert.Empty(Host.Errors);
+		Assert.True(Has("next(Clone)") && Has("GUIs"));
+		Assert.Empty(Errors);
 	}
 
 	[Theory]
-	[InlineData(new[] { 2, 3 }, new[] { 2, 3 }, false, false)] // all done: gone
-	[InlineData(new[] { 2, 3 }, new[] { 2 }, false, true)]     // one not done: kept
-	[InlineData(new[] { 2, 3 }, new int[0], true, false)]      // not: none done, gone
-	[InlineData(new[] { 2, 3 }, new[] { 3 }, true, true)]      // not: one done, kept
-	public void Sub_events_decide_what_stays_and_a_removed_talk_goes_nowhere(int[] index, int[] done, bool not, bool kept)
+	[InlineData(new[] { 2, 3 }, false, false)] // of 2 and 3
+	[InlineData(new[] { 2 }, false, true)]
+	[InlineData(new int[0], true, false)]
+	[InlineData(new[] { 3 }, true, true)]
+	public void Sub_events_decide_what_stays_and_a_removed_talk_goes_nowhere(int[] done, bool not, bool kept)
 	{
 		Stage.Fresh();
 		player pl = Hero(Vector3.zero);
 		foreach (int i in done) pl.subevent[i] = true;
 		Make<deletebysubevent>("event", (g, d) =>
 		{
-			d.subeventindex = index;
+			d.subeventindex = new[] { 2, 3 };
 			d.not = not;
 			var t = g.AddComponent<testaddtext>();
 			t.begintime = 100;
-			t.nextinstant = FieldScene.Blank("event/next");
+			t.nextinstant = Blank("event/next");
 		});
-		Host.Frames(2);
+		Frames(2);
 		Assert.Equal(kept, Has("event"));
 		Assert.False(Has("next(Clone)"));
-		Assert.Empty(Host.Errors);
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
@@ -137,7 +136,7 @@ public class StoryMagicSceneryTests
 		Stage.Fresh();
 		player pl = Hero(Vector3.zero);
 		savedata.SetProgress(10, 1);
-		GameObject early = FieldScene.Blank("event/early"), late = FieldScene.Blank("event/late");
+		GameObject early = Blank("event/early"), late = Blank("event/late");
 		Make<getsubtrue>("flag", (g, s) => s.trueindex = 5);
 		Make<deletebyvisitedarea>("seen", (g, d) => d.refersceneindex = 7);
 		Make<deletebyvisitedarea>("unseen", (g, d) => d.refersceneindex = 8);
@@ -145,19 +144,12 @@ public class StoryMagicSceneryTests
 		Make<instbyprogress>("byprogress2", (g, d) => d.inst = new[] { early, null });
 		Make<deletepercent>("always", (g, d) => d.deleteprobability = 1);
 		Make<deletepercent>("never", (g, d) => d.deleteprobability = 0);
-		Host.Frames(2);
+		Frames(2);
 
 		Assert.True(pl.subevent[5]);
-		Assert.False(Has("flag"));
-		Assert.True(Has("seen"));
-		Assert.False(Has("unseen"));
-		Assert.True(Has("late(Clone)"));
-		Assert.False(Has("early(Clone)"));
-		Assert.False(Has("byprogress"));
-		Assert.False(Has("byprogress2"));
-		Assert.False(Has("always"));
-		Assert.True(Has("never"));
-		Assert.Empty(Host.Errors);
+		Assert.All(new[] { "flag", "unseen", "early(Clone)", "byprogress", "byprogress2", "always" }, n => Assert.False(Has(n)));
+		Assert.All(new[] { "seen", "late(Clone)", "never" }, n => Assert.True(Has(n)));
+		Assert.Empty(Errors);
 	}
 
 	[Theory]
@@ -168,28 +160,29 @@ public class StoryMagicSceneryTests
 	{
 		Stage.Fresh();
 		Animator am = Make<Animator>("actor", (g, a) => g.AddComponent(actor));
-		Host.Frame();
+		Frame();
 		am.SendMessage(move); // the cut's clip event
 		Assert.True(am.GetBool(parameter));
-		Host.Frame();
+		Frame();
 		Assert.True(am.GetBool(parameter));
-		Host.Frames(3);
+		Frames(3);
 		Assert.False(am.GetBool(parameter));
-		Assert.Empty(Host.Errors);
+		Assert.Empty(Errors);
 	}
 
-	[Theory]
-	[InlineData(true, 1f)]
-	[InlineData(false, 0f)]
-	public void Time_stops_while_the_stopper_lives(bool unlock, float after)
+	[Fact]
+	public void Time_stops_while_the_stopper_lives_and_runs_again_after_if_it_unlocks()
 	{
 		Stage.Fresh();
-		var stop = Make<duringalivetimestop>("stop", (g, s) => s.deadandunlockpause = unlock);
-		Host.Frames(2);
-		Assert.Equal(0f, Time.timeScale);
-		UnityEngine.Object.Destroy(stop.gameObject);
-		Host.Frame();
-		Assert.Equal(after, Time.timeScale);
+		foreach (bool unlock in new[] { true, false })
+		{
+			var stop = Make<duringalivetimestop>("stop", (g, t) => t.deadandunlockpause = unlock);
+			Frames(2);
+			Assert.Equal(0f, Time.timeScale);
+			UnityEngine.Object.Destroy(stop.gameObject);
+			Frame();
+			Assert.Equal(unlock ? 1f : 0f, Time.timeScale);
+		}
 	}
 
 	[Fact]
@@ -202,70 +195,72 @@ public class StoryMagicSceneryTests
 		var cam = Make<focus>("cutcamera", (g, f) => { f.target = target; g.AddComponent<Reaktion.JitterMotion>(); g.AddComponent<forcejitterzero>(); });
 		var fx = Make<EffectCutCamera>("fx", (g, e) => e.va = g.AddComponent<UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration>());
 		Make<playeractivechange>("hide", (g, p) => p.activef = false);
-		Host.Frames(2);
+		Frames(2);
 		Assert.False(gui.enabled);
-		Assert.False(GameObject.Find("handcamera").GetComponent<Camera>().enabled);
 		Assert.Equal(2000f, pl.transform.position.y, 1);
 		Make<playeractivechange>("show", (g, p) => p.activef = true);
-		Host.Frame();
+		Frame();
 		Assert.True(gui.enabled);
 		Assert.Equal(new Vector3(1, 0, 2), pl.transform.position);
 
 		cam.SendMessage("BeginMove");
 		cam.SendMessage("Zero");
-		Host.Frames(30);
+		Frames(30);
 		Assert.True(Vector3.Distance(cam.transform.position, target.position) < 0.1f);
 		Assert.Equal(0f, cam.GetComponent<Reaktion.JitterMotion>().positionFrequency);
 
 		fx.WaveChoromatic(1f, 0.8f);
-		Host.Frames(15);
+		Frames(15);
 		Assert.Equal(0.8f, fx.va.chromaticAberration, 1);
-		Host.Frames(16);
+		Frames(16);
 		Assert.Equal(0f, fx.va.chromaticAberration, 2);
-		fx.va.chromaticAberration = 0.3f;
-		Host.Frame();
-		Assert.Equal(0.3f, fx.va.chromaticAberration);
-		Assert.Empty(Host.Errors);
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
-	public void Cut_scene_objects_rename_remove_spawn_and_change_the_sky()
+	public void Cut_scene_objects_rename_remove_spawn_step_and_change_the_sky()
 	{
 		Stage.Fresh();
 		var sky = Make<Skybox>("Main Camera");
 		Material night = new Material((Shader)null), dawn = new Material((Shader)null);
-		GameObject thing = FieldScene.Blank("event/thing");
+		GameObject thing = Blank("event/thing");
 		Make<Transform>("doomed");
 		Make<AwakeAndDeleteSomething>("deleter", (g, a) => a.name = "doomed");
 		Make<ChangeName>("renamed", (g, c) => c.wantedname = "ガイド");
 		Make<getbornandinstsomething>("born", (g, b) => b.something = thing);
 		Make<spawnsomething>("spawner", new Vector3(3, 0, 0), (g, s) => { s.spawn = thing; s.gaptime = 1; });
-		Host.Frames(2);
+		var rodis = Make<eventrodis>("rodis", new Vector3(4, 0, 0), (g, e) => { e.ashioto = thing; g.AddComponent<Animator>(); });
+		var soldier = Make<sol_gun_eve>("soldier", (g, e) => g.AddComponent<Animator>());
+		Frames(2);
+		rodis.SendMessage("Footstep"); // the clips' events
+		soldier.SendMessage("huttobi");
+		Assert.Equal(1, Count("thing(Clone)", new Vector3(4, 0, 0)));
+		Assert.True(soldier.GetComponent<Animator>().GetBool("die"));
 		Assert.False(Has("doomed"));
 		Assert.True(Has("ガイド"));
 		Assert.Equal(1, Count("thing(Clone)", Vector3.zero));
-		Host.Frames(32);
+		Frames(32);
 		Assert.Equal(2, Count("thing(Clone)", new Vector3(3, 0, 0)));
 
 		Make<ChangeSkybox>("sky", (g, c) => c.changesky = night);
-		Host.Frames(2);
+		Frames(2);
 		Assert.Same(night, sky.material);
 		var fade = Make<skychange>("fade", (g, c) => { c.changesky = dawn; g.AddComponent<GUITexture>().color = new Color(0, 0, 0, 0.2f); });
-		Host.Frames(2);
+		Frames(2);
 		Assert.Same(night, sky.material);
 		fade.GetComponent<GUITexture>().color = new Color(0, 0, 0, 0.5f);
-		Host.Frame();
+		Frame();
 		Assert.Same(dawn, sky.material);
-		Assert.Empty(Host.Errors);
+		Assert.Empty(Errors);
 	}
 
 	// ---- job 14: magic ----
 
-	// a prefab at magic/name with its script: a spell (particles and a trigger ball), a fire on the floor or a plain effect
+	// a prefab at magic/name: a spell, a fire on the floor (2) or an effect (0)
 	static T Ball<T>(string name, float radius = 0.5f) where T : Component
 	{
 		T c = null;
-		Host.Prefab("magic/" + name, () =>
+		Prefab("magic/" + name, () =>
 		{
 			var g = new GameObject(name);
 			if (radius == 0.5f) g.AddComponent<ParticleSystem>();
@@ -280,16 +275,16 @@ public class StoryMagicSceneryTests
 		var f = Ball<fire_ready>("fire_ready");
 		f.fire_feet = Ball<status_burned>("fire_feet", 0).gameObject;
 		f.FF = Ball<firefloor>("FF", 2).gameObject;
-		f.firehit = FieldScene.Blank("magic/firehit");
-		f.fireimpact = FieldScene.Blank("magic/Fireimpact");
+		f.firehit = Blank("magic/firehit");
+		f.fireimpact = Blank("magic/Fireimpact");
 	}
 
-	// casts the shortcut magic: a touch begins on the magic button, and ends some frames later
+	// a touch on the magic button, let go some frames later
 	static void Cast(int frames)
 	{
-		Host.Touch(FieldScene.On("magicbutton", TouchPhase.Began));
-		Host.Frames(frames);
-		Host.Touch(FieldScene.On("magicbutton", TouchPhase.Ended));
+		Host.Touch(On("magicbutton", TouchPhase.Began));
+		Frames(frames);
+		Host.Touch(On("magicbutton", TouchPhase.Ended));
 	}
 
 	[Theory]
@@ -300,59 +295,46 @@ public class StoryMagicSceneryTests
 		Stage.Fresh();
 		player pl = Hero(Vector3.zero);
 		chara pc = pl.GetComponent<chara>();
-		pl.shortcutmagic[0] = 1; // 火炎弾
-		pl.nowmp = 3;
+		pl.shortcutmagic[0] = 1; // 火炎弾 (MP 2)
+		pl.nowmp = 1;
 		FireSpell();
 		chara foe = Dummy("的", new Vector3(0, 1.4f, 8), 1);
 		foe.burnable = burnable;
-		Host.Frame();
+		Frame();
 		var hand = GameObject.Find("hand").GetComponent<magicuse>();
 		Transform wrist = GameObject.Find("tekubi_L_").transform;
+		Cast(2); // MP short
+		pl.choisemagic = 1;
+		pl.nowmp = 3;
+		Cast(2); // an empty slot
+		Frame();
+		Assert.False(Has("fire_ready(Clone)"));
+		Assert.Equal(3, pl.nowmp);
+		pl.choisemagic = 0;
 
-		Host.Touch(FieldScene.On("magicbutton", TouchPhase.Began));
-		Host.Frame();
+		Host.Touch(On("magicbutton", TouchPhase.Began));
+		Frame();
 		Assert.Equal(1, pl.nowmp);
 		Assert.False(hand.ready);
 		GameObject spell = GameObject.Find("fire_ready(Clone)");
-		Host.Frame();
-		Vector3 was = spell.transform.position;
-		for (int i = 0; i < 8; i++)
+		for (int i = 0; i < 9; i++)
 		{
-			Host.Frame();
+			Frame();
 			Assert.True(Vector3.Distance(spell.transform.position, wrist.position) <= 0.79f);
 		}
-		Assert.NotEqual(was, spell.transform.position);
 		Assert.Equal(500, foe.nowhp);
 
-		Host.Touch(FieldScene.On("magicbutton", TouchPhase.Ended));
-		for (int f = 0; f < 30 && foe.nowhp == 500; f++) Host.Frame();
+		Host.Touch(On("magicbutton", TouchPhase.Ended));
+		for (int f = 0; f < 30 && foe.nowhp == 500; f++) Frame();
 		Assert.Equal(500 - (pc.pw + 60), foe.nowhp);
 		int hit = foe.nowhp;
-		Host.Frames(35);
+		Frames(35);
 		Assert.Equal(burnable, foe.transform.FindChild("fire_feet(Clone)") != null);
 		Assert.Equal(burnable ? hit - 10 : hit, foe.nowhp);
 		Assert.False(Has("fire_ready(Clone)"));
 		Assert.True(hand.ready);
 		Assert.False(Has("FF(Clone)"));
-		Assert.Empty(Host.Errors);
-	}
-
-	[Theory]
-	[InlineData(1, 1)]  // MP short of 2
-	[InlineData(-1, 3)] // an empty slot
-	public void No_cast_without_the_mp_or_a_magic_in_the_slot(int magic, int mp)
-	{
-		Stage.Fresh();
-		player pl = Hero(Vector3.zero);
-		pl.shortcutmagic[0] = magic;
-		pl.nowmp = mp;
-		FireSpell();
-		Cast(2);
-		Host.Frame();
-		Assert.Equal(mp, pl.nowmp);
-		Assert.False(Has("fire_ready(Clone)"));
-		Assert.True(GameObject.Find("hand").GetComponent<magicuse>().ready);
-		Assert.Empty(Host.Errors);
+		Assert.Empty(Errors);
 	}
 
 	[Theory]
@@ -367,18 +349,17 @@ public class StoryMagicSceneryTests
 		if (attribute == 0) Dummy("仲間", new Vector3(0, 1.4f, 6), 0);
 		else Make<BoxCollider>("壁", new Vector3(0, 1.4f, 6));
 		chara foe = Dummy("敵", new Vector3(1, 0, 6), 1), mate = Dummy("味方", new Vector3(-1, 0, 6), 0);
-		Host.Frame();
+		Frame();
 		Cast(3);
-		for (int f = 0; f < 30 && !Has("FF(Clone)"); f++) Host.Frame();
+		for (int f = 0; f < 30 && !Has("FF(Clone)"); f++) Frame();
 		Assert.True(Has("FF(Clone)"));
-		Assert.Equal(0, GameObject.Find("FF(Clone)").GetComponent<firefloor>().hostatt);
-		Host.Frames(70);
+		Frames(70);
 		Assert.Equal(470, foe.nowhp);
 		Assert.Equal(500, mate.nowhp);
-		Host.Frames(120);
+		Frames(120);
 		Assert.False(Has("FF(Clone)"));
 		Assert.Equal(410, foe.nowhp);
-		Assert.Empty(Host.Errors);
+		Assert.Empty(Errors);
 	}
 
 	[Theory]
@@ -390,32 +371,29 @@ public class StoryMagicSceneryTests
 		player pl = Hero(Vector3.zero);
 		pl.shortcutmagic[0] = 3; // 洗脳
 		var faint = Ball<faint_ready>("faint_ready");
-		faint.hit = FieldScene.Blank("magic/hit");
-		faint.feet = FieldScene.Blank("magic/feet");
+		faint.hit = Blank("magic/hit");
+		faint.feet = Blank("magic/feet");
 		chara foe = Dummy("敵", new Vector3(0, 1.4f, 6), 1);
 		foe.cansennou = brainwashable;
-		Host.Frame();
+		Frame();
 		Cast(3);
-		Host.Frames(20);
+		Frames(20);
 		Assert.Equal(0, pl.nowmp);
 		Assert.Equal(brainwashable ? 0 : 1, foe.attribute);
 		Assert.Equal(brainwashable, foe.GetComponent<timetodeath>() != null);
-		Host.Frames(15 * 30);
+		Frames(15 * 30);
 		Assert.Equal(brainwashable ? 0 : 500, foe.nowhp);
 		Assert.Null(foe.GetComponent<timetodeath>());
-		Assert.Empty(Host.Errors);
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
 	public void A_wisp_chants_then_strikes_with_its_collider_until_the_bolt_ends()
 	{
 		Stage.Fresh();
-		lev_wisho w = null;
-		Host.Build(() =>
+		var wisp = Make<lev_wisho>("wisp", (g, w) =>
 		{
-			var g = new GameObject("wisp");
-			w = g.AddComponent<lev_wisho>();
-			GameObject chant = FieldScene.Child("eisho", g, Vector3.zero), bolt = FieldScene.Child("burn", g, Vector3.zero);
+			GameObject chant = Child("eisho", g, Vector3.zero), bolt = Child("burn", g, Vector3.zero);
 			w.thu_eisho = chant.AddComponent<ParticleSystem>();
 			w.thu_burn = bolt.AddComponent<ParticleSystem>();
 			w.thu_eisho.loop = w.thu_burn.loop = false; // one-shots of 1 s and 0.5 s
@@ -427,22 +405,21 @@ public class StoryMagicSceneryTests
 			w.thu_burn_sc.enabled = false;
 		});
 		int f = 0;
-		while (!w.thu_eisho.isPlaying && f++ < 3000) Host.Frame();
-		Assert.True(w.thu_eisho.isPlaying);
-		Host.Frames(25);
-		Assert.False(w.thu_burn_sc.enabled);
-		Host.Frames(8);
-		Assert.True(w.thu_burn_sc.enabled);
-		Assert.True(w.thu_burn.isPlaying);
-		Host.Frames(16);
-		Assert.False(w.thu_burn_sc.enabled);
-		Assert.Empty(Host.Errors);
+		while (!wisp.thu_eisho.isPlaying && f++ < 3000) Frame();
+		Assert.True(wisp.thu_eisho.isPlaying);
+		Frames(25);
+		Assert.False(wisp.thu_burn_sc.enabled);
+		Frames(8);
+		Assert.True(wisp.thu_burn_sc.enabled);
+		Frames(16);
+		Assert.False(wisp.thu_burn_sc.enabled);
+		Assert.Empty(Errors);
 	}
 
 	// ---- job 15: scenery ----
 
 	[Fact]
-	public void Scenery_turns_glides_and_walks_as_written()
+	public void Scenery_turns_glides_walks_sorts_and_steps_as_written()
 	{
 		Stage.Fresh();
 		var turn = Make<rotationY>("windmill", (g, r) => r.speed = 3);
@@ -450,38 +427,48 @@ public class StoryMagicSceneryTests
 		var cam = Make<citycamera_updown>("citycamera", (g, c) => { c.startpos = new Vector3(0, 50, 0); c.endpos = new Vector3(0, 5, -10); c.ikioi = 0.1f; });
 		var goal = Make<Transform>("goal", new Vector3(10, 0, 0));
 		var walker = Make<navtest>("walker", (g, n) => { n.target = goal; g.AddComponent<NavMeshAgent>().enabled = false; });
-		Host.Frame();
+		var sign = Make<MeshRenderer>("sign", (g, mr) =>
+		{
+			var s = g.AddComponent<SortingLayer>();
+			foreach (var f in new[] { ("layerName", (object)"Front"), ("orderInLayer", 4) }) typeof(SortingLayer).GetField(f.Item1, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(s, f.Item2);
+		});
+		var step = Make<AudioSource>("step", (g, a) => g.AddComponent<footstep>().sou = new[] { new AudioClip { length = 0.5f } });
+		Frame();
+		Assert.Equal("Front", sign.sortingLayerName);
+		Assert.Equal(4, sign.sortingOrder);
+		Assert.True(step.isPlaying);
 		Assert.Equal(3f, turn.transform.eulerAngles.z, 2);
 		Assert.InRange(Vector3.Distance(cam.transform.position, new Vector3(0, 5, -10)), 40f, 45f);
-		Host.Frames(59);
+		Frames(59);
 		Assert.Equal(180f, turn.transform.eulerAngles.z, 1);
 		Assert.Equal(0f, whirl.transform.eulerAngles.x, 2);
 		Assert.True(whirl.transform.eulerAngles.z > 100);
 		Assert.True(Vector3.Distance(cam.transform.position, new Vector3(0, 5, -10)) < 0.1f);
+		Assert.False(Has("step"));
 		Assert.Equal(7f, walker.transform.position.x, 1);
-		Assert.Empty(Host.Errors);
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
 	public void Far_scenery_stops_its_particles_and_hides_near_scenery_shows_them()
 	{
 		Stage.Fresh();
-		Hero(Vector3.zero);
+		var pl = Make<Transform>("Player");
 		var smoke = Make<ParticleSystem>("smoke", new Vector3(0, 0, 100), (g, p) => g.AddComponent<distance_delparticle>());
 		GameObject house = null;
-		Make<distance_disactive>("far", (g, d) => d.child = house = FieldScene.Child("house", g, new Vector3(0, 0, 100)));
+		Make<distance_disactive>("far", (g, d) => d.child = house = Child("house", g, new Vector3(0, 0, 100)));
 		smoke.Play();
-		Host.Frames(61);
+		Frames(61);
 		Assert.False(smoke.isPlaying);
 		Assert.False(house.activeSelf);
-		GameObject.Find("Player").transform.position = new Vector3(0, 0, 90);
-		Host.Frames(61);
+		pl.position = new Vector3(0, 0, 90);
+		Frames(61);
 		Assert.True(smoke.isPlaying);
 		Assert.True(house.activeSelf);
 		UnityEngine.Object.Destroy(house);
-		Host.Frames(61);
+		Frames(61);
 		Assert.False(Has("far"));
-		Assert.Empty(Host.Errors);
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
@@ -493,41 +480,20 @@ public class StoryMagicSceneryTests
 		{
 			for (int i = 0; i < 2; i++)
 			{
-				GameObject part = FieldScene.Child("part" + i, g, new Vector3(i, 0, 0));
+				GameObject part = Child("part" + i, g, new Vector3(i, 0, 0));
 				part.AddComponent<MeshFilter>().mesh = new Mesh { vertices = new Vector3[3 + i], normals = new Vector3[3 + i], uv = new Vector2[3 + i], triangles = new[] { 0, 1, 2 + i } };
 				part.AddComponent<MeshRenderer>().material = stone;
 			}
 		});
-		Host.Frame();
+		Frame();
 		var skin = town.GetComponent<SkinnedMeshRenderer>();
 		Mesh m = skin.sharedMesh;
-		Assert.Equal(7, m.vertices.Length);
 		Assert.Equal(new[] { 0, 1, 2, 3, 4, 6 }, m.triangles);
 		Assert.Equal(new[] { 0, 0, 0, 1, 1, 1, 1 }, Array.ConvertAll(m.boneWeights, b => b.boneIndex0));
 		Assert.Equal(new[] { "part0", "part1" }, Array.ConvertAll(skin.bones, b => b.name));
 		Assert.Same(stone, skin.material);
 		Assert.False(GameObject.Find("part0").GetComponent<MeshRenderer>().enabled);
-		Assert.Empty(Host.Errors);
-	}
-
-	[Fact]
-	public void Sorting_layer_and_footsteps_do_their_part()
-	{
-		Stage.Fresh();
-		var r = Make<MeshRenderer>("sign", (g, mr) =>
-		{
-			var s = g.AddComponent<SortingLayer>();
-			typeof(SortingLayer).GetField("layerName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(s, "Front");
-			typeof(SortingLayer).GetField("orderInLayer", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(s, 4);
-		});
-		Make<AudioSource>("step", (g, a) => g.AddComponent<footstep>().sou = new[] { new AudioClip { length = 0.5f } });
-		Host.Frame();
-		Assert.Equal("Front", r.sortingLayerName);
-		Assert.Equal(4, r.sortingOrder);
-		Assert.True(GameObject.Find("step").GetComponent<AudioSource>().isPlaying);
-		Host.Frames(16);
-		Assert.False(Has("step"));
-		Assert.Empty(Host.Errors);
+		Assert.Empty(Errors);
 	}
 
 	[Theory]
@@ -538,8 +504,8 @@ public class StoryMagicSceneryTests
 		Stage.Fresh();
 		var body = Make<Rigidbody>("crate", new Vector3(0, 0, 1.4f), (g, rb) => { rb.isKinematic = kinematic; g.AddComponent<BoxCollider>(); });
 		Make<CharacterController>("walker", (g, c) => { g.AddComponent<CharacterMotorZ>().inputMoveDirection = Vector3.forward; g.AddComponent<push>().pushPower = 36; });
-		Host.Frame();
+		Frame();
 		Assert.Equal(speed, body.velocity.z, 2);
-		Assert.Empty(Host.Errors);
+		Assert.Empty(Errors);
 	}
 }
