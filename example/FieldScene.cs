@@ -105,6 +105,7 @@ public static class FieldScene
 			GameObject pc = Child("playercamera", pg, new Vector3(0, 1.6f, 0));
 			pc.AddComponent<dashcamera>();
 			GameObject hc = Child("handcamera", pc, Vector3.zero);
+			hc.layer = 11; // the sight, which the game's rays and spells pass over
 			hc.AddComponent<Camera>();
 			hc.AddComponent<asight>().targetfov = 30;
 			var sight = hc.AddComponent<SphereCollider>();

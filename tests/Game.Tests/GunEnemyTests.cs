@@ -14,7 +14,6 @@ public class GunEnemyTests
 		UnityEngine.Random.seed = 5;
 		FieldScene.Holders();
 		FieldScene.NewGame();
-		Host.Errors.Clear(); // the start-up Player also loads the empty slot 0 of a fresh folder (job 2's matter)
 		GameObject pg = FieldScene.Player(Vector3.zero);
 		gun = GameObject.Find("mz").GetComponent<mazzleflash>();
 		pl = pg.GetComponent<player>();

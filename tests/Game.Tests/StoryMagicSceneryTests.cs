@@ -10,16 +10,14 @@ using static StandIn.Host;
 // Jobs 13 (story events), 14 (magic) and 15 (scenery)
 public class StoryMagicSceneryTests
 {
-	// a new game's Player in a field scene, his sight on layer 11 as in the scene
+	// a new game's Player in a field scene
 	static player Hero(Vector3 at)
 	{
 		Host.RegisterScene("dosvil", 7, null);
 		Host.Load("dosvil");
 		Holders();
 		NewGame();
-		Errors.Clear(); // the start-up Player fails on loading the empty slot 0 after it saved (job 2)
 		GameObject pg = Player(at);
-		GameObject.Find("handcamera").layer = 11;
 		Frame();
 		return pg.GetComponent<player>();
 	}
