@@ -84,8 +84,8 @@ public class sunasasori : EnemyBase {
 		} else {
 			if (ca.target_chara != null) {
 				if(Random.Range(0,1f)<0.3f){
-					targ=target.GetComponent<chara>();
 					target = ca.target_chara;
+					targ=target.GetComponent<chara>();
 					noticef = true;
 					sc.enabled = false;
 					am.SetBool ("notice", true);

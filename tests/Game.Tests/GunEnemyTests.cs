@@ -346,6 +346,33 @@ public class GunEnemyTests
 		Assert.Empty(Host.Errors);
 	}
 
+	// an enemy hit by a second foe may turn to it: it must then follow that one's hp, not the first one's
+	[Theory]
+	[InlineData("hae")]
+	[InlineData("sunasasori")]
+	[InlineData("ishl_black")]
+	[InlineData("usagi")]
+	public void An_enemy_that_turns_to_a_new_attacker_stops_chasing_when_that_one_dies(string ai)
+	{
+		GameObject pg = Field(out mazzleflash gun, out player pl);
+		MonoBehaviour m = Spawn(ai, new Vector3(0, 0, 40));
+		chara ca = m.transform.parent.GetComponent<chara>();
+		ca.maxhp = ca.nowhp = 1000;
+		chara foe = null;
+		Host.Build(() => { var g = new GameObject("foe"); g.AddComponent<Animator>(); foe = g.AddComponent<chara>(); foe.attribute = 2; foe.transform.position = new Vector3(0, 0, 60); });
+		Host.Frame();
+		ca.damaged(1, pg.transform.position, pg);
+		Host.Frame();
+		var target = m.GetType().GetField("target");
+		Assert.Same(pg, target.GetValue(m));
+		for (int i = 0; i < 200 && target.GetValue(m) != (object)foe.gameObject; i++) { ca.damaged(1, foe.transform.position, foe.gameObject); Host.Frame(); }
+		Assert.Same(foe.gameObject, target.GetValue(m));
+		foe.nowhp = 0;
+		Host.Frames(2);
+		Assert.False(ca.noticef);
+		Assert.Empty(Host.Errors);
+	}
+
 	[Fact]
 	public void Linked_charas_share_the_target_chasing_stops_when_it_dies_and_viewcheck_switches_the_sight()
 	{

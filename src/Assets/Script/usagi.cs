@@ -100,8 +100,8 @@ public class usagi : EnemyBase
 						}
 			
 				} else if (ca.target_chara != null && Random.Range (0.0f, 1.0f) < 0.3f) {
-						targ = target.GetComponent<chara> ();
 						target = ca.target_chara;
+						targ = target.GetComponent<chara> ();
 						noticef = true;
 
 				}

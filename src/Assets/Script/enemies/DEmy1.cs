@@ -93,8 +93,8 @@ public class hae : EnemyBase {
             if (ca.target_chara != null)
             {
                 if (Random.Range(0f,1f)<0.3f) {
-                    targ = target.GetComponent<chara>();
                 target = ca.target_chara;
+                    targ = target.GetComponent<chara>();
                 noticef = true;
                 }
             }
