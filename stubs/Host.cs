@@ -26,8 +26,6 @@ namespace StandIn
 
 		/// <summary>Exceptions thrown by scripts: logged and the frame goes on, as in Unity.</summary>
 		public static readonly List<Exception> Errors = new List<Exception>();
-		/// <summary>What the scripts wrote with Debug.Log.</summary>
-		public static readonly List<string> Logged = new List<string>();
 
 		internal static IEnumerable<GameObject> Scene { get { return objects.Where(g => !g.destroyed).ToList(); } }
 
@@ -38,10 +36,10 @@ namespace StandIn
 		{
 			foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
 			objects.Clear(); resources.Clear(); scenes.Clear(); doomed.Clear(); pendingAwake.Clear(); touching.Clear();
-			Errors.Clear(); Logged.Clear();
+			Errors.Clear();
 			nextTouches = Input.current = new Touch[0];
 			deferAwake = 0; BuildingAsset = false; PendingLevel = null;
-			Time.timeScale = 1; Time.time = 0; Time.deltaTime = 0; Time.frameCount = 0;
+			Time.timeScale = 1; Time.time = 0; Time.deltaTime = 0;
 			Application.loadedLevelName = ""; Application.loadedLevel = 0;
 			GUI.color = Color.white;
 			PreviewLabs.PlayerPrefs.Forget();
@@ -97,8 +95,6 @@ namespace StandIn
 		{
 			Time.deltaTime = Time.FrameLength * Time.timeScale;
 			Time.time += Time.deltaTime;
-			Time.realtimeSinceStartup += Time.FrameLength;
-			Time.frameCount++;
 			Input.current = nextTouches;
 			nextTouches = new Touch[0];
 

@@ -15,20 +15,15 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float time { get; internal set; }
 		public static float fixedDeltaTime { get { return FrameLength * timeScale; } }
-		public static float unscaledDeltaTime { get { return FrameLength; } }
-		public static float realtimeSinceStartup { get; internal set; }
-		public static int frameCount { get; internal set; }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -38,30 +33,23 @@ namespace UnityEngine
 		public static int touchCount { get { return current.Length; } }
 		public static Touch[] touches { get { return (Touch[])current.Clone(); } }
 		public static Touch GetTouch(int index) { return current[index]; }
-		public static bool multiTouchEnabled = true;
 	}
 
 	public static class Screen
 	{
 		public static int width { get { return 1280; } }
 		public static int height { get { return 720; } }
-		public static bool fullScreen;
-		public static int sleepTimeout;
 	}
 
-	public static class SleepTimeout { public const int NeverSleep = -1; }
 
-	public class GUIElement : Behaviour
-	{
-		public Rect GetScreenRect() { return new Rect(0, 0, 0, 0); }
-	}
+	public class GUIElement : Behaviour { }
 
 	public class GUITexture : GUIElement
 	{
 		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 		public Texture texture;
 		public Rect pixelInset;
-		public new Rect GetScreenRect()
+		public Rect GetScreenRect()
 		{
 			Vector3 p = transform.position, s = transform.localScale;
 			float w = s.x * Screen.width, h = s.y * Screen.height;
@@ -71,9 +59,6 @@ namespace UnityEngine
 		public bool HitTest(Vector3 screenPosition, Camera camera) { return HitTest(screenPosition); }
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum TextAlignment { Left, Center, Right }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
 	public class GUIText : GUIElement
 	{
@@ -82,12 +67,6 @@ namespace UnityEngine
 		public int fontSize;
 		public Font font;
 		public Material material;
-		public Vector2 pixelOffset;
-		public TextAnchor anchor;
-		public TextAlignment alignment;
-		public float lineSpacing = 1;
-		public bool richText = true;
-		public FontStyle fontStyle;
 		public bool HitTest(Vector3 screenPosition) { return false; }
 	}
 
@@ -97,27 +76,19 @@ namespace UnityEngine
 	{
 		public int fontSize;
 		public Font font;
-		public TextAnchor alignment;
-		public FontStyle fontStyle;
-		public bool wordWrap, richText;
 		public GUIStyleState normal = new GUIStyleState();
-		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) { fontSize = other.fontSize; font = other.font; alignment = other.alignment; normal = other.normal; }
 	}
 
 	public class GUIStyleState
 	{
 		public Color textColor = Color.white;
-		public Texture2D background;
 	}
 
 	public class GUISkin : Object
 	{
 		public Font font;
-		public GUIStyle label = new GUIStyle(), box = new GUIStyle(), button = new GUIStyle();
 	}
 
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
 
 	// GUI draws nothing here
 	public static class GUI
@@ -127,9 +98,7 @@ namespace UnityEngine
 		public static int depth;
 		public static void Label(Rect position, string text) { }
 		public static void Label(Rect position, string text, GUIStyle style) { }
-		public static void Box(Rect position, string text) { }
 		public static void DrawTexture(Rect position, Texture image) { }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode mode) { }
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { return scrollPosition; }
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, bool h, bool v) { return scrollPosition; }
 		public static void EndScrollView() { }
@@ -150,40 +119,24 @@ namespace UnityEngine
 		}
 		public static Object Load(string path, Type type) { return Host.LoadResource(path, type); }
 		public static T Load<T>(string path) where T : Object { return (T)Host.LoadResource(path, typeof(T)); }
-		public static void UnloadUnusedAssets() { }
 	}
 
-	public enum RuntimePlatform { Android, IPhonePlayer, WindowsPlayer, OSXPlayer, LinuxPlayer, WindowsEditor, OSXEditor }
 
 	public static class Application
 	{
 		public static string loadedLevelName { get; internal set; } = "";
 		public static int loadedLevel { get; internal set; }
 		public static string persistentDataPath { get; internal set; } = Path.Combine(Path.GetTempPath(), "standin-save");
-		public static int targetFrameRate = 30;
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isLoadingLevel { get { return Host.PendingLevel != null; } }
 		public static void LoadLevel(string name) { Host.PendingLevel = name; }
 		public static void LoadLevel(int index) { Host.PendingLevel = Host.SceneName(index); }
 		public static void Quit() { Host.Quit(); }
 	}
 
-	public static class Debug
-	{
-		public static void Log(object message) { Host.Logged.Add(message?.ToString()); }
-		public static void LogWarning(object message) { Log(message); }
-		public static void LogError(object message) { Log(message); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-	}
 
 	public struct AnimatorStateInfo
 	{
 		internal string state;
 		public bool IsName(string name) { return state == name; }
-		public float normalizedTime { get; internal set; }
 	}
 
 	// keeps its parameters and the state that Play set; plays no clip
@@ -192,27 +145,16 @@ namespace UnityEngine
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		string state = "";
 		public float speed = 1;
-		public bool applyRootMotion;
 		public void SetBool(string name, bool value) { parameters[name] = value; }
 		public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
 		public void SetInteger(string name, int value) { parameters[name] = value; }
-		public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) ? (int)v : 0; }
 		public void SetFloat(string name, float value) { parameters[name] = value; }
 		public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) ? (float)v : 0; }
-		public void SetTrigger(string name) { parameters[name] = true; }
-		public void ResetTrigger(string name) { parameters[name] = false; }
 		public void Play(string stateName) { state = stateName; }
 		public void Play(string stateName, int layer) { state = stateName; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { state = state }; }
 	}
 
-	public class Animation : Behaviour
-	{
-		public bool isPlaying;
-		public bool Play() { isPlaying = true; return true; }
-		public bool Play(string name) { isPlaying = true; return true; }
-		public void Stop() { isPlaying = false; }
-	}
 
 	public class AudioClip : Object
 	{
@@ -222,13 +164,10 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1, pitch = 1;
-		public bool loop, playOnAwake = true, mute;
+		public bool loop;
 		float endTime = -1;
 		public bool isPlaying { get { return endTime >= 0 && (loop || Time.time < endTime); } }
 		public void Play() { endTime = Time.time + (clip == null ? 0 : clip.length); }
-		public void PlayOneShot(AudioClip c) { }
-		public void PlayOneShot(AudioClip c, float volumeScale) { }
 		public void Stop() { endTime = -1; }
 		public void Pause() { endTime = -1; }
 	}
@@ -236,15 +175,13 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public Color startColor = Color.white;
-		public float startSize = 1, startSpeed = 5, startLifetime = 5, emissionRate = 10, duration = 5, playbackSpeed = 1;
-		public bool loop = true, playOnAwake = true, enableEmission = true;
+		public float startSize = 1, duration = 5;
+		public bool loop = true;
 		bool playing; float endTime;
 		public bool isPlaying { get { return playing && (loop || Time.time < endTime); } } // a one-shot ends after its duration
-		public bool isStopped { get { return !isPlaying; } }
 		public void Play() { playing = true; endTime = Time.time + duration; }
 		public void Stop() { playing = false; }
 		public void Clear() { }
-		public void Emit(int count) { }
 	}
 
 	public class Texture : Object
@@ -272,7 +209,6 @@ namespace UnityEngine
 		public void SetColor(string name, Color value) { color = value; }
 		public Color GetColor(string name) { return color; }
 		public void SetFloat(string name, float value) { }
-		public void SetTexture(string name, Texture value) { mainTexture = value; }
 		public Vector2 mainTextureOffset;
 		public void SetTextureOffset(string name, Vector2 offset) { mainTextureOffset = offset; }
 	}
@@ -281,16 +217,11 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public Material material = new Material((Shader)null);
-		public Material sharedMaterial { get { return material; } set { material = value; } }
-		public Material[] materials = new Material[0];
 		public string sortingLayerName = "Default";
 		public int sortingOrder;
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class MeshRenderer : Renderer { }
-	public class LineRenderer : Renderer { }
-	public class TrailRenderer : Renderer { }
 
 	public class SkinnedMeshRenderer : Renderer
 	{
@@ -321,16 +252,8 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000, depth;
-		public Color backgroundColor;
-		public int cullingMask = -1;
+		public float fieldOfView = 60;
 		public static Camera main { get { return Host.Scene.Where(g => g.tag == "MainCamera" && g.activeInHierarchy).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled); } }
-		public Vector3 WorldToScreenPoint(Vector3 p)
-		{
-			Vector3 l = transform.InverseTransformPoint(p);
-			float f = Screen.height / 2f / Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2);
-			return l.z == 0 ? Vector3.zero : new Vector3(Screen.width / 2f + l.x / l.z * f, Screen.height / 2f + l.y / l.z * f, l.z);
-		}
 	}
 
 	public class Skybox : Behaviour
@@ -338,31 +261,14 @@ namespace UnityEngine
 		public Material material;
 	}
 
-	public class Light : Behaviour
-	{
-		public Color color = Color.white;
-		public float intensity = 1, range = 10;
-	}
 
-	public static class RenderSettings
-	{
-		public static Material skybox;
-		public static bool fog;
-		public static Color ambientLight;
-	}
 
 	public static class QualitySettings
 	{
 		public static int level { get; private set; }
 		public static void SetQualityLevel(int index) { level = index; }
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
 	}
 
-	public sealed class Gizmos
-	{
-		public static Color color;
-		public static void DrawWireSphere(Vector3 center, float radius) { }
-	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
@@ -373,9 +279,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public class PropertyAttribute : Attribute { }
 
-	public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
-	public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-	public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
@@ -383,6 +286,4 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ExecuteInEditMode : Attribute { }
 
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
 }

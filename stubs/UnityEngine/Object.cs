@@ -67,7 +67,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-		public bool isStatic;
 
 		public void SetActive(bool value)
 		{
@@ -104,13 +103,10 @@ namespace UnityEngine
 			for (Transform t = transform; t != null; t = t.parent) { T c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
 			return default(T);
 		}
-		public bool CompareTag(string t) { return tag == t; }
 		public void SendMessage(string method) { foreach (var m in GetComponents<MonoBehaviour>()) Host.Send(m, method); }
 		public void SendMessage(string method, object value) { foreach (var m in GetComponents<MonoBehaviour>()) Host.Send(m, method, value); }
 
 		public static GameObject Find(string name) { return Host.Scene.FirstOrDefault(g => g.name == name && g.activeInHierarchy); }
-		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return Host.Scene.Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
 	}
 
@@ -128,7 +124,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
 		public Component[] GetComponentsInChildren(Type t) { return gameObject.GetComponentsInChildren(t); }
 		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-		public bool CompareTag(string t) { return gameObject.tag == t; }
 		public void SendMessage(string method) { gameObject.SendMessage(method); }
 		public void SendMessage(string method, object value) { gameObject.SendMessage(method, value); }
 	}
@@ -150,9 +145,6 @@ namespace UnityEngine
 			MethodInfo m = Host.Message(GetType(), methodName);
 			return Host.StartRoutine(this, (IEnumerator)m.Invoke(this, null), methodName);
 		}
-		public void StopCoroutine(string methodName) { routines.RemoveAll(r => r.method == methodName); }
-		public void StopAllCoroutines() { routines.Clear(); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Coroutine { }
@@ -165,7 +157,7 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class Transform : Component, IEnumerable
+	public sealed class Transform : Component
 	{
 		Transform parentT;
 		internal readonly List<Transform> children = new List<Transform>();
@@ -179,7 +171,6 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			Vector3 pos = position; Quaternion rot = rotation;
@@ -190,8 +181,6 @@ namespace UnityEngine
 		}
 
 		public Transform root { get { return parentT == null ? this : parentT.root; } }
-		public int childCount { get { return children.Count(c => !c.destroyed); } }
-		public Transform GetChild(int i) { return children.Where(c => !c.destroyed).ElementAt(i); }
 		public Transform FindChild(string n) { return Find(n); }
 		public Transform Find(string n)
 		{
@@ -199,7 +188,6 @@ namespace UnityEngine
 			foreach (string part in n.Split('/')) { t = t.children.FirstOrDefault(c => c.name == part && !c.destroyed); if (t == null) return null; }
 			return t;
 		}
-		public IEnumerator GetEnumerator() { return children.Where(c => !c.destroyed).ToList().GetEnumerator(); }
 		internal IEnumerable<Transform> Tree(bool inactive)
 		{
 			if (!inactive && !gameObject.activeInHierarchy) yield break;
@@ -222,19 +210,16 @@ namespace UnityEngine
 		}
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 s = lossyScale, l = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(s.x == 0 ? 0 : l.x / s.x, s.y == 0 ? 0 : l.y / s.y, s.z == 0 ? 0 : l.z / s.z);
 		}
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public void Translate(Vector3 t) { Translate(t, Space.Self); }
 		public void Translate(Vector3 t, Space space) { position += space == Space.Self ? rotation * t : t; }

@@ -45,8 +45,6 @@ namespace UnityEngine
 		internal override float LocalRadius { get { return Math.Max(size.x, Math.Max(size.y, size.z)) / 2; } }
 	}
 
-	public class MeshCollider : Collider { }
-
 	[Flags]
 	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
@@ -68,39 +66,26 @@ namespace UnityEngine
 			velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
 			foreach (Collider c in Host.Colliders().Where(c => c != this && !c.isTrigger && Host.Touching(this, c)))
 				foreach (var m in GetComponents<MonoBehaviour>())
-					Host.Send(m, "OnControllerColliderHit", new ControllerColliderHit { collider = c, moveDirection = motion.normalized, controller = this });
+					Host.Send(m, "OnControllerColliderHit", new ControllerColliderHit { collider = c, moveDirection = motion.normalized });
 			return isGrounded ? CollisionFlags.Below : CollisionFlags.None;
 		}
-		public bool SimpleMove(Vector3 speed) { Move(speed * Time.deltaTime + Vector3.down); return isGrounded; }
 	}
 
 	public class ControllerColliderHit
 	{
 		public Collider collider;
-		public CharacterController controller;
 		public Vector3 moveDirection;
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
-
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity, angularVelocity;
-		public bool isKinematic, useGravity = true;
-		public float mass = 1, drag, angularDrag = 0.05f;
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-		public void AddForce(Vector3 force, ForceMode mode)
-		{
-			if (mode == ForceMode.Force) velocity += force / mass * Time.fixedDeltaTime;
-			else if (mode == ForceMode.Acceleration) velocity += force * Time.fixedDeltaTime;
-			else if (mode == ForceMode.Impulse) velocity += force / mass;
-			else velocity += force;
-		}
+		public Vector3 velocity;
+		public bool isKinematic;
+		public float mass = 1;
+		public void AddForce(Vector3 force) { velocity += force / mass * Time.fixedDeltaTime; }
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public void MovePosition(Vector3 p) { transform.position = p; }
 	}
 
 	public struct RaycastHit
@@ -110,27 +95,12 @@ namespace UnityEngine
 		public Vector3 normal { get; internal set; }
 		public float distance { get; internal set; }
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
-	public struct Ray
-	{
-		public Vector3 origin, direction;
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float d) { return origin + direction * d; }
-	}
 
-	public struct LayerMask
-	{
-		public int value;
-		public static implicit operator int(LayerMask m) { return m.value; }
-		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
-	}
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = ~4;
-		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
 		{
@@ -153,14 +123,6 @@ namespace UnityEngine
 			}
 			return hit.collider != null;
 		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) { return Raycast(origin, direction, out hit, maxDistance, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast(origin, direction, out hit, float.PositiveInfinity); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { RaycastHit h; return Raycast(origin, direction, out h, maxDistance, layerMask); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit h; return Raycast(origin, direction, out h, maxDistance); }
-		public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(origin, direction, out h); }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask) { return Raycast(ray.origin, ray.direction, out hit, maxDistance, layerMask); }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray.origin, ray.direction, out hit, maxDistance); }
-		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray.origin, ray.direction, out hit); }
 	}
 
 	public struct NavMeshHit
@@ -182,14 +144,10 @@ namespace UnityEngine
 
 	public class NavMeshAgent : Behaviour
 	{
-		public float speed = 3.5f, angularSpeed = 120, acceleration = 8, stoppingDistance, radius = 0.5f, height = 2;
-		public bool updatePosition = true, updateRotation = true, autoBraking = true;
+		public float speed = 3.5f;
 		internal bool stopped, going;
 		Vector3 target;
 		public Vector3 destination { get { return target; } set { target = value; going = true; } }
-		public bool hasPath { get { return !stopped && remainingDistance > stoppingDistance; } }
-		public float remainingDistance { get { return Vector3.Distance(transform.position, destination); } }
-		public bool isStopped { get { return stopped; } set { stopped = value; } }
 		public bool SetDestination(Vector3 target) { destination = target; return true; }
 		public void Stop() { stopped = true; }
 		public void Stop(bool stopUpdates) { stopped = true; }
@@ -198,7 +156,7 @@ namespace UnityEngine
 		// called each frame by the stand-in's loop
 		internal void Walk()
 		{
-			if (!isActiveAndEnabled || stopped || !going || !updatePosition) return;
+			if (!isActiveAndEnabled || stopped || !going) return;
 			transform.position = Vector3.MoveTowards(transform.position, target, speed * Time.deltaTime);
 		}
 	}
