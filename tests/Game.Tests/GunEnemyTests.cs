@@ -373,6 +373,29 @@ public class GunEnemyTests
 		Assert.Empty(Host.Errors);
 	}
 
+	// the body's clip events: Dive hides it under the sand with its dust, Fly brings it out
+	[Fact]
+	public void Sunasasori_dives_with_its_dust_and_flies_out()
+	{
+		Field(out mazzleflash gun, out player pl);
+		var s = (sunasasori)Spawn("sunasasori", new Vector3(0, 0, 60));
+		GameObject body = s.transform.parent.gameObject;
+		sunsasori_tityu dust = null;
+		Host.Build(() => { GameObject g = FieldScene.Child("dust", body, Vector3.zero); g.AddComponent<ParticleSystem>(); dust = g.AddComponent<sunsasori_tityu>(); dust.su = s.su; });
+		Host.Frame();
+		body.SendMessage("Dive");
+		Host.Frame();
+		Assert.True(s.su.canmovef && dust.GetComponent<ParticleSystem>().isPlaying);
+		Assert.False(body.GetComponent<CapsuleCollider>().enabled);
+		Assert.Equal(11, body.layer);
+		body.SendMessage("Fly");
+		Host.Frame();
+		Assert.False(s.su.canmovef || dust.GetComponent<ParticleSystem>().isPlaying);
+		Assert.True(body.GetComponent<CapsuleCollider>().enabled);
+		Assert.Equal(0, body.layer);
+		Assert.Empty(Host.Errors);
+	}
+
 	[Fact]
 	public void Linked_charas_share_the_target_chasing_stops_when_it_dies_and_viewcheck_switches_the_sight()
 	{

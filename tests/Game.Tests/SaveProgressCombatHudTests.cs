@@ -429,6 +429,7 @@ public class SaveProgressCombatHudTests
 			FieldScene.Button("default", 0.1f, 0.9f);
 			FieldScene.Button("magicbutton", 0.7f, 0.2f).gameObject.AddComponent<config_movebutton>();
 			FieldScene.Button("mapon", 0.8f, 0.8f).gameObject.AddComponent<config_movebutton>();
+			new GameObject("prevmap").AddComponent<config_prevmap>().referpos = GameObject.Find("mapon").transform;
 		});
 		Host.Frame();
 		for (int s = 0; s <= 5; s++) { Host.Touch(Host.At((0.7f - 0.04f * s) * 1280, (0.2f + 0.04f * s) * 720, s == 0 ? TouchPhase.Began : TouchPhase.Moved)); Host.Frame(); }
@@ -440,6 +441,7 @@ public class SaveProgressCombatHudTests
 		Host.Frame();
 		Near(new Vector3(0.5f, 0.4f, 0), GameObject.Find("magicbutton").transform.position);
 		Near(new Vector3(0.76f, 0.75f, 0), GameObject.Find("mapon").transform.position);
+		Near(new Vector3(0.26f * 18, 0.25f * 10, 0), GameObject.Find("prevmap").transform.localPosition); // the map's preview follows it
 		Host.RegisterScene("title", 0, null);
 		Application.LoadLevel("title");
 		Host.Frame();
