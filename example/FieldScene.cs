@@ -167,7 +167,7 @@ public static class FieldScene
 			ca.dropexp = 25;
 			ca.attackball = Blank("prehab/AI/attackball");
 			GameObject mesh = Child("Mesh", body, Vector3.zero);
-			mesh.layer = 9;
+			mesh.layer = 11; // the sight, which rays and shots pass over
 			var sight = mesh.AddComponent<SphereCollider>();
 			sight.isTrigger = true;
 			sight.radius = 20;

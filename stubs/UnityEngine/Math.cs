@@ -302,8 +302,8 @@ namespace UnityEngine
 		internal static System.Random rng = new System.Random();
 		public static int seed { set { rng = new System.Random(value); } }
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
-		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-		public static float value { get { return (float)rng.NextDouble(); } }
+		public static float Range(float min, float max) { return min + value * (max - min); }
+		public static float value { get { return rng.Next(0, (1 << 24) + 1) / (float)(1 << 24); } } // 0 to 1, both included
 		public static Vector3 insideUnitSphere
 		{
 			get { Vector3 v; do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1); return v; }

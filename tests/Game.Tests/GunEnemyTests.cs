@@ -271,7 +271,6 @@ public class GunEnemyTests
 		body.GetComponent<chara>().damaged(1, Vector3.zero, pg);
 		Host.Frames(2);
 		Assert.Same(pg, h.target);
-		h.GetComponent<SphereCollider>().enabled = false; // hollow holds no sight trigger
 		int hp = me.nowhp;
 		body.SendMessage("shock");
 		Host.Frames(5);
