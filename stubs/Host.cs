@@ -1,5 +1,5 @@
 // Stand-in for Unity's player loop and scene loading, and the small host API that the start and the tests use
-// in Unity's place: run frames, give touches, register scenes, prefabs and assets, point the save folder, clear all.
+// in Unity's place: run frames, give touches, register scenes and prefabs, point the save folder, clear all.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -55,9 +55,6 @@ namespace StandIn
 
 		/// <summary>Registers a scene of the build: Application.LoadLevel(name or index) builds it.</summary>
 		public static void RegisterScene(string name, int index, Action build) { scenes[name] = new KeyValuePair<int, Action>(index, build); }
-
-		/// <summary>Registers an asset (a texture, clip, text...) at a Resources path.</summary>
-		public static void RegisterAsset(string path, Object asset) { resources[path] = asset; }
 
 		/// <summary>Builds a prefab (objects made inside are assets, not in the scene) and registers it at a Resources path.</summary>
 		public static GameObject Prefab(string path, Func<GameObject> build)
@@ -339,12 +336,11 @@ namespace StandIn
 		{
 			internal IEnumerator body;
 			internal float until;
-			internal string method;
 		}
 
-		internal static Coroutine StartRoutine(MonoBehaviour m, IEnumerator body, string method = null)
+		internal static Coroutine StartRoutine(MonoBehaviour m, IEnumerator body)
 		{
-			var r = new Routine { body = body, method = method };
+			var r = new Routine { body = body };
 			m.routines.Add(r);
 			Advance(m, r);
 			return new Coroutine();

@@ -143,7 +143,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName)
 		{
 			MethodInfo m = Host.Message(GetType(), methodName);
-			return Host.StartRoutine(this, (IEnumerator)m.Invoke(this, null), methodName);
+			return Host.StartRoutine(this, (IEnumerator)m.Invoke(this, null));
 		}
 	}
 
