@@ -41,8 +41,6 @@ namespace UnityEngine
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
 			if (go != null) go.transform.root.gameObject.keep = true;
 		}
-		public static T FindObjectOfType<T>() where T : Object { return Host.FindAll(typeof(T)).OfType<T>().FirstOrDefault(); }
-		public static Object FindObjectOfType(Type t) { return Host.FindAll(t).FirstOrDefault(); }
 		public static Object[] FindObjectsOfType(Type t) { return Host.FindAll(t).ToArray(); }
 	}
 
@@ -87,7 +85,7 @@ namespace UnityEngine
 			var c = (Component)Activator.CreateInstance(t, true);
 			Host.SerializedDefaults(c);
 			Attach(c);
-			if (c is MonoBehaviour mb && activeInHierarchy && !asset) Host.Awake(mb);
+			if (c is MonoBehaviour mb) Host.Awake(mb);
 			return c;
 		}
 

@@ -18,7 +18,7 @@ namespace UnityEngine
 		{
 			get { Vector3 s = transform.lossyScale; return LocalRadius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); }
 		}
-		internal bool Live { get { return !destroyed && enabled && gameObject.activeInHierarchy && !gameObject.asset; } }
+		internal bool Live { get { return !destroyed && enabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class SphereCollider : Collider
