@@ -143,9 +143,10 @@ namespace StandIn
 
 		internal static GameObject Placeholder(string path)
 		{
+			bool asset = BuildingAsset;
 			BuildingAsset = true;
 			var g = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
-			BuildingAsset = false;
+			BuildingAsset = asset;
 			resources[path] = g;
 			return g;
 		}

@@ -67,7 +67,6 @@ namespace UnityEngine
 		public int fontSize;
 		public Font font;
 		public Material material;
-		public bool HitTest(Vector3 screenPosition) { return false; }
 	}
 
 	public class Font : Object { }

@@ -62,7 +62,7 @@ public class StoryMagicSceneryTests
 		Stage.Fresh();
 		player pl = Hero(Vector3.zero);
 		pl.mainprogress = 0;
-		GameObject talk = Prefab("event/talk", () => { var g = new GameObject("talk"); g.AddComponent<GUIText>(); g.AddComponent<testaddtext>().nextinstant = Blank("event/next"); return g; });
+		GameObject talk = Prefab("event/talk", () => { GameObject next = Blank("event/next"); var g = new GameObject("talk"); g.AddComponent<GUIText>(); g.AddComponent<testaddtext>().nextinstant = next; return g; });
 		GameObject button = Prefab("prehab/ui/talkbutton", () => Button("talkbutton", 0.5f, 0.3f).gameObject);
 		Build(() =>
 		{
@@ -305,10 +305,13 @@ public class StoryMagicSceneryTests
 		pl.choisemagic = 1;
 		pl.nowmp = 3;
 		Cast(2); // an empty slot
+		pl.choisemagic = 0;
+		Time.timeScale = 0; // the menu is open
+		Cast(2);
+		Time.timeScale = 1;
 		Frame();
 		Assert.False(Has("fire_ready(Clone)"));
 		Assert.Equal(3, pl.nowmp);
-		pl.choisemagic = 0;
 
 		Host.Touch(On("magicbutton", TouchPhase.Began));
 		Frame();
@@ -332,6 +335,11 @@ public class StoryMagicSceneryTests
 		Assert.False(Has("fire_ready(Clone)"));
 		Assert.True(hand.ready);
 		Assert.False(Has("FF(Clone)"));
+		pc.nowhp = 0; // the dead cast nothing
+		pl.nowmp = 3;
+		Cast(2);
+		Assert.False(Has("fire_ready(Clone)"));
+		Assert.Equal(3, pl.nowmp);
 		Assert.Empty(Errors);
 	}
 
@@ -347,6 +355,7 @@ public class StoryMagicSceneryTests
 		if (attribute == 0) Dummy("仲間", new Vector3(0, 1.4f, 6), 0);
 		else Make<BoxCollider>("壁", new Vector3(0, 1.4f, 6));
 		chara foe = Dummy("敵", new Vector3(1, 0, 6), 1), mate = Dummy("味方", new Vector3(-1, 0, 6), 0);
+		foe.gameObject.AddComponent<CharacterController>(); // two colliders, burnt once a second
 		Frame();
 		Cast(3);
 		for (int f = 0; f < 30 && !Has("FF(Clone)"); f++) Frame();

@@ -18,7 +18,7 @@ public class magicuse : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if(ready){
+		if(ready && Time.timeScale>0.001f && pl.GetComponent<chara>().nowhp>0){
 			for(int i=0;i<Input.touchCount;i++){
 				Touch t = Input.GetTouch(i);
 				if(t.phase==TouchPhase.Began && magicbutton.HitTest(t.position)){

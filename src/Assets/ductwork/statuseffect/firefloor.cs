@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 //床の火　hostatt以外の属性のキャラが立っていると毎秒ダメージ、しばらくしたら消える
 public class firefloor : MonoBehaviour {
@@ -8,11 +9,13 @@ public class firefloor : MonoBehaviour {
 	float time = 0;
 	float span = 0;
 	bool hitf = false;
+	List<chara> hit = new List<chara>();//この1秒で焼いたキャラ
 
 	void OnTriggerStay(Collider other){
 		if(hitf){
 			chara ch = other.gameObject.GetComponent<chara>();
-			if(ch!=null && ch.attribute!=hostatt){
+			if(ch!=null && ch.attribute!=hostatt && hit.IndexOf(ch)==-1){
+				hit.Add(ch);
 				ch.damaged(damage,transform.position,null,false);
 			}
 		}
@@ -26,6 +29,7 @@ public class firefloor : MonoBehaviour {
 		if(span>=1f){
 			span = 0;
 			hitf = true;
+			hit.Clear();
 		}
 		if(time>=firetime){
 			Destroy(gameObject);
