@@ -332,6 +332,10 @@ public class player : MonoBehaviour {
 			//消滅アニメーション
 			hancam.transform.localPosition = Vector3.MoveTowards(hancam.transform.localPosition,new Vector3(0,0,0),0.05f);
 		}
+		//討伐・回収の目標数を達成したら仕事完了
+		if(nowquestf && qstkind!=1 && qstdata.targetnum==0){
+			new GameObject("questend").AddComponent<questdatatolog>();
+		}
 
 		//=====================================================================
 		if(!forcity){

@@ -27,6 +27,9 @@ public class DataTests
 		Assert.Equal(0, Stage.Find<questdata_hunt>("ALL_questdata_hunt").data[0].kind);
 		Assert.Equal(2, Stage.Find<questdata_coll>("ALL_questdata_coll").data[0].kind);
 		Assert.Equal(1, Stage.Find<questdata_defend>("ALL_questdata_defend").data[0].kind);
+		// a quest reaches its scene only from progress 2, when the Player leaving is saved
+		foreach (var table in new[] { Stage.Find<questdata_hunt>("ALL_questdata_hunt").data, Stage.Find<questdata_coll>("ALL_questdata_coll").data, Stage.Find<questdata_defend>("ALL_questdata_defend").data })
+			Assert.All(table, q => Assert.True(q.unlockprogress >= 2));
 		Assert.Empty(Host.Errors);
 	}
 

@@ -141,26 +141,37 @@ public class QuestDungeonTests
 	}
 
 	[Theory]
-	[InlineData(0)]
-	[InlineData(1)]
-	[InlineData(2)]
-	public void The_end_of_a_quest_pays_its_reward_marks_it_done_once_in_the_list_of_its_kind_and_failure_is_marked(int kind)
+	[InlineData(0, 1)] // クモ退治: 4 spiders
+	[InlineData(2, 0)] // 薬草集め: 5 herbs
+	[InlineData(1, 0)] // 荷馬車の護衛: the wagon lost is no end
+	public void A_quest_taken_on_the_board_ends_once_its_last_target_falls_pays_and_is_marked_done_and_failure_is_marked(int list, int row)
 	{
 		player pl = Village(2);
 		pl.money = 100;
-		pl.SetQuestData(Quest((short)kind, "x", 0), 1);
-		pl.nowquestf = true;
-		for (int n = 0; n < 2; n++)
+		Board(list);
+		Row(row);
+		QDATAHUNT q = pl.qstdata;
+		int reward = q.reward;
+		for (int left = q.targetnum; left > 0; left--)
 		{
-			Host.Build(() => new GameObject("end").AddComponent<questdatatolog>());
+			Assert.True(pl.nowquestf);
+			if (list == 2)
+				Host.Build(() => { var g = new GameObject(q.targetname); g.AddComponent<SphereCollider>().isTrigger = true; g.AddComponent<gettargetitem>().SE = FieldScene.Blank("prehab/se/getitem"); });
+			else
+			{
+				chara target = FieldScene.Enemy<hae>(q.targetname, new Vector3(0, 0, 100), 10).transform.parent.GetComponent<chara>();
+				Host.Frame();
+				target.damaged(100, Vector3.zero, pl.gameObject);
+			}
 			Host.Frames(2);
 		}
-		Assert.Null(GameObject.Find("end"));
-		Assert.Equal(700, pl.money);
-		Assert.False(pl.nowquestf);
+		Host.Frames(3);
+		bool ends = list != 1;
+		Assert.Equal(!ends, pl.nowquestf);
+		Assert.Equal(ends ? 100 + reward : 100, pl.money);
 		var done = new[] { pl.huntsubdoneindex, pl.defsubdoneindex, pl.collsubdoneindex };
-		for (int k = 0; k < 3; k++) Assert.Equal(k == kind ? new[] { 1 } : new int[0], done[k].ToArray());
-		Assert.Contains("報酬 300G獲得", Logs());
+		for (int k = 0; k < 3; k++) Assert.Equal(k == list && ends ? new[] { row } : new int[0], done[k].ToArray());
+		Assert.Equal(ends, Logs().Contains("仕事 " + q.questname + " 完了") && Logs().Contains("報酬 " + reward + "G獲得"));
 
 		Host.Build(() => new GameObject("failed").AddComponent<sippai>());
 		Host.Frame();
@@ -209,7 +220,7 @@ public class QuestDungeonTests
 		player pl = Village(2);
 		Host.Build(() => FieldScene.Child("sougen", null, new Vector3(0, 0, 30)));
 		pl.SearchTargetArea(9);
-		if (where == "quest") pl.nowquestf = true; else Host.Build(() => new GameObject(where));
+		if (where == "quest") { pl.SetQuestData(Quest(0, "x", 1), 0); pl.nowquestf = true; } else Host.Build(() => new GameObject(where));
 		Host.Build(() =>
 		{
 			FieldScene.Button("arrowback", 0.5f, 0.9f);
