@@ -78,6 +78,7 @@ public static class FieldScene
 			Button("Fire", 0.85f, 0.3f);
 			Button("reload", 0.85f, 0.6f);
 			Button("magicbutton", 0.7f, 0.2f);
+			Button("sight", 0.85f, 0.85f);
 			Button("crosshair", 0.5f, 0.5f);
 			Button("hitcross", 0.5f, 0.5f);
 			var lg = new GameObject("log").AddComponent<log>();
@@ -85,8 +86,8 @@ public static class FieldScene
 			lg.logback = Button("logback", 0.2f, 0.75f, 0.3f, 0.2f).gameObject;
 
 			pg = new GameObject("Player") { tag = "Player" };
-			pg.transform.position = at;
-			pg.AddComponent<CharacterController>().center = Vector3.up;
+			pg.transform.position = at + Vector3.up; // the pivot at its centre, the feet at `at`
+			pg.AddComponent<CharacterController>();
 			pg.AddComponent<CharacterMotorZ>();
 			pg.AddComponent<ImpactReceiver>();
 			pg.AddComponent<AudioSource>();
@@ -102,9 +103,9 @@ public static class FieldScene
 			pl.forfirst_loadslot = loadslot;
 			pl.maxexp = 100;
 
-			GameObject pc = Child("playercamera", pg, new Vector3(0, 1.6f, 0));
+			GameObject pc = Child("playercamera", pg, new Vector3(0, 0.6f, 0));
 			pc.AddComponent<dashcamera>();
-			GameObject hc = Child("handcamera", pc, Vector3.zero);
+			GameObject hc = Child("handcamera", pg, new Vector3(0, 0.6f, 0)); // lockon turns the Player, the camera follows
 			hc.layer = 11; // the sight, which the game's rays and spells pass over
 			hc.AddComponent<Camera>();
 			hc.AddComponent<asight>().targetfov = 30;

@@ -60,8 +60,9 @@ namespace UnityEngine
 		public CollisionFlags Move(Vector3 motion)
 		{
 			Vector3 p = transform.position + motion;
-			isGrounded = p.y <= 0 && motion.y <= 0;
-			if (isGrounded) p.y = 0;
+			float bottom = center.y - height / 2;
+			isGrounded = p.y + bottom <= 0 && motion.y <= 0;
+			if (isGrounded) p.y = -bottom;
 			transform.position = p;
 			velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
 			foreach (Collider c in Host.Colliders().Where(c => c != this && !c.isTrigger && Host.Touching(this, c)))

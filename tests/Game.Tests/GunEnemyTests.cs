@@ -115,7 +115,7 @@ public class GunEnemyTests
 	}
 
 	[Fact]
-	public void Sight_mode_locks_on_the_nearest_live_enemy_and_lets_go_when_it_dies()
+	public void A_touch_on_sight_locks_on_the_nearest_live_enemy_shoots_it_lets_go_when_it_dies_and_a_second_leaves()
 	{
 		Field(out mazzleflash gun, out player pl);
 		chara far = Target(new Vector3(-8, 0, 30));
@@ -123,16 +123,23 @@ public class GunEnemyTests
 		Host.Frames(2);
 		var cam = GameObject.Find("handcamera");
 		var lo = cam.GetComponent<lockon>();
-		cam.GetComponent<asight>().sightmode = true;
+		Host.Touch(FieldScene.On("sight", TouchPhase.Began));
 		Host.Frames(20);
 		Assert.True(lo.alreadylocked);
 		Assert.Same(near, lo.charadata[lo.minindex]);
+		int mag = gun.nowmag, hp = near.nowhp;
+		Host.Frames(12);
+		Assert.True(gun.nowmag < mag);
+		Assert.Equal(hp - (mag - gun.nowmag) * 25, near.nowhp); // turned to it, each locked shot hits
 		Vector3 look = GameObject.Find("playercamera").transform.forward;
 		Assert.True(look.x > 0.1f, look.ToString());
 		Assert.True(cam.GetComponent<Camera>().fieldOfView < 40);
 		near.nowhp = 0;
 		Host.Frames(3);
 		Assert.Same(far, lo.charadata[lo.minindex]); // let go of the dead one, on to the next seen
+		Host.Touch(FieldScene.On("sight", TouchPhase.Began));
+		Host.Frames(2);
+		Assert.False(cam.GetComponent<asight>().sightmode || lo.alreadylocked);
 		Assert.Empty(Host.Errors);
 	}
 

@@ -467,7 +467,7 @@ public class MenuShopTitleTests
 		pl.lastFT = ft;
 		Host.Build(() => { Entrance("city", 10); Entrance("dosvil", -10); Entrance("", 20).whenquest = true; Entrance("", 30).whenFT = true; });
 		Host.Frame();
-		Assert.Equal(new Vector3(x, x == 0 ? 0 : 1, 0), pl.transform.position);
+		Assert.Equal(new Vector3(x, 1, 0), pl.transform.position);
 	}
 
 	[Fact]

@@ -41,7 +41,7 @@ public class SaveProgressCombatHudTests
 			var g = new GameObject(name);
 			g.transform.position = at;
 			g.AddComponent<Animator>();
-			g.AddComponent<CharacterController>();
+			g.AddComponent<CharacterController>().center = Vector3.up;
 			g.AddComponent<ImpactReceiver>();
 			c = g.AddComponent<chara>();
 			c.name = name;

@@ -195,11 +195,11 @@ public class StoryMagicSceneryTests
 		Make<playeractivechange>("hide", (g, p) => p.activef = false);
 		Frames(2);
 		Assert.False(gui.enabled);
-		Assert.Equal(2000f, pl.transform.position.y, 1);
+		Assert.Equal(2001f, pl.transform.position.y, 1);
 		Make<playeractivechange>("show", (g, p) => p.activef = true);
 		Frame();
 		Assert.True(gui.enabled);
-		Assert.Equal(new Vector3(1, 0, 2), pl.transform.position);
+		Assert.Equal(new Vector3(1, 1, 2), pl.transform.position);
 
 		cam.SendMessage("BeginMove");
 		cam.SendMessage("Zero");
@@ -509,7 +509,7 @@ public class StoryMagicSceneryTests
 	public void A_walker_pushes_loose_bodies_but_not_kinematic_ones(bool kinematic, float speed)
 	{
 		Stage.Fresh();
-		var body = Make<Rigidbody>("crate", new Vector3(0, 0, 1.4f), (g, rb) => { rb.isKinematic = kinematic; g.AddComponent<BoxCollider>(); });
+		var body = Make<Rigidbody>("crate", new Vector3(0, 0.5f, 1.4f), (g, rb) => { rb.isKinematic = kinematic; g.AddComponent<BoxCollider>(); });
 		Make<CharacterController>("walker", (g, c) => { g.AddComponent<CharacterMotorZ>().inputMoveDirection = Vector3.forward; g.AddComponent<push>().pushPower = 36; });
 		Frame();
 		Assert.Equal(speed, body.velocity.z, 2);
