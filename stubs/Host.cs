@@ -59,9 +59,10 @@ namespace StandIn
 		/// <summary>Builds a prefab (objects made inside are assets, not in the scene) and registers it at a Resources path.</summary>
 		public static GameObject Prefab(string path, Func<GameObject> build)
 		{
+			bool asset = BuildingAsset;
 			BuildingAsset = true;
 			try { GameObject g = build(); resources[path] = g; return g; }
-			finally { BuildingAsset = false; }
+			finally { BuildingAsset = asset; }
 		}
 
 		/// <summary>Creates objects as a scene load does: their Awake comes once all of them are made.</summary>
@@ -143,12 +144,7 @@ namespace StandIn
 
 		internal static GameObject Placeholder(string path)
 		{
-			bool asset = BuildingAsset;
-			BuildingAsset = true;
-			var g = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
-			BuildingAsset = asset;
-			resources[path] = g;
-			return g;
+			return Prefab(path, () => new GameObject(path.Substring(path.LastIndexOf('/') + 1)));
 		}
 
 		internal static Object LoadResource(string path, Type type)
