@@ -44,6 +44,15 @@ public class QuestDungeonTests
 
 	static string[] Logs() { return Object.FindObjectsOfType(typeof(GUIText)).Cast<GUIText>().Select(t => t.text).ToArray(); }
 
+	// a quest's target item lying at a point, picked up on touching it
+	static void Pickup(string name, Vector3 at)
+	{
+		var g = new GameObject(name);
+		g.transform.position = at;
+		g.AddComponent<SphereCollider>().isTrigger = true;
+		g.AddComponent<gettargetitem>().SE = FieldScene.Blank("prehab/se/getitem");
+	}
+
 	static QDATAHUNT Quest(short kind, string target, int num) { return new QDATAHUNT { kind = kind, questname = "依頼", targetname = target, targetnum = num, reward = 300 }; }
 
 	[Theory]
@@ -121,18 +130,7 @@ public class QuestDungeonTests
 		Assert.Equal(0, pl.qstdata.targetnum);
 
 		pl.SetQuestData(Quest(2, "薬草", 1), 0);
-		gettargetitem herb = null;
-		Host.Build(() =>
-		{
-			for (int i = 0; i < 2; i++)
-			{
-				var g = new GameObject("herb");
-				g.transform.position = new Vector3(0, 0, i == 0 ? 1 : -1);
-				g.AddComponent<SphereCollider>().isTrigger = true;
-				herb = g.AddComponent<gettargetitem>();
-				herb.SE = FieldScene.Blank("prehab/se/getitem");
-			}
-		});
+		Host.Build(() => { Pickup("herb", new Vector3(0, 0, 1)); Pickup("herb", new Vector3(0, 0, -1)); });
 		Host.Frames(2);
 		Assert.Equal(0, pl.qstdata.targetnum);
 		Assert.Null(GameObject.Find("herb"));
@@ -156,7 +154,7 @@ public class QuestDungeonTests
 		{
 			Assert.True(pl.nowquestf);
 			if (list == 2)
-				Host.Build(() => { var g = new GameObject(q.targetname); g.AddComponent<SphereCollider>().isTrigger = true; g.AddComponent<gettargetitem>().SE = FieldScene.Blank("prehab/se/getitem"); });
+				Host.Build(() => Pickup(q.targetname, Vector3.zero));
 			else
 			{
 				chara target = FieldScene.Enemy<hae>(q.targetname, new Vector3(0, 0, 100), 10).transform.parent.GetComponent<chara>();
