@@ -344,6 +344,45 @@ public class StoryMagicSceneryTests
 	}
 
 	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void The_homing_shot_turns_to_the_enemy_off_to_the_side_and_frees_the_hand_when_it_ends(bool enemy)
+	{
+		Stage.Fresh();
+		player pl = Hero(Vector3.zero); // a new game: slot 0 holds ホーミング弾 (MP 1)
+		chara pc = pl.GetComponent<chara>();
+		Ball<homing_ready>("homing");
+		chara foe = enemy ? Dummy("敵", new Vector3(7, 1.4f, 1), 1) : null;
+		if (enemy) foe.df = 10;
+		Frame();
+		var hand = GameObject.Find("hand").GetComponent<magicuse>();
+		var gun = GameObject.Find("mz").GetComponent<mazzleflash>();
+		int mp = pl.nowmp;
+		Cast(3);
+		Assert.Equal(mp - 1, pl.nowmp);
+		Assert.False(hand.ready);
+		if (enemy)
+		{
+			for (int f = 0; f < 30 && foe.nowhp == 500; f++) Frame();
+			Assert.Equal(500 - (pc.pw + 60 - 10), foe.nowhp);
+			Frames(10);
+		}
+		else
+		{
+			Frames(100);
+			Assert.True(Has("homing(Clone)"));
+			Frames(20);
+		}
+		Assert.False(Has("homing(Clone)"));
+		Assert.True(hand.ready);
+		int mag = gun.nowmag;
+		Host.Touch(On("Fire", TouchPhase.Began));
+		Frame();
+		Assert.Equal(mag - 1, gun.nowmag);
+		Assert.Empty(Errors);
+	}
+
+	[Theory]
 	[InlineData(0)] // a friend of the Player's attribute is not hit
 	[InlineData(-1)] // a wall
 	public void A_miss_sets_the_floor_alight_and_it_burns_only_the_other_side(int attribute)
