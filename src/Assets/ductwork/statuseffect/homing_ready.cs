@@ -83,16 +83,16 @@ public class homing_ready : MonoBehaviour {
 			}
 			once = true;
 			
-			//一番近い敵へ向きを変える
-			float mindis = float.MaxValue;
-			foreach(chara c in FindObjectsOfType(typeof(chara))){
-				float dis = Vector3.Distance(c.transform.position, transform.position);
-				if(c.attribute != pc.attribute && c.nowhp > 0 && dis < mindis){
-					mindis = dis;
-					forward = (c.transform.position - transform.position).normalized * forward.magnitude;
-				}
-			}
 			if(!stopf){
+				//一番近い敵へ向きを変える
+				float mindis = float.MaxValue;
+				foreach(chara c in FindObjectsOfType(typeof(chara))){
+					float dis = Vector3.Distance(c.transform.position, transform.position);
+					if(c.attribute != pc.attribute && c.nowhp > 0 && dis < mindis){
+						mindis = dis;
+						forward = (c.transform.position - transform.position).normalized * forward.magnitude;
+					}
+				}
 				transform.position += forward;
 			}
 		}
