@@ -104,7 +104,7 @@ public class trileg : EnemyBase
 	bool KeepSight()
 	{
 		float compdeg=Quaternion.LookRotation(target.transform.position-transform.position).eulerAngles.y;
-		if (compdeg-transform.rotation.eulerAngles.y<4&&compdeg-transform.rotation.eulerAngles.y>-4)
+		if (Mathf.DeltaAngle(transform.rotation.eulerAngles.y,compdeg)<4&&Mathf.DeltaAngle(transform.rotation.eulerAngles.y,compdeg)>-4)
 		{
 			return true;	
 		}
@@ -157,6 +157,7 @@ public class trileg : EnemyBase
             if (ca.target_chara != null && Random.Range(0f, 1f) < 0.3f)
             {
                 target = ca.target_chara;
+                targ = target.GetComponent<chara>();
                 noticef = true;
             }
         }

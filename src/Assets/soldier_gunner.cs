@@ -27,7 +27,7 @@ public class soldier_gunner : MonoBehaviour {
 
 	bool KeepSight(){
 		float directionZ = Quaternion.LookRotation(target.transform.position-transform.position).eulerAngles.y;
-		return directionZ-this.transform.rotation.eulerAngles.y<4 && directionZ-this.transform.rotation.eulerAngles.y>-4;
+		return Mathf.DeltaAngle(this.transform.rotation.eulerAngles.y,directionZ)<4 && Mathf.DeltaAngle(this.transform.rotation.eulerAngles.y,directionZ)>-4;
 	}
 
 	void OnTriggerStay (Collider coll){
@@ -81,6 +81,7 @@ public class soldier_gunner : MonoBehaviour {
 			if (ca.target_chara != null) {
 				if(Random.Range(0,1f)<0.3f){
 					target = ca.target_chara;
+					targ = target.GetComponent<chara> ();
 					noticef = true;
 				}
 			}
@@ -127,6 +128,7 @@ public class soldier_gunner : MonoBehaviour {
 			bool angl=KeepSight();
 			bool dist=CheckDist(70f);
 			if(angl && dist && lastshotpasstime>=nextshottime){
+				lastshotpasstime=0;
 				Vector3 target2 = transform.position;
 				int layer = ~(1 << 9 | 1 << 11);
 				target2.y += 0.8f;

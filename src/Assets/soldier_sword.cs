@@ -22,7 +22,7 @@ public class soldier_sword : MonoBehaviour {
 
 	bool KeepSight(){
 		float directionZ = Quaternion.LookRotation(target.transform.position-transform.position).eulerAngles.y;
-		return directionZ-this.transform.rotation.eulerAngles.y<4 && directionZ-this.transform.rotation.eulerAngles.y>-4;
+		return Mathf.DeltaAngle(this.transform.rotation.eulerAngles.y,directionZ)<4 && Mathf.DeltaAngle(this.transform.rotation.eulerAngles.y,directionZ)>-4;
 	}
 
 	void OnTriggerStay (Collider coll){
@@ -72,6 +72,7 @@ public class soldier_sword : MonoBehaviour {
 			if (ca.target_chara != null) {
 				if(Random.Range(0,1f)<0.3f){
 					target = ca.target_chara;
+					targ = target.GetComponent<chara> ();
 					noticef = true;
 				}
 			}

@@ -63,7 +63,7 @@ public class sunasasori : EnemyBase {
 	
 	bool KeepSight(){
 		float directionZ = Quaternion.LookRotation(target.transform.position-transform.position).eulerAngles.y;
-		return directionZ-this.transform.rotation.eulerAngles.y<4 && directionZ-this.transform.rotation.eulerAngles.y>-4;
+		return Mathf.DeltaAngle(this.transform.rotation.eulerAngles.y,directionZ)<4 && Mathf.DeltaAngle(this.transform.rotation.eulerAngles.y,directionZ)>-4;
 	}
 	
 	void NoticeEnemy(){

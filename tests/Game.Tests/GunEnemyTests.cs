@@ -358,6 +358,10 @@ public class GunEnemyTests
 	[InlineData("sunasasori")]
 	[InlineData("ishl_black")]
 	[InlineData("usagi")]
+	[InlineData("kumo")]
+	[InlineData("rodis")]
+	[InlineData("maeashi")]
+	[InlineData("superkani")]
 	public void An_enemy_that_turns_to_a_new_attacker_stops_chasing_when_that_one_dies(string ai)
 	{
 		GameObject pg = Field(out mazzleflash gun, out player pl);
@@ -376,6 +380,18 @@ public class GunEnemyTests
 		foe.nowhp = 0;
 		Host.Frames(2);
 		Assert.False(ca.noticef);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void Soldier_gunner_shoots_once_per_interval()
+	{
+		Field(out mazzleflash gun, out player pl);
+		var sg = (soldier_gunner)Spawn("soldier_gunner", new Vector3(0, 0, 8));
+		var am = sg.transform.parent.GetComponent<Animator>();
+		int on = 0;
+		for (int i = 0; i < 60; i++) { Host.Frame(); if (am.GetBool("attack")) on++; }
+		Assert.InRange(on, 1, 10); // the first shot's 0.1 s, none more before nextshottime
 		Assert.Empty(Host.Errors);
 	}
 

@@ -28,7 +28,7 @@ public class rodis : MonoBehaviour
 		{
 				float rad = Quaternion.LookRotation (target.transform.position - transform.position).eulerAngles.y;
 		
-				return rad - transform.rotation.eulerAngles.y < 4 && rad - transform.rotation.eulerAngles.y > -4;
+				return Mathf.DeltaAngle(transform.rotation.eulerAngles.y, rad) < 4 && Mathf.DeltaAngle(transform.rotation.eulerAngles.y, rad) > -4;
 
 
 
@@ -55,6 +55,7 @@ public class rodis : MonoBehaviour
 			
 				} else if (ca.target_chara != null && Random.Range (0.0f, 1.0f) < 0.3f) {
 						target = ca.target_chara;
+						targ = target.GetComponent<chara> ();
 						noticef = true;
 
 				}

@@ -74,7 +74,7 @@ public class usagi : EnemyBase
 		{
 				float rad = Quaternion.LookRotation (target.transform.position - transform.position).eulerAngles.y;
 		
-				return rad - transform.rotation.eulerAngles.y < 4 && rad - transform.rotation.eulerAngles.y > -4;
+				return Mathf.DeltaAngle(transform.rotation.eulerAngles.y, rad) < 4 && Mathf.DeltaAngle(transform.rotation.eulerAngles.y, rad) > -4;
 
 
 

@@ -23,7 +23,7 @@ public class kumo : EnemyBase {
 	//そっぽ向いてないかのチェック（斬撃の向き変えた時用）
 	private bool KeepSight(){
 		float rota = Quaternion.LookRotation(target.transform.position-transform.position).eulerAngles.y;
-		return rota-transform.rotation.eulerAngles.y<4 && rota-transform.rotation.eulerAngles.y>-4;
+		return Mathf.DeltaAngle(transform.rotation.eulerAngles.y,rota)<4 && Mathf.DeltaAngle(transform.rotation.eulerAngles.y,rota)>-4;
 	}
 	
 	//気づく処理、仲間が気づくと呼応して気づく
@@ -43,6 +43,7 @@ public class kumo : EnemyBase {
 		}else{//追跡状態の時は目標アルゴリズムの更新を試みる
 	        if(ca.target_chara!=null && Random.Range(0.0f,1.0f)<0.3f){
 				target = ca.target_chara;
+				targ = target.GetComponent<chara>();
 				noticef = true;
 			}
 		}

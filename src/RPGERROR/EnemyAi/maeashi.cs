@@ -113,7 +113,7 @@ public class maeashi : EnemyBase
 	{
 		float x = Quaternion.LookRotation(target.transform.position - transform.position).eulerAngles.y;
 
-		if(x - transform.rotation.eulerAngles.y < 4.0f && x - transform.rotation.eulerAngles.y > -4.0f)
+		if(Mathf.DeltaAngle(transform.rotation.eulerAngles.y, x) < 4.0f && Mathf.DeltaAngle(transform.rotation.eulerAngles.y, x) > -4.0f)
 			return true;
 		return false;
 	}
@@ -121,7 +121,8 @@ public class maeashi : EnemyBase
 	IEnumerator adi()
 	{
 		yield return new WaitForSeconds(0.2f);
-		imp.AddImpact(target.transform.position - transform.parent.position, 300.0f, false);
+		if(target != null)
+			imp.AddImpact(target.transform.position - transform.parent.position, 300.0f, false);
 		am.SetBool("dashattack", false);
 	}
 
@@ -159,6 +160,7 @@ public class maeashi : EnemyBase
 		else if(ca.target_chara != null && (UnityEngine.Random.Range(0.0f, 1.0f) < 0.3f))
 		{
 			target = ca.target_chara;
+			targ = target.GetComponent<chara>();
 			noticef = true;
 		}
 

@@ -83,7 +83,7 @@ public class niku : EnemyBase
 	{
 		float x = Quaternion.LookRotation(target.transform.position - transform.position).eulerAngles.y;
 		
-		if(x - transform.rotation.eulerAngles.y < 4.0f && x - transform.rotation.eulerAngles.y > -4.0f)
+		if(Mathf.DeltaAngle(transform.rotation.eulerAngles.y, x) < 4.0f && Mathf.DeltaAngle(transform.rotation.eulerAngles.y, x) > -4.0f)
 			return true;
 		return false;
 	}

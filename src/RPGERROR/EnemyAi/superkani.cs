@@ -44,7 +44,7 @@ public class superkani : EnemyBase
 	{
 		float x = Quaternion.LookRotation(target.transform.position - transform.position).eulerAngles.y;
 		
-		if(x - transform.rotation.eulerAngles.y < 4.0f && x - transform.rotation.eulerAngles.y > -4.0f)
+		if(Mathf.DeltaAngle(transform.rotation.eulerAngles.y, x) < 4.0f && Mathf.DeltaAngle(transform.rotation.eulerAngles.y, x) > -4.0f)
 			return true;
 		
 		return false;
@@ -145,6 +145,7 @@ public class superkani : EnemyBase
 		else if(ca.target_chara != null && (UnityEngine.Random.Range(0.0f, 1.0f) < 0.3f))
 		{
 			target = ca.target_chara;
+			targ = target.GetComponent<chara>();
 			noticef = true;
 		}
 	}

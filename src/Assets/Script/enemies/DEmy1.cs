@@ -67,7 +67,7 @@ public class hae : EnemyBase {
     }
     bool KeepSight() {
         float angle = Quaternion.LookRotation(target.transform.position - this.transform.position).eulerAngles.y;
-        return angle - this.transform.rotation.eulerAngles.y < 4 && angle - this.transform.rotation.eulerAngles.y > -4;
+        return Mathf.DeltaAngle(this.transform.rotation.eulerAngles.y, angle) < 4 && Mathf.DeltaAngle(this.transform.rotation.eulerAngles.y, angle) > -4;
     }
 	
 	void NoticeEnemy() {

@@ -30,7 +30,7 @@ public class hollow : EnemyBase {
 	}
 	bool KeepSight() {
 		float angle = Quaternion.LookRotation (pretarget - this.transform.position).eulerAngles.y;
-		return angle - this.transform.rotation.eulerAngles.y < 4 && angle - this.transform.rotation.eulerAngles.y > -4;
+		return Mathf.DeltaAngle(this.transform.rotation.eulerAngles.y, angle) < 4 && Mathf.DeltaAngle(this.transform.rotation.eulerAngles.y, angle) > -4;
 	}
 	
 	void NoticeEnemy() {
@@ -49,6 +49,7 @@ public class hollow : EnemyBase {
             {
                 if (Random.Range(0f,1f)<0.3f) {
                 target = ca.target_chara;
+                targ = target.GetComponent<chara>();
                 noticef = true;
                 }
             }

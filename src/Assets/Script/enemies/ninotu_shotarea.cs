@@ -11,7 +11,7 @@ public class uzu : MonoBehaviour {
 	
 	void FixedUpdate () {
         time += Time.deltaTime;
-        this.transform.Rotate (new Vector3 (0, 0, this.transform.rotation.z + degspeed));
+        this.transform.Rotate (new Vector3 (0, 0, degspeed));
 
 
 	}

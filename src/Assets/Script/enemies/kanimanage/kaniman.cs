@@ -66,7 +66,7 @@ public class kaniman : EnemyBase {
     bool KeepSight()
     {
         float angle = Quaternion.LookRotation(target.transform.position - this.transform.position).eulerAngles.y;
-        return angle - this.transform.rotation.eulerAngles.y < 4 && angle - this.transform.rotation.eulerAngles.y > -4;
+        return Mathf.DeltaAngle(this.transform.rotation.eulerAngles.y, angle) < 4 && Mathf.DeltaAngle(this.transform.rotation.eulerAngles.y, angle) > -4;
     }
 
     void NoticeEnemy()
@@ -96,6 +96,7 @@ public class kaniman : EnemyBase {
                 if (Random.Range(0f, 1f) < 0.3f)
                 {
                     target = ca.target_chara;
+                    targ = target.GetComponent<chara>();
                     noticef = true;
                 }
             }
