@@ -330,8 +330,11 @@ public class SaveProgressCombatHudTests
 		if (who.Contains("2 levels")) enemy.lv = 3;
 		chara hit = who.Contains("player") ? pc : enemy;
 		pc.movef = who.StartsWith("moving");
+		float from = Vector3.Distance(hit.transform.position, Vector3.forward);
 		hit.damaged(damage, Vector3.forward, hit == pc ? enemy.gameObject : pc.gameObject);
 		Assert.Equal(lost, hit.maxhp - hit.nowhp);
+		Host.Frames(15);
+		Assert.True(Vector3.Distance(hit.transform.position, Vector3.forward) > from + 0.2f); // knocked back from the blow
 		Assert.Empty(Host.Errors);
 	}
 

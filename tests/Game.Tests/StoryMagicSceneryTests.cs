@@ -404,7 +404,7 @@ public class StoryMagicSceneryTests
 		Assert.Equal(500, mate.nowhp);
 		Frames(120);
 		Assert.False(Has("FF(Clone)"));
-		Assert.Equal(410, foe.nowhp);
+		Assert.Equal(425, foe.nowhp); // knocked back a little by each burn, out of the fire after the fifth
 		Assert.Empty(Errors);
 	}
 

@@ -298,6 +298,7 @@ public class chara : MonoBehaviour {
 			}
 			damagepos.y = transform.position.y;
 			backvec = transform.position - damagepos;
+			backcount = 0;
 			if(nowhp<=0){
 				CapsuleCollider cc = GetComponent<CapsuleCollider>();
 				if(cc!=null){
