@@ -402,6 +402,8 @@ public class StoryMagicSceneryTests
 		Frames(70);
 		Assert.Equal(470, foe.nowhp);
 		Assert.Equal(500, mate.nowhp);
+		for (int f = 0; f < 30; f++) { Frame(); Time.timeScale = 0; Frame(); Time.timeScale = 1; } // each physics step followed by a frame with none (time stopped), as when frames outrun physics
+		Assert.Equal(455, foe.nowhp);
 		Frames(120);
 		Assert.False(Has("FF(Clone)"));
 		Assert.Equal(425, foe.nowhp); // knocked back a little by each burn, out of the fire after the fifth

@@ -21,8 +21,8 @@ public class firefloor : MonoBehaviour {
 		}
 	}
 	
-	// Update is called once per frame
-	void Update () {
+	// 物理と同じ刻みで数える（OnTriggerStayの前に毎秒の窓を開け、次の刻みで閉じる）
+	void FixedUpdate () {
 		hitf = false;
 		time += Time.deltaTime;
 		span += Time.deltaTime;
