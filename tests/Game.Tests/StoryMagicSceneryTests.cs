@@ -109,7 +109,9 @@ public class StoryMagicSceneryTests
 	[InlineData(new[] { 2 }, false, true)]
 	[InlineData(new int[0], true, false)]
 	[InlineData(new[] { 3 }, true, true)]
-	public void Sub_events_decide_what_stays_and_a_removed_talk_goes_nowhere(int[] done, bool not, bool kept)
+	[InlineData(new[] { 3 }, false, false, true)] // OR: of 2 or 3
+	[InlineData(new int[0], false, true, true)]
+	public void Sub_events_decide_what_stays_and_a_removed_talk_goes_nowhere(int[] done, bool not, bool kept, bool or = false)
 	{
 		Stage.Fresh();
 		player pl = Hero(Vector3.zero);
@@ -118,6 +120,7 @@ public class StoryMagicSceneryTests
 		{
 			d.subeventindex = new[] { 2, 3 };
 			d.not = not;
+			d.OR = or;
 			var t = g.AddComponent<testaddtext>();
 			t.begintime = 100;
 			t.nextinstant = Blank("event/next");

@@ -26,7 +26,7 @@ public class deletebysubevent : MonoBehaviour {
 
 				if(pl.subevent[subeventindex[i]]==!not){
 					
-					if(!OR){
+					if(OR){
 						killf=true;
 					}
 
@@ -38,7 +38,7 @@ public class deletebysubevent : MonoBehaviour {
 				
 			}
 			
-			if(!tassei){
+			if(!tassei||killf){
 				
 				testaddtext l=GetComponent<testaddtext>();
 				if(l!=null){
