@@ -349,7 +349,7 @@ public class mazzleflash : MonoBehaviour {
 					}
 				}
 				if(!gunbl && gbc!=0){
-					handcamera.transform.Translate(Vector3.forward*tembackpow);
+					handcamera.transform.Translate(Vector3.back*tembackpow);
 					gbc --;
 				}
 		}

@@ -38,6 +38,8 @@ public class GunEnemyTests
 	{
 		GameObject pg = Field(out mazzleflash gun, out player pl);
 		gun.changeddamagebylv = 5;
+		gun.backpower = 0.05f;
+		gun.gunblcount = 3;
 		gun.enabled = false;
 		Host.Frame();
 		pl.weapon[0].dataindex = 2; // ライフル: 重弾
@@ -52,6 +54,8 @@ public class GunEnemyTests
 		Assert.Equal(14, gun.nowmag);
 		Assert.Equal(14, pl.weapon[0].num);
 		Assert.Equal(200 - 2 * (25 + 5 * 2), foe.nowhp);
+		Host.Frames(10);
+		Assert.True((GameObject.Find("handcamera").transform.localPosition - new Vector3(0, 0.6f, 0)).magnitude < 1e-4f); // the recoil unwound
 		Assert.Empty(Host.Errors);
 	}
 
