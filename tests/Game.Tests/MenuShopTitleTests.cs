@@ -314,15 +314,22 @@ public class MenuShopTitleTests
 		return Host.Prefab("title/" + name, () => { var g = Button(name, x, y, 0.2f, 0.1f).gameObject; g.AddComponent<AudioSource>(); add(g); return g; });
 	}
 
-	static void TitleScenes()
+	static void TitleScenes(bool touchLast = false)
 	{
 		GameObject ng2 = Pane("newgame2", 0.3f, 0.4f, g => g.AddComponent<newgame2>().inst = Blank("title/tonew"));
 		GameObject lg1 = Pane("loadgame2", 0.3f, 0.25f, g => g.AddComponent<loadgame1>().inst = Blank("title/toload"));
 		GameObject ng = Pane("newgame", -0.2f, 0.4f, g => g.AddComponent<newgame>().newgame2 = ng2);
 		GameObject lg = Pane("loadgame", -0.2f, 0.25f, g => g.AddComponent<loadgame>().loadgame2 = lg1);
 		Host.RegisterScene("logo", 0, () => Button("logo", 0.5f, 0.5f).gameObject.AddComponent<logo>().scene = "title");
+		System.Action fades = () =>
+		{
+			Button("black", 0.5f, 0.5f, 1, 1).gameObject.AddComponent<baclkfade>();
+			Button("jpdese", 0.5f, 0.7f).gameObject.AddComponent<fadeinout>();
+			Button("deserted2", 0.5f, 0.6f).gameObject.AddComponent<fadeinout2>();
+		};
 		Host.RegisterScene("title", 1, () =>
 		{
+			if (touchLast) fades(); // updated before the touch's fade, they see its end a frame later
 			GameObject t = Button("touch", 0.5f, 0.1f).gameObject;
 			t.AddComponent<AudioSource>();
 			var f = t.AddComponent<fadeinout3>();
@@ -332,9 +339,7 @@ public class MenuShopTitleTests
 			f.speed = Blank("title/speed");
 			f.newgame = ng;
 			f.loadgame = lg;
-			Button("black", 0.5f, 0.5f, 1, 1).gameObject.AddComponent<baclkfade>();
-			Button("jpdese", 0.5f, 0.7f).gameObject.AddComponent<fadeinout>();
-			Button("deserted2", 0.5f, 0.6f).gameObject.AddComponent<fadeinout2>();
+			if (!touchLast) fades();
 		});
 	}
 
@@ -349,6 +354,7 @@ public class MenuShopTitleTests
 		Host.Frames(90);
 		Assert.Null(GameObject.Find("touch"));
 		Assert.Null(GameObject.Find("jpdese"));
+		Assert.Null(GameObject.Find("deserted2"));
 		Assert.NotNull(GameObject.Find("config(Clone)"));
 	}
 
@@ -394,7 +400,7 @@ public class MenuShopTitleTests
 	public void Load_game_goes_on_and_new_game_stops()
 	{
 		Stage.Fresh();
-		TitleScenes();
+		TitleScenes(true);
 		Host.Load("title");
 		TitleMenu();
 		Tap("loadgame(Clone)", Ended);

@@ -7,7 +7,7 @@ public class fadeinout : MonoBehaviour {
 	public GUITexture tex;
 	public float alpha;
 	private GameObject black;
-	private GameObject end;
+	private fadeinout3 end;
 
 	// Use this for initialization
 	void Start () {
@@ -15,13 +15,13 @@ public class fadeinout : MonoBehaviour {
 		tex = this.gameObject.GetComponent<GUITexture>();
 		tex.color =  new Color(0.5f , 0.5f , 0.5f , alpha); 
 		black = GameObject.Find("black");
-		end = GameObject.Find("touch");
+		end = GameObject.Find("touch").GetComponent<fadeinout3>();
 	}
 	
 	// Update is called once per frame
 	void Update () {
 	
-		if(black.GetComponent<baclkfade>().ready&&!end.GetComponent<fadeinout3>().end){
+		if(black.GetComponent<baclkfade>().ready&&!end.end){
 			if(alpha < 0.5){
 			alpha += 0.01f;
 		}
@@ -34,7 +34,7 @@ public class fadeinout : MonoBehaviour {
 
 		}
 
-		if(end.GetComponent<fadeinout3>().end){
+		if(end.end){
 			alpha -= 0.01f;
 
 			if(alpha <= 0){

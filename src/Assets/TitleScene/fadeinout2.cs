@@ -6,22 +6,22 @@ public class fadeinout2 : MonoBehaviour {
 	public bool ready;
 	public GUITexture tex;
 	public float alpha;
-	private GameObject black;
-	private GameObject end;
+	private fadeinout black;
+	private fadeinout3 end;
 
 	// Use this for initialization
 	void Start () {
 
 		tex = this.gameObject.GetComponent<GUITexture>();
 		tex.color =  new Color(0.5f , 0.5f , 0.5f , alpha); 
-		black = GameObject.Find("jpdese");
-		end = GameObject.Find("touch");
+		black = GameObject.Find("jpdese").GetComponent<fadeinout>();
+		end = GameObject.Find("touch").GetComponent<fadeinout3>();
 	}
 	
 	// Update is called once per frame
 	void Update () {
 	
-		if(black.GetComponent<fadeinout>().ready&&!end.GetComponent<fadeinout3>().end){
+		if(black.ready&&!end.end){
 			if(alpha < 0.5){
 			alpha += 0.01f;
 		}
@@ -32,7 +32,7 @@ public class fadeinout2 : MonoBehaviour {
 
 		}
 
-		if(end.GetComponent<fadeinout3>().end){
+		if(end.end){
 			alpha -= 0.01f;
 
 			if(alpha <= 0){
