@@ -391,7 +391,7 @@ public class chara : MonoBehaviour {
 		    //二回に一度行う処理　前回の位置と現在位置の距離の二乗が0.05より大きいなら移動フラグをtrue
 		    if(twice % 2 == 0){
 			    prepos.y = 0;
-			    float curpos = prepos.sqrMagnitude-(transform.position.x*transform.position.x+transform.position.z*transform.position.z);
+			    float curpos = (prepos-new Vector3(transform.position.x,0,transform.position.z)).sqrMagnitude;
 			    if(curpos > 0.05f || curpos<-0.05f){
 				    movef = true;
 			    }else{
@@ -419,7 +419,7 @@ public class chara : MonoBehaviour {
 		    //二回に一度行う処理　前回の位置と現在位置の距離の二乗が0.05より大きいなら移動フラグをtrue
 		    if(twice % 2 == 0){
 			    prepos.y = 0;
-			    float curpos = prepos.sqrMagnitude-(transform.position.x*transform.position.x+transform.position.z*transform.position.z);
+			    float curpos = (prepos-new Vector3(transform.position.x,0,transform.position.z)).sqrMagnitude;
 			    if(curpos > 0.05f || curpos<-0.05f){
 				    movef = true;
 			    }else{
