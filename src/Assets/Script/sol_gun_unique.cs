@@ -42,7 +42,7 @@ public class sol_gun_unique : MonoBehaviour
 					
 			sol.target.GetComponent<chara>().damaged (ca.pw+gundamage, transform.position, gameObject,true);
 			
-			sol.target.GetComponent<ImpactReceiver>().AddImpact(sol.target.gameObject.transform.position-transform.position,ca.pw+gundamage*4.7f,false);
+			sol.target.GetComponent<ImpactReceiver>().AddImpact(sol.target.gameObject.transform.position-transform.position,(ca.pw+gundamage)*4.7f,false);
 			
 		}}
 	}

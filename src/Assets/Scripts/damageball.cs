@@ -62,7 +62,7 @@ public class damageball : MonoBehaviour {
 			    if(notownedattack==true || (ca!=null&&plcar.attribute != ca.attribute)){
 				    if(notownedattack==false){
 				        plcar.damaged(ca.pw+basedamage,ca.transform.position,ca.gameObject,true);
-						other.gameObject.GetComponent<ImpactReceiver>().AddImpact(other.gameObject.transform.position - ca.transform.position, ca.pw+basedamage*flyrate);
+						other.gameObject.GetComponent<ImpactReceiver>().AddImpact(other.gameObject.transform.position - ca.transform.position, (ca.pw+basedamage)*flyrate);
 						if(hitef!=null){
 						    Instantiate(hitef,transform.position,Quaternion.identity);
 						}
