@@ -134,7 +134,7 @@ public class mazzleflash : MonoBehaviour {
 
 	            	hitcr.color = new Color(hitcr.color.r , hitcr.color.g , hitcr.color.b , 1f);
 
-	                GameObject hiteffect = Instantiate(enemyhit , hitobj.point ,Quaternion.FromToRotation(hitobj.transform.gameObject.transform.position , transform.position)) as GameObject;
+	                GameObject hiteffect = Instantiate(enemyhit , hitobj.point ,Quaternion.LookRotation(transform.position - hitobj.transform.gameObject.transform.position)) as GameObject;
 	                hiteffect.layer = 0;
 	                GameObject hitback = Instantiate(backgroundhiteffect , hitobj.point , Quaternion.identity) as GameObject;
 	                hitback.layer = 0;

@@ -38,7 +38,7 @@ public class sol_gun_unique : MonoBehaviour
 			ueeue.y=ueeue.y+0.8f;
 		if (Physics.Raycast (firerayplace.transform.position, sol.target.transform.position-(ueeue+transform.forward), out hitobj,50f,mask)) {
 			if(hitobj.transform.gameObject.GetComponent<chara>()!=null && Random.Range(0.0f,1.0f)>=0.5f){
-					Instantiate(enemyhiteffect,hitobj.point,Quaternion.FromToRotation(hitobj.transform.gameObject.transform.position,transform.position));
+					Instantiate(enemyhiteffect,hitobj.point,Quaternion.LookRotation(transform.position-hitobj.transform.gameObject.transform.position));
 					
 			sol.target.GetComponent<chara>().damaged (ca.pw+gundamage, transform.position, gameObject,true);
 			
