@@ -54,7 +54,7 @@ public class lockon : MonoBehaviour
 						else
 						{
 							BoxCollider box=hitobj.transform.gameObject.GetComponent<BoxCollider>();
-							heightdata.Add(new Vector3(0, box.size.y*hitobj.transform.gameObject.transform.localScale.x / 2, 0));
+							heightdata.Add(new Vector3(0, box!=null ? box.size.y*hitobj.transform.gameObject.transform.localScale.x / 2 : 0, 0));
 						}
 						data.Add(hitobj.transform.gameObject.transform);
                         charadata.Add(c);
