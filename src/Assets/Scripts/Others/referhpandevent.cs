@@ -4,7 +4,7 @@ public class referhpandevent : MonoBehaviour {
 
     private chara ca;
     public float percent = 0.5f;
-    private GameObject inst;
+    public GameObject inst;
     public string nextscene;
 
 	// Use this for initialization
