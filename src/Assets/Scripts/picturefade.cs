@@ -63,6 +63,7 @@ public class picturefade : MonoBehaviour {
 					if(middlef == true && middlenextscene != string.Empty)
 					{
 						GameObject.Find("ALL_loadlevel").GetComponent<loadstage>().LoadLevel(middlenextscene, true);
+						middlenextscene = string.Empty;
 					}
 					if(neverendf == false)
 					{
@@ -105,6 +106,11 @@ public class picturefade : MonoBehaviour {
 					{
 						Instantiate(middleinstant);
 						midinstf = true;
+					}
+					if(middlef == true && middlenextscene != string.Empty)
+					{
+						GameObject.Find("ALL_loadlevel").GetComponent<loadstage>().LoadLevel(middlenextscene, true);
+						middlenextscene = string.Empty;
 					}
 					if(neverendf == false)
 					{
