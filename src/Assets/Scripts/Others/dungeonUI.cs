@@ -101,7 +101,7 @@ public class dungeonUI : MonoBehaviour {
                 {
                     if (nowchoise != i)
                     {
-                        if (nowchoise != -1)
+                        if (nowchoise != -1 && level[i] <= ca.lv)
                         {
                             diffi[nowchoise].texture = notchoise;
                             diffit[nowchoise].color = new Color(1, 1, 1);
