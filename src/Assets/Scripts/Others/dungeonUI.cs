@@ -136,7 +136,7 @@ public class dungeonUI : MonoBehaviour {
                         nowchoise = -1;
                     }
                 }
-                if (nowchoise != -1)
+                if (nowchoise != -1 && i == 2)//決定ボタンはループの最後に一度だけ
                 {
                     if (gogogo.HitTest(t.position) && t.phase == TouchPhase.Ended)
                     {
