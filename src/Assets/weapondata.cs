@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class WDATA{
 	public WDATA(string nn,string dd,string ss,string mm,string rr,string ddu,string ssu,string mmu,string rru,	//基礎数値
@@ -9,14 +10,14 @@ public class WDATA{
 		this.sozai = new int[4];
 		this.cost = int.Parse(nn);
 		this.damage = int.Parse(dd);
-		this.speed = float.Parse (ss);
+		this.speed = float.Parse (ss, CultureInfo.InvariantCulture);
 		this.magcapa = int.Parse (mm);
-		this.reloadtime = float.Parse (rr);
+		this.reloadtime = float.Parse (rr, CultureInfo.InvariantCulture);
 
 		this.damageu = int.Parse(ddu);
-		this.speedu = float.Parse (ssu);
+		this.speedu = float.Parse (ssu, CultureInfo.InvariantCulture);
 		this.magcapau = int.Parse (mmu);
-		this.reloadtimeu = float.Parse (rru);//多すぎ
+		this.reloadtimeu = float.Parse (rru, CultureInfo.InvariantCulture);//多すぎ
 
 		this.prefabpath = prefabpath;
 		this.name = name;
