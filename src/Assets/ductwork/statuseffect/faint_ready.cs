@@ -95,7 +95,7 @@ public class faint_ready : MonoBehaviour {
 			once = true;
 			
 			if(!stopf){
-				transform.position += forward;
+				transform.position += forward*30*Time.deltaTime;
 			}
 		}
 	}

@@ -97,7 +97,7 @@ public class fire_ready : MonoBehaviour {
 			once = true;
 			
 			if(!stopf){
-				transform.position += forward;
+				transform.position += forward*30*Time.deltaTime;
 			}
 		}
 	}

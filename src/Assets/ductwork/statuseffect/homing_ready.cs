@@ -93,7 +93,7 @@ public class homing_ready : MonoBehaviour {
 						forward = (c.transform.position - transform.position).normalized * forward.magnitude;
 					}
 				}
-				transform.position += forward;
+				transform.position += forward*30*Time.deltaTime;
 			}
 		}
 	}
