@@ -109,7 +109,9 @@ public class StoryMagicSceneryTests
 	[InlineData(new[] { 2 }, false, true)]
 	[InlineData(new int[0], true, false)]
 	[InlineData(new[] { 3 }, true, true)]
-	public void Sub_events_decide_what_stays_and_a_removed_talk_goes_nowhere(int[] done, bool not, bool kept)
+	[InlineData(new[] { 3 }, false, false, true)] // OR: of 2 or 3
+	[InlineData(new int[0], false, true, true)]
+	public void Sub_events_decide_what_stays_and_a_removed_talk_goes_nowhere(int[] done, bool not, bool kept, bool or = false)
 	{
 		Stage.Fresh();
 		player pl = Hero(Vector3.zero);
@@ -118,6 +120,7 @@ public class StoryMagicSceneryTests
 		{
 			d.subeventindex = new[] { 2, 3 };
 			d.not = not;
+			d.OR = or;
 			var t = g.AddComponent<testaddtext>();
 			t.begintime = 100;
 			t.nextinstant = Blank("event/next");
@@ -402,9 +405,11 @@ public class StoryMagicSceneryTests
 		Frames(70);
 		Assert.Equal(470, foe.nowhp);
 		Assert.Equal(500, mate.nowhp);
+		for (int f = 0; f < 30; f++) { Frame(); Time.timeScale = 0; Frame(); Time.timeScale = 1; } // each physics step followed by a frame with none (time stopped), as when frames outrun physics
+		Assert.Equal(455, foe.nowhp);
 		Frames(120);
 		Assert.False(Has("FF(Clone)"));
-		Assert.Equal(410, foe.nowhp);
+		Assert.Equal(425, foe.nowhp); // knocked back a little by each burn, out of the fire after the fifth
 		Assert.Empty(Errors);
 	}
 

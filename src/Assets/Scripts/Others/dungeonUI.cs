@@ -101,7 +101,7 @@ public class dungeonUI : MonoBehaviour {
                 {
                     if (nowchoise != i)
                     {
-                        if (nowchoise != -1)
+                        if (nowchoise != -1 && level[i] <= ca.lv)
                         {
                             diffi[nowchoise].texture = notchoise;
                             diffit[nowchoise].color = new Color(1, 1, 1);
@@ -136,7 +136,7 @@ public class dungeonUI : MonoBehaviour {
                         nowchoise = -1;
                     }
                 }
-                if (nowchoise != -1)
+                if (nowchoise != -1 && i == 2)//決定ボタンはループの最後に一度だけ
                 {
                     if (gogogo.HitTest(t.position) && t.phase == TouchPhase.Ended)
                     {
