@@ -3,7 +3,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-// Job 1: the game data tables
+// The game data tables
 public class DataTests
 {
 	static int Rows(string file) { return File.ReadAllLines(Path.Combine(System.AppContext.BaseDirectory, "Resources", "data", file + ".txt")).Length; }

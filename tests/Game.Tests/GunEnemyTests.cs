@@ -4,7 +4,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-// Jobs 5 and 6: the gun and the enemies
+// The gun and the enemies
 public class GunEnemyTests
 {
 	// a field scene: holders, the Player with hand, cameras, gun and HUD, an enemy ahead facing it

@@ -5,7 +5,7 @@ using Xunit;
 using static FieldScene;
 using static UnityEngine.TouchPhase;
 
-// Jobs 9, 10 and 11: menus, ammo shop, title and scene flow
+// Menus, ammo shop, title and scene flow
 public class MenuShopTitleTests
 {
 	static readonly string[] tabs = { "status", "weapon", "madoki", "item", "objective", "map", "option" };

@@ -3,7 +3,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-// Jobs 7 and 8: quests and dungeons
+// Quests and dungeons
 public class QuestDungeonTests
 {
 	// the village with the quest board: load scene 6 (tips), data holders, a Player at a main progress

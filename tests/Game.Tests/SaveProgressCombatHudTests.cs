@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Prefs = PreviewLabs.PlayerPrefs;
 
-// Jobs 2 (save, load, settings), 3 (progression), 4 (combat) and 12 (HUD and layout)
+// Save, load and settings, progression, combat, HUD and layout
 public class SaveProgressCombatHudTests
 {
 	// the title's holders and a new game in save slot 10, in the village

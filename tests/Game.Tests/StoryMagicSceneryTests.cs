@@ -7,7 +7,7 @@ using Xunit;
 using static FieldScene;
 using static StandIn.Host;
 
-// Jobs 13 (story events), 14 (magic) and 15 (scenery)
+// Story events, magic and scenery
 public class StoryMagicSceneryTests
 {
 	// a new game's Player in a field scene
@@ -54,7 +54,7 @@ public class StoryMagicSceneryTests
 
 	static T Make<T>(string name, Action<GameObject, T> set = null) where T : Component { return Make(name, Vector3.zero, set); }
 
-	// ---- job 13: story events ----
+	// ---- story events ----
 
 	[Fact]
 	public void A_villagers_talk_opens_on_the_talk_button_runs_its_lines_and_goes_on()
@@ -255,7 +255,7 @@ public class StoryMagicSceneryTests
 		Assert.Empty(Errors);
 	}
 
-	// ---- job 14: magic ----
+	// ---- magic ----
 
 	// a prefab at magic/name: a spell, a fire on the floor (2) or an effect (0)
 	static T Ball<T>(string name, float radius = 0.5f) where T : Component
@@ -467,7 +467,7 @@ public class StoryMagicSceneryTests
 		Assert.Empty(Errors);
 	}
 
-	// ---- job 15: scenery ----
+	// ---- scenery ----
 
 	[Fact]
 	public void Scenery_turns_glides_walks_sorts_and_steps_as_written()
