@@ -42,21 +42,21 @@ public class lockon : MonoBehaviour
 						CapsuleCollider mc=hitobj.transform.gameObject.GetComponent<CapsuleCollider>();
 						if (mc!=null)
 						{
-							if (hitobj.transform.gameObject.transform.parent==null)
+							if (hitobj.transform.parent==null)
 							{
-                        		heightdata.Add(new Vector3(0, mc.height*hitobj.transform.gameObject.transform.localScale.x / 2, 0));
+                        		heightdata.Add(new Vector3(0, mc.height*hitobj.transform.localScale.x / 2, 0));
 							}
 							else
 							{
-								heightdata.Add(new Vector3(0, mc.height*hitobj.transform.gameObject.transform.localScale.x*hitobj.transform.gameObject.transform.parent.localScale.x / 2, 0));
+								heightdata.Add(new Vector3(0, mc.height*hitobj.transform.localScale.x*hitobj.transform.parent.localScale.x / 2, 0));
 							}
 						}
 						else
 						{
 							BoxCollider box=hitobj.transform.gameObject.GetComponent<BoxCollider>();
-							heightdata.Add(new Vector3(0, box!=null ? box.size.y*hitobj.transform.gameObject.transform.localScale.x / 2 : 0, 0));
+							heightdata.Add(new Vector3(0, box!=null ? box.size.y*hitobj.transform.localScale.x / 2 : 0, 0));
 						}
-						data.Add(hitobj.transform.gameObject.transform);
+						data.Add(hitobj.transform);
                         charadata.Add(c);
                 	}
             	}

@@ -59,12 +59,12 @@ public class trileg : EnemyBase
         }
         if (noticef == false)
         {
-            chara chara = coll.gameObject.GetComponent<chara>();
-			if (chara == null)
+            chara find = coll.gameObject.GetComponent<chara>();
+			if (find == null)
 			{
 				return;
 			}
-            if (chara.attribute != ca.attribute&&chara.nowhp>0)
+            if (find.attribute != ca.attribute&&find.nowhp>0)
 			{
                 Vector3 pos = transform.position;
 				int laymask = ( 1 << 9 )|( 1 << 11 );
@@ -72,8 +72,8 @@ public class trileg : EnemyBase
                 pos.y+=0.5f;
                 if (Physics.Raycast(pos + transform.forward, coll.gameObject.transform.position - (pos + transform.forward), out hitobj, 245.0f,laymask))
                 {
-                    chara = hitobj.transform.gameObject.GetComponent<chara>();
-                    if (chara != null && chara.attribute != ca.attribute)
+                    find = hitobj.transform.gameObject.GetComponent<chara>();
+                    if (find != null && find.attribute != ca.attribute)
                     {
                         target = hitobj.transform.gameObject;
                         targ = target.GetComponent<chara>();
@@ -219,7 +219,6 @@ public class trileg : EnemyBase
 					}
 					}
 				}
-                bool ruccesful = false;
                 if (am.GetCurrentAnimatorStateInfo(0).IsName("attack0") ||am.GetCurrentAnimatorStateInfo(0).IsName("attack1") || am.GetBool("attack1") || am.GetBool("attack0"))
                 {
                     nav.Stop(true);
@@ -227,13 +226,9 @@ public class trileg : EnemyBase
                 }
                 else
                 {
-                    Vector3 pos = transform.position;
-					int laymask = ( 1 << 9 )|( 1 << 11 );
-					laymask=~laymask;
-                    pos.y+=0.8f;
 					cmo.inputMoveDirection=Vector3.zero;
             		nav.Resume();
-                    ruccesful = nav.SetDestination(target.transform.position);
+                    nav.SetDestination(target.transform.position);
                 }
 				if (!sight)
 				{

@@ -26,8 +26,8 @@ public class soldier_gunner : MonoBehaviour {
 	}
 
 	bool KeepSight(){
-		float directionZ = Quaternion.LookRotation(target.transform.position-transform.position).eulerAngles.y;
-		return Mathf.DeltaAngle(this.transform.rotation.eulerAngles.y,directionZ)<4 && Mathf.DeltaAngle(this.transform.rotation.eulerAngles.y,directionZ)>-4;
+		float angle = Quaternion.LookRotation(target.transform.position-transform.position).eulerAngles.y;
+		return Mathf.DeltaAngle(this.transform.rotation.eulerAngles.y,angle)<4 && Mathf.DeltaAngle(this.transform.rotation.eulerAngles.y,angle)>-4;
 	}
 
 	void OnTriggerStay (Collider coll){
@@ -36,9 +36,9 @@ public class soldier_gunner : MonoBehaviour {
 			if (co != null) {
 				if (co.attribute != ca.attribute && co.nowhp>0) {
 					Vector3 eyepos=this.transform.position;
-					int layer = ~(1 << 9 | 1 << 11);
+					int laymask = ~(1 << 9 | 1 << 11);
 					eyepos.y += 0.5f;
-					if(Physics.Raycast (eyepos+this.transform.forward, coll.gameObject.transform.position-(eyepos+this.transform.forward), out hitobj, 245f, layer )){
+					if(Physics.Raycast (eyepos+this.transform.forward, coll.gameObject.transform.position-(eyepos+this.transform.forward), out hitobj, 245f, laymask )){
 						if (hitobj.transform.gameObject.GetComponent<chara> () != null  && hitobj.transform.gameObject.GetComponent<chara> ().attribute != ca.attribute ) {
 							target = hitobj.transform.gameObject;
 							targ = target.GetComponent<chara> ();
@@ -129,9 +129,6 @@ public class soldier_gunner : MonoBehaviour {
 			bool dist=CheckDist(70f);
 			if(angl && dist && lastshotpasstime>=nextshottime){
 				lastshotpasstime=0;
-				Vector3 target2 = transform.position;
-				int layer = ~(1 << 9 | 1 << 11);
-				target2.y += 0.8f;
 					am.SetBool ("attack", true);
 
 				StartCoroutine ("SetAttackFalse");

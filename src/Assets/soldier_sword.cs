@@ -21,8 +21,8 @@ public class soldier_sword : MonoBehaviour {
 	}
 
 	bool KeepSight(){
-		float directionZ = Quaternion.LookRotation(target.transform.position-transform.position).eulerAngles.y;
-		return Mathf.DeltaAngle(this.transform.rotation.eulerAngles.y,directionZ)<4 && Mathf.DeltaAngle(this.transform.rotation.eulerAngles.y,directionZ)>-4;
+		float angle = Quaternion.LookRotation(target.transform.position-transform.position).eulerAngles.y;
+		return Mathf.DeltaAngle(this.transform.rotation.eulerAngles.y,angle)<4 && Mathf.DeltaAngle(this.transform.rotation.eulerAngles.y,angle)>-4;
 	}
 
 	void OnTriggerStay (Collider coll){
@@ -31,9 +31,9 @@ public class soldier_sword : MonoBehaviour {
 			if (co != null) {
 				if (co.attribute != ca.attribute && co.nowhp>0) {
 					Vector3 eyepos=this.transform.position;
-					int layer = ~(1 << 9 | 1 << 11);
+					int laymask = ~(1 << 9 | 1 << 11);
 					eyepos.y += 0.5f;
-					if(Physics.Raycast (eyepos+this.transform.forward, coll.gameObject.transform.position-(eyepos+this.transform.forward), out hitobj, 245f, layer )){
+					if(Physics.Raycast (eyepos+this.transform.forward, coll.gameObject.transform.position-(eyepos+this.transform.forward), out hitobj, 245f, laymask )){
 						if (hitobj.transform.gameObject.GetComponent<chara> () != null  && hitobj.transform.gameObject.GetComponent<chara> ().attribute != ca.attribute ) {
 							target = hitobj.transform.gameObject;
 							targ = target.GetComponent<chara> ();
@@ -129,10 +129,10 @@ public class soldier_sword : MonoBehaviour {
 				nav.Stop (true);
 				cmo.inputMoveDirection= transform.rotation * (-1*Vector3.forward);
 			}else{
-				Vector3 target = transform.position;
-				int layer = ~(1 << 9 | 1 << 11);
-				target.y += 0.8f;
-				if(Physics.Raycast (target+transform.forward, this.target.transform.position-(target+transform.forward), out hitobj, 50f, layer)){
+				Vector3 eyepos = transform.position;
+				int laymask = ~(1 << 9 | 1 << 11);
+				eyepos.y += 0.8f;
+				if(Physics.Raycast (eyepos+transform.forward, this.target.transform.position-(eyepos+transform.forward), out hitobj, 50f, laymask)){
 
 
 					if(hitobj.transform.gameObject.GetComponent<chara>()==null){

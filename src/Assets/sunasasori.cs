@@ -31,9 +31,9 @@ public class sunasasori : EnemyBase {
 			if (co != null) {
 				if (co.attribute != ca.attribute && co.nowhp>0) {
 					Vector3 eyepos=this.transform.position;
-					int layer = ~(1 << 9 | 1 << 11);
+					int laymask = ~(1 << 9 | 1 << 11);
 					eyepos.y += 0.5f;
-					if(Physics.Raycast (eyepos+this.transform.forward, coll.gameObject.transform.position-(eyepos+this.transform.forward), out hitobj, 245f, layer )){
+					if(Physics.Raycast (eyepos+this.transform.forward, coll.gameObject.transform.position-(eyepos+this.transform.forward), out hitobj, 245f, laymask )){
 						if (hitobj.transform.gameObject.GetComponent<chara> () != null  && hitobj.transform.gameObject.GetComponent<chara> ().attribute != ca.attribute ) {
 							target = hitobj.transform.gameObject;
 							targ = target.GetComponent<chara> ();
@@ -62,8 +62,8 @@ public class sunasasori : EnemyBase {
 	}
 	
 	bool KeepSight(){
-		float directionZ = Quaternion.LookRotation(target.transform.position-transform.position).eulerAngles.y;
-		return Mathf.DeltaAngle(this.transform.rotation.eulerAngles.y,directionZ)<4 && Mathf.DeltaAngle(this.transform.rotation.eulerAngles.y,directionZ)>-4;
+		float angle = Quaternion.LookRotation(target.transform.position-transform.position).eulerAngles.y;
+		return Mathf.DeltaAngle(this.transform.rotation.eulerAngles.y,angle)<4 && Mathf.DeltaAngle(this.transform.rotation.eulerAngles.y,angle)>-4;
 	}
 	
 	void NoticeEnemy(){
@@ -139,9 +139,6 @@ public class sunasasori : EnemyBase {
 					Vector3 target2 = this.target.transform.position;
 					target2.y = transform.position.y;
 
-					Vector3 target = transform.position;
-					int layer = ~(1 << 9 | 1 << 11);
-					target.y += 0.8f;
 					transform.parent.rotation = Quaternion.RotateTowards(transform.parent.rotation, Quaternion.LookRotation(target2 - transform.parent.position), ca.noticerotatespeed);
 
 					cmo.inputMoveDirection=Vector3.zero;

@@ -26,9 +26,9 @@ public class rodis : MonoBehaviour
 
 		bool KeepSight ()
 		{
-				float rad = Quaternion.LookRotation (target.transform.position - transform.position).eulerAngles.y;
+				float angle = Quaternion.LookRotation (target.transform.position - transform.position).eulerAngles.y;
 		
-				return Mathf.DeltaAngle(transform.rotation.eulerAngles.y, rad) < 4 && Mathf.DeltaAngle(transform.rotation.eulerAngles.y, rad) > -4;
+				return Mathf.DeltaAngle(transform.rotation.eulerAngles.y, angle) < 4 && Mathf.DeltaAngle(transform.rotation.eulerAngles.y, angle) > -4;
 
 
 
@@ -125,22 +125,22 @@ public class rodis : MonoBehaviour
 								cmo.inputMoveDirection = Vector3.zero;
 					} else {
 					
-						Vector3 ueeue = transform.position;
+						Vector3 eyepos = transform.position;
 							int mask = 1 << 9 | 1 << 10;
 							mask = ~mask;
-							ueeue.y = ueeue.y + 0.8f;
-							if (Physics.Raycast (ueeue + transform.forward, target.transform.position - (ueeue + transform.forward), out hitobj, 50f, mask)) {
+							eyepos.y = eyepos.y + 0.8f;
+							if (Physics.Raycast (eyepos + transform.forward, target.transform.position - (eyepos + transform.forward), out hitobj, 50f, mask)) {
 									if (hitobj.transform.gameObject.GetComponent<chara> () == null) {
 											cmo.inputMoveDirection = Vector3.zero;
 									} else {
 										
-											Vector3 xxxx = target.transform.position;
-											xxxx.y = transform.position.y;
+											Vector3 look = target.transform.position;
+											look.y = transform.position.y;
 											
 											
 											
 											
-											transform.parent.rotation = Quaternion.RotateTowards (transform.parent.rotation, Quaternion.LookRotation (xxxx - transform.parent.position), ca.noticerotatespeed);
+											transform.parent.rotation = Quaternion.RotateTowards (transform.parent.rotation, Quaternion.LookRotation (look - transform.parent.position), ca.noticerotatespeed);
 											
 											
 									
@@ -150,15 +150,15 @@ public class rodis : MonoBehaviour
 							}
 							
 							if (!isSight) {
-									Vector3 xxxx = target.transform.position;
-									xxxx.y = transform.position.y;
+									Vector3 look = target.transform.position;
+									look.y = transform.position.y;
 									
 									
 									
 									
 									if (isNear && !am.GetBool ("attack")) {
 											if (!(am.GetCurrentAnimatorStateInfo (0).IsName ("attack"))) {
-													transform.parent.rotation = Quaternion.RotateTowards (transform.parent.rotation, Quaternion.LookRotation (xxxx - transform.parent.position), ca.noticerotatespeed);
+													transform.parent.rotation = Quaternion.RotateTowards (transform.parent.rotation, Quaternion.LookRotation (look - transform.parent.position), ca.noticerotatespeed);
 											}
 									}
 							}

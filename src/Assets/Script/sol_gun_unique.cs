@@ -31,18 +31,16 @@ public class sol_gun_unique : MonoBehaviour
 	
 	mazzleparticle.GetComponent<ParticleSystem>().Play();
 	
-		Vector3 ueeue=transform.position;
 		
 		int mask=1<<9 | 1<<10;
 		mask=~mask;
-			ueeue.y=ueeue.y+0.8f;
 		if (Physics.Raycast (firerayplace.transform.position, sol.target.transform.position-firerayplace.transform.position, out hitobj,50f,mask)) {
 			if(hitobj.transform.gameObject.GetComponent<chara>()!=null && Random.Range(0.0f,1.0f)>=0.5f){
-					Instantiate(enemyhiteffect,hitobj.point,Quaternion.LookRotation(transform.position-hitobj.transform.gameObject.transform.position));
+					Instantiate(enemyhiteffect,hitobj.point,Quaternion.LookRotation(transform.position-hitobj.transform.position));
 					
 			hitobj.transform.gameObject.GetComponent<chara>().damaged (ca.pw+gundamage, transform.position, gameObject,true);
 			
-			hitobj.transform.gameObject.GetComponent<ImpactReceiver>().AddImpact(hitobj.transform.gameObject.transform.position-transform.position,(ca.pw+gundamage)*4.7f,false);
+			hitobj.transform.gameObject.GetComponent<ImpactReceiver>().AddImpact(hitobj.transform.position-transform.position,(ca.pw+gundamage)*4.7f,false);
 			
 		}}
 	}

@@ -27,17 +27,17 @@ public class usagi : EnemyBase
 				}
 				if (noticef == false) {
 					
-						chara Wa = coll.gameObject.GetComponent<chara> ();
-						if (Wa != null && Wa.attribute != ca.attribute && Wa.nowhp > 0) {
+						chara other = coll.gameObject.GetComponent<chara> ();
+						if (other != null && other.attribute != ca.attribute && other.nowhp > 0) {
 				
-								Vector3 ueeue = transform.position;
+								Vector3 eyepos = transform.position;
 								int mask = 1 << 9 | 1 << 10;
 								mask = ~mask;
-								ueeue.y = ueeue.y + 0.5f;
-								if (Physics.Raycast (ueeue + transform.forward, coll.gameObject.transform.position - (ueeue + transform.forward), out hitobj, 245f, mask)) {
-										chara cah = hitobj.transform.gameObject.GetComponent<chara> ();
+								eyepos.y = eyepos.y + 0.5f;
+								if (Physics.Raycast (eyepos + transform.forward, coll.gameObject.transform.position - (eyepos + transform.forward), out hitobj, 245f, mask)) {
+										chara ch = hitobj.transform.gameObject.GetComponent<chara> ();
 					
-										if (cah != null && cah.attribute != ca.attribute) {
+										if (ch != null && ch.attribute != ca.attribute) {
 												target = hitobj.transform.gameObject;
 												targ = target.GetComponent<chara> ();
 												noticef = true;
@@ -72,9 +72,9 @@ public class usagi : EnemyBase
 
 		private bool KeepSight ()
 		{
-				float rad = Quaternion.LookRotation (target.transform.position - transform.position).eulerAngles.y;
+				float angle = Quaternion.LookRotation (target.transform.position - transform.position).eulerAngles.y;
 		
-				return Mathf.DeltaAngle(transform.rotation.eulerAngles.y, rad) < 4 && Mathf.DeltaAngle(transform.rotation.eulerAngles.y, rad) > -4;
+				return Mathf.DeltaAngle(transform.rotation.eulerAngles.y, angle) < 4 && Mathf.DeltaAngle(transform.rotation.eulerAngles.y, angle) > -4;
 
 
 
@@ -179,21 +179,19 @@ public class usagi : EnemyBase
 								nav.Stop (true);
 								cmo.inputMoveDirection = Vector3.zero;
 						} else {
-								Vector3 ueeue = transform.position;
-								ueeue.y = ueeue.y + 0.8f;
 
 								cmo.inputMoveDirection = Vector3.zero;
 								nav.Resume ();
 								nav.SetDestination (target.transform.position);
 
 								if (!isSight) {
-										Vector3 xxxx = target.transform.position;
-										xxxx.y = transform.position.y;
+										Vector3 look = target.transform.position;
+										look.y = transform.position.y;
 
 
 										if (isNear2 && !am.GetBool ("attack1")) {
 												if (!(am.GetCurrentAnimatorStateInfo (0).IsName ("attack1"))) {
-														transform.parent.rotation = Quaternion.RotateTowards (transform.parent.rotation, Quaternion.LookRotation (xxxx - transform.parent.position), ca.noticerotatespeed);
+														transform.parent.rotation = Quaternion.RotateTowards (transform.parent.rotation, Quaternion.LookRotation (look - transform.parent.position), ca.noticerotatespeed);
 
 												}
 										}

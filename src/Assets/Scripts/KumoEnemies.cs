@@ -98,10 +98,6 @@ public class kumo : EnemyBase {
 				cmo.inputMoveDirection = Vector3.zero;
 			}else{
 			//（攻撃中じゃないなら進む）
-			Vector3 relpos = transform.position;
-			int layerMask = 512+2048;
-			layerMask = ~layerMask;
-			relpos.y += 0.8f;
 				cmo.inputMoveDirection = Vector3.zero;
 				nav.Resume();
 				nav.SetDestination(target.transform.position);

@@ -3,7 +3,6 @@ using System.Collections;
 
 public class maeashi : EnemyBase
 {
-	CharacterMotorZ cm;
 
 	NavMeshAgent nav;
 	chara ca;
@@ -39,7 +38,6 @@ public class maeashi : EnemyBase
 		am = transform.parent.GetComponent<Animator>();
 		ca = transform.parent.GetComponent<chara>();
 
-		cm = transform.parent.GetComponent<CharacterMotorZ>();
 
 		imp = transform.parent.GetComponent<ImpactReceiver>();
 
@@ -111,9 +109,9 @@ public class maeashi : EnemyBase
 
 	bool KeepSight()
 	{
-		float x = Quaternion.LookRotation(target.transform.position - transform.position).eulerAngles.y;
+		float angle = Quaternion.LookRotation(target.transform.position - transform.position).eulerAngles.y;
 
-		if(Mathf.DeltaAngle(transform.rotation.eulerAngles.y, x) < 4.0f && Mathf.DeltaAngle(transform.rotation.eulerAngles.y, x) > -4.0f)
+		if(Mathf.DeltaAngle(transform.rotation.eulerAngles.y, angle) < 4.0f && Mathf.DeltaAngle(transform.rotation.eulerAngles.y, angle) > -4.0f)
 			return true;
 		return false;
 	}

@@ -81,9 +81,9 @@ public class niku : EnemyBase
 	
 	bool KeepSight()
 	{
-		float x = Quaternion.LookRotation(target.transform.position - transform.position).eulerAngles.y;
+		float angle = Quaternion.LookRotation(target.transform.position - transform.position).eulerAngles.y;
 		
-		if(Mathf.DeltaAngle(transform.rotation.eulerAngles.y, x) < 4.0f && Mathf.DeltaAngle(transform.rotation.eulerAngles.y, x) > -4.0f)
+		if(Mathf.DeltaAngle(transform.rotation.eulerAngles.y, angle) < 4.0f && Mathf.DeltaAngle(transform.rotation.eulerAngles.y, angle) > -4.0f)
 			return true;
 		return false;
 	}

@@ -42,9 +42,9 @@ public class superkani : EnemyBase
 
 	bool KeepSight()
 	{
-		float x = Quaternion.LookRotation(target.transform.position - transform.position).eulerAngles.y;
+		float angle = Quaternion.LookRotation(target.transform.position - transform.position).eulerAngles.y;
 		
-		if(Mathf.DeltaAngle(transform.rotation.eulerAngles.y, x) < 4.0f && Mathf.DeltaAngle(transform.rotation.eulerAngles.y, x) > -4.0f)
+		if(Mathf.DeltaAngle(transform.rotation.eulerAngles.y, angle) < 4.0f && Mathf.DeltaAngle(transform.rotation.eulerAngles.y, angle) > -4.0f)
 			return true;
 		
 		return false;
@@ -99,9 +99,9 @@ public class superkani : EnemyBase
 		}
 	}
 
-	void OnTriggerEnter(Collider coll){ if(tacklerange.enabled) RedirectedOnTriggerEnter(coll); }//tacklerangeのトリガー
+	void OnTriggerEnter(Collider coll){ if(tacklerange.enabled) TackleHit(coll); }//tacklerangeのトリガー
 
-	void RedirectedOnTriggerEnter(Collider coll)
+	void TackleHit(Collider coll)
 	{
 		chara cp = coll.gameObject.GetComponent<chara>();
 		

@@ -120,8 +120,7 @@ public class hollow : EnemyBase {
                         {
                             if (keepsight == true && dist == true)
                             {
-                                float fl = Random.Range(0f, 100f);
-                                if (fl <= 73f)
+                                if (Random.Range(0f, 100f) <= 73f)
                                 {
                                     am.SetBool("attack2", true);
                                     StartCoroutine("SetAttackFalse");

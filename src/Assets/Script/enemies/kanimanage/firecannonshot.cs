@@ -13,10 +13,10 @@ public class firecannonshot : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 	}
-    public void Inst(int owner ,Vector3 up, Vector3 forward, chara ow) {
+    public void Inst(int attribute ,Vector3 up, Vector3 forward, chara owner) {
         this.GetComponent<Rigidbody>().velocity = forward * forspeed + up * uppower;
-        own = ow;
-        attr = owner;
+        own = owner;
+        attr = attribute;
     }
 	void OnTriggerEnter (Collider coll) {
         chara ca = coll.gameObject.GetComponent<chara>();
