@@ -3,16 +3,16 @@ using UnityEngine;
 public class guard_indicate : MonoBehaviour {
 
 	void Start () {
-		unko = GameObject.Find("Player").GetComponent<chara>();
+		pc = GameObject.Find("Player").GetComponent<chara>();
 	}
 	
 	void Update () {
-		if(unko.movef == true){
+		if(pc.movef == true){
 			GetComponent<GUITexture>().color = new Color(1, 1, 1, 0);
 		}else{
 			GetComponent<GUITexture>().color = new Color(1, 1, 1, 0.5f);
 		}
 	}
 
-	chara unko;
+	chara pc;
 }

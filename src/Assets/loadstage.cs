@@ -32,9 +32,9 @@ public class loadstage : MonoBehaviour {
 		if(loadf && loadpic){
 			if(Application.loadedLevelName == "loadscene"){
 				int rand = Random.Range(0,tips.Count);
-				string ra = tips[rand];
-				GameObject.Find("tip").GetComponent<GUIText>().text = ra.Replace("_","\n");
-				GameObject.Find("tipback").GetComponent<GUIText>().text = ra.Replace("_","\n");
+				string tip = tips[rand];
+				GameObject.Find("tip").GetComponent<GUIText>().text = tip.Replace("_","\n");
+				GameObject.Find("tipback").GetComponent<GUIText>().text = tip.Replace("_","\n");
 				loadf = false;
 				Application.LoadLevel(loadlevel);
 				

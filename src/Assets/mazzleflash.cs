@@ -120,8 +120,8 @@ public class mazzleflash : MonoBehaviour {
 
 			if (Physics.Raycast (playercamera.transform.position , playercamera.transform.forward+playercamera.transform.up*Random.Range(-rg , rg)+playercamera.transform.right*Random.Range(-rg , rg), out hitobj, range , layerMask)) {
 
-	            chara Scr = hitobj.transform.gameObject.GetComponent<chara>();
-	            if(!Scr){
+	            chara hitchara = hitobj.transform.gameObject.GetComponent<chara>();
+	            if(!hitchara){
 	                if(hitobj.transform.gameObject.GetComponent("Animate")){
 	                    Instantiate(watersplash , hitobj.point , Quaternion.LookRotation(hitobj.normal));
 	                }
@@ -130,17 +130,17 @@ public class mazzleflash : MonoBehaviour {
 	                    Instantiate(bullethole , hitobj.point , Quaternion.LookRotation(hitobj.normal));
 	                }
 	            }
-	            else if(Scr.attribute != 0){
+	            else if(hitchara.attribute != 0){
 
 	            	hitcr.color = new Color(hitcr.color.r , hitcr.color.g , hitcr.color.b , 1f);
 
-	                GameObject hiteffect = Instantiate(enemyhit , hitobj.point ,Quaternion.LookRotation(transform.position - hitobj.transform.gameObject.transform.position)) as GameObject;
+	                GameObject hiteffect = Instantiate(enemyhit , hitobj.point ,Quaternion.LookRotation(transform.position - hitobj.transform.position)) as GameObject;
 	                hiteffect.layer = 0;
 	                GameObject hitback = Instantiate(backgroundhiteffect , hitobj.point , Quaternion.identity) as GameObject;
 	                hitback.layer = 0;
 
 	                hitobj.transform.gameObject.GetComponent<chara>().damaged((int)((this.player.GetComponent<chara>().pw / 10.0f) * damage) , this.player.transform.position , this.player , true);
-	                hitobj.transform.gameObject.GetComponent<ImpactReceiver>().AddImpact(hitobj.point-this.player.transform.position , damage*1.0f , false);
+	                hitobj.transform.gameObject.GetComponent<ImpactReceiver>().AddImpact(hitobj.point-this.player.transform.position , damage , false);
 	            }
 	        }
 		}
@@ -278,7 +278,7 @@ public class mazzleflash : MonoBehaviour {
 						
 			    		Touch t = Input.GetTouch(i);
 				        
-				        if(nextshottime<=count && fire.GetComponent<GUITexture>().HitTest(t.position) && nowmag>0 && !reloadnow){
+				        if(nextshottime<=count && fire.HitTest(t.position) && nowmag>0 && !reloadnow){
 				        	pt.Play();
 				            count = 0;
 				            me.Play();

@@ -51,7 +51,7 @@ public class player : MonoBehaviour {
 	private chara cl;
 	private Animator am;
 	private asight asi;
-	private GameObject hancam;
+	private GameObject playercam;
 	private float magictime;
 	private bool firstdie;
 	
@@ -199,7 +199,7 @@ public class player : MonoBehaviour {
 		collsubdoneindex = new List<int>();
 		defsubdoneindex = new List<int>();
 		visitedarea = new List<int>();
-		hancam = GameObject.Find("playercamera");
+		playercam = GameObject.Find("playercamera");
 
 		cl = GetComponent<chara>();
 		weapon = new List<miscowndata>();
@@ -291,14 +291,14 @@ public class player : MonoBehaviour {
 		//=====================================================================
 
 		chara castatas = GetComponent<chara>();
-		int couret = castatas.lv;
+		int loadedlv = castatas.lv;
 		if(castatas.pl == null){
 			castatas.pl = this;
 		}
-		for(int i=1;i<couret;i++){
+		for(int i=1;i<loadedlv;i++){
 			castatas.LevelUp();
 		}
-		castatas.lv = couret;
+		castatas.lv = loadedlv;
 
 		if (!forstartup && !forcity) {
 			lo = GameObject.Find("log").GetComponent<log> ();
@@ -330,7 +330,7 @@ public class player : MonoBehaviour {
 
 			//アニメーションをして終了
 			//消滅アニメーション
-			hancam.transform.localPosition = Vector3.MoveTowards(hancam.transform.localPosition,new Vector3(0,0,0),0.05f);
+			playercam.transform.localPosition = Vector3.MoveTowards(playercam.transform.localPosition,new Vector3(0,0,0),0.05f);
 		}
 		//討伐・回収の目標数を達成したら仕事完了
 		if(nowquestf && qstkind!=1 && qstdata.targetnum==0){

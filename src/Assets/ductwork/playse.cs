@@ -5,7 +5,6 @@ public class playse : MonoBehaviour {
 	public AudioClip sound;
 	AudioSource ads;
 
-	bool unko = false;
 	public string nextscene = string.Empty;
 	public GameObject nextinstant;
 	bool isQuitting = false;

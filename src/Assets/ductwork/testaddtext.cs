@@ -11,7 +11,7 @@ public class testaddtext : MonoBehaviour {
 	public bool disableDestroy = false;
 
 	public bool isQuitting = false;
-	bool unko = false;
+	bool addedf = false;
 	float time = 0;
 
 	// Use this for initialization
@@ -21,10 +21,10 @@ public class testaddtext : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if (!unko && time >= begintime) {
+		if (!addedf && time >= begintime) {
 			tx = gameObject.AddComponent<text> ();
 			tx.Add (path);
-			unko = true;
+			addedf = true;
 		}
 		time += Time.deltaTime;
 	}

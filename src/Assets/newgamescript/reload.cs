@@ -36,9 +36,9 @@ public class reload : MonoBehaviour {
 
 	private chara		ca;
 
-	private bool		ff;
-	private bool		fff;
-	private bool		ffff;
+	private bool		pulloutf;
+	private bool		pushinf;
+	private bool		refillf;
 	private bool		endf;
 
 	private player 		pl;
@@ -118,9 +118,9 @@ public class reload : MonoBehaviour {
 					        	timer = 0;
 					        	readyf = false;
 
-					        	ff = true;
-					        	fff = true;
-					        	ffff = true;
+					        	pulloutf = true;
+					        	pushinf = true;
+					        	refillf = true;
 					        	endf = false;
 
 					        	han = hand.transform.localPosition;
@@ -139,9 +139,9 @@ public class reload : MonoBehaviour {
 		        	timer = 0;
 		        	readyf = false;
 
-		        	ff = true;
-		        	fff = true;
-		        	ffff = true;
+		        	pulloutf = true;
+		        	pushinf = true;
+		        	refillf = true;
 		        	endf = false;
 
 		        	han = hand.transform.localPosition;
@@ -186,13 +186,13 @@ public class reload : MonoBehaviour {
 			  hand.transform.position = prehand + movement;
 
 
-			  if(ff){
+			  if(pulloutf){
 
 			  	AudioSource me = GetComponent<AudioSource>();
 			  	me.clip = reload1;
 			  	me.Play();
 
-			  	ff = false;
+			  	pulloutf = false;
 
 			  	movement = -magmodel.transform.forward * 0.45f;
 
@@ -214,8 +214,8 @@ public class reload : MonoBehaviour {
 		      ude.transform.position = preude + movement;
 			  hand.transform.position = prehand + movement;
 
-			  if(fff){
-			  	fff = false;
+			  if(pushinf){
+			  	pushinf = false;
 			  	movement = magmodel.transform.forward * 0.45f;
 			  }
 
@@ -231,7 +231,7 @@ public class reload : MonoBehaviour {
 
 				
 
-				if(ffff){
+				if(refillf){
 
 					AudioSource me = GetComponent<AudioSource>();
 				  	me.clip = reload2;
@@ -244,7 +244,7 @@ public class reload : MonoBehaviour {
 
 
 					handanim.SetBool("reload" , false);
-					ffff = false;
+					refillf = false;
 
 					if(mz.maxmagazine - mz.nowmag <= pl.ownedmag[mz.magtype]){
 						pl.ownedmag[mz.magtype] -= mz.maxmagazine-mz.nowmag;

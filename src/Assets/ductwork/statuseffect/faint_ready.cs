@@ -13,7 +13,7 @@ public class faint_ready : MonoBehaviour {
 	bool stopf = false;
 	public GameObject feet;//feet
 	public GameObject hit;//hit
-	GameObject ppp;
+	GameObject playerobj;
 	
 	bool once = false;
 	
@@ -27,7 +27,7 @@ public class faint_ready : MonoBehaviour {
 		if (other.gameObject.GetComponent<player> () == null) {
 			chara ch = other.gameObject.GetComponent<chara> ();
 			if (ch != null && ch.attribute != pc.attribute && ch.cansennou) {
-				GameObject obj = (GameObject)Instantiate (hit, transform.position, Quaternion.LookRotation (transform.position - camera.transform.position));//hit
+				Instantiate (hit, transform.position, Quaternion.LookRotation (transform.position - camera.transform.position));//hit
 				other.gameObject.AddComponent(typeof(timetodeath));
 				timetodeath ttd = other.gameObject.GetComponent<timetodeath>();
 				ttd.timegap = 15;
@@ -48,7 +48,7 @@ public class faint_ready : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 	
-		ppp = GameObject.Find ("Player");
+		playerobj = GameObject.Find ("Player");
 		pc = GameObject.Find ("Player").GetComponent<chara>();
 		
 		spc = GetComponent<SphereCollider>();

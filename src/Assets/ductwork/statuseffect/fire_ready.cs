@@ -15,7 +15,7 @@ public class fire_ready : MonoBehaviour {
 	public GameObject firehit;//firehit
 	public GameObject FF;//FF
 	public GameObject fireimpact;
-	GameObject ppp;
+	GameObject playerobj;
 	
 	bool once = false;
 	
@@ -29,14 +29,14 @@ public class fire_ready : MonoBehaviour {
 		if (!stopf && other.gameObject.GetComponent<player> () == null) {
 			chara ch = other.gameObject.GetComponent<chara>();
 			if(ch!=null && ch.attribute != pc.attribute){
-				GameObject obj = (GameObject)Instantiate(firehit, transform.position, Quaternion.LookRotation(transform.position - camera.transform.position));//firehit
+				Instantiate(firehit, transform.position, Quaternion.LookRotation(transform.position - camera.transform.position));//firehit
 				if(other.gameObject.transform.FindChild("fire_feet(Clone)") == null){
 					GameObject obj2 = (GameObject)Instantiate(fire_feet);
 					obj2.transform.parent = other.gameObject.transform;
 					obj2.GetComponent<status_burned>().target = other.gameObject;
 					obj2.GetComponent<status_burned>().Ini();
 				}
-				ch.damaged(pc.pw+60, transform.position, ppp, true);
+				ch.damaged(pc.pw+60, transform.position, playerobj, true);
 				StartCoroutine("End");
 				stopf = true;
 			}else if(other.gameObject.layer != 11){
@@ -50,7 +50,7 @@ public class fire_ready : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		
-		ppp = GameObject.Find ("Player");
+		playerobj = GameObject.Find ("Player");
 		pc = GameObject.Find ("Player").GetComponent<chara>();
 		
 		spc = GetComponent<SphereCollider>();

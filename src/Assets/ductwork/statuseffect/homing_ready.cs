@@ -12,7 +12,7 @@ public class homing_ready : MonoBehaviour {
 	SphereCollider spc;
 	chara pc;
 	bool stopf = false;
-	GameObject ppp;
+	GameObject playerobj;
 	
 	bool once = false;
 	
@@ -26,7 +26,7 @@ public class homing_ready : MonoBehaviour {
 		if (!stopf && other.gameObject.GetComponent<player> () == null) {
 			chara ch = other.gameObject.GetComponent<chara>();
 			if(ch!=null && ch.attribute != pc.attribute){
-				ch.damaged(pc.pw+60, transform.position, ppp, true);
+				ch.damaged(pc.pw+60, transform.position, playerobj, true);
 				StartCoroutine("End");
 				stopf = true;
 			}else if(other.gameObject.layer != 11){
@@ -38,7 +38,7 @@ public class homing_ready : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		
-		ppp = GameObject.Find ("Player");
+		playerobj = GameObject.Find ("Player");
 		pc = GameObject.Find ("Player").GetComponent<chara>();
 		
 		spc = GetComponent<SphereCollider>();
