@@ -12,14 +12,14 @@ public int referslot;
 		
 		if(PreviewLabs.PlayerPrefs.GetBool("exist"+referslot,false)){
 			
-			int j=PreviewLabs.PlayerPrefs.GetInt("progress"+referslot);
+			int progress=PreviewLabs.PlayerPrefs.GetInt("progress"+referslot);
 			string world;
 			
-			if(j<=5){
+			if(progress<=5){
 				world="第一章";
-			}else if(j<=7){
+			}else if(progress<=7){
 				world="第ニ章";
-			}else if(j<=8){
+			}else if(progress<=8){
 				world="第三章";
 			}else{
 				world="第四章";

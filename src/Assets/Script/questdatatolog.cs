@@ -28,11 +28,11 @@ public bool beginf;
 			GameObject.Find("log").GetComponent<log>().Add ("仕事 "+pl.qstdata.questname+" 開始");
 			
 			if(pl.qstdata.kind==0){
-				GameObject.Find("log").GetComponent<log>().Add ("目標："+pl.qstdata.targetname.ToString()+"を"+pl.qstdata.targetnum.ToString()+"体撃破");
+				GameObject.Find("log").GetComponent<log>().Add ("目標："+pl.qstdata.targetname+"を"+pl.qstdata.targetnum.ToString()+"体撃破");
 			}else if(pl.qstdata.kind==1){
 				GameObject.Find("log").GetComponent<log>().Add ("目標：防衛対象の防衛");
 			}else{
-				GameObject.Find("log").GetComponent<log>().Add ("目標："+pl.qstdata.targetname.ToString()+"を"+pl.qstdata.targetnum.ToString()+"個回収");
+				GameObject.Find("log").GetComponent<log>().Add ("目標："+pl.qstdata.targetname+"を"+pl.qstdata.targetnum.ToString()+"個回収");
 			}
 		}
 		

@@ -25,8 +25,7 @@ public class arrow : MonoBehaviour {
 	void Update () {
 		if(first || preprogress<pl.mainprogress){
 		    if(pl.targetareaf && nowdungeon==false){
-			    int temp = GameObject.Find("ALL_mapdata").GetComponent<map_form>().search(Application.loadedLevelName,pl.lastsearchgoal);
-			    if(temp==1){
+			    if(GameObject.Find("ALL_mapdata").GetComponent<map_form>().search(Application.loadedLevelName,pl.lastsearchgoal)==1){
 				    pl.targetareaf = false;
 			    }
 		    }

@@ -6,7 +6,7 @@ public class minimap : MonoBehaviour {
 	private Transform playerpos;
 	private float mapcenter_x;
 	private float mapcenter_y;
-	private Renderer red;
+	private Renderer rend;
 	private static bool leftf = false;
 	private bool prepreleft=false;
 	private bool preleft=false;
@@ -23,7 +23,7 @@ public class minimap : MonoBehaviour {
 			transform.position = new Vector3(PreviewLabs.PlayerPrefs.GetFloat("guiposmapon.x",transform.position.x),PreviewLabs.PlayerPrefs.GetFloat("guiposmapon.y",transform.position.y),transform.position.z);			
 			transform.localPosition = new Vector3((transform.position.x-0.5f)*18,(transform.position.y-0.5f)*10,2.773462f);
 		}
-		red = gameObject.GetComponent<Renderer>();
+		rend = gameObject.GetComponent<Renderer>();
 	}
 	
 	// Update is called once per frame
@@ -32,7 +32,7 @@ public class minimap : MonoBehaviour {
 		mapcenter_x -= 0.25f;
 		mapcenter_y = playerpos.position.z/longerlength;
 		mapcenter_y += -0.25f;
-		red.material.SetTextureOffset("_MainTex",new Vector2(mapcenter_x,mapcenter_y));
+		rend.material.SetTextureOffset("_MainTex",new Vector2(mapcenter_x,mapcenter_y));
 	}
 	
 	void LateUpdate(){

@@ -14,7 +14,7 @@ public class newgame : MonoBehaviour {
 	{
 		if(first == false)
 		{
-			ng = GameObject.Find("loadgame(Clone)");
+			lg = GameObject.Find("loadgame(Clone)");
 			first = true;
 		}
 
@@ -27,7 +27,7 @@ public class newgame : MonoBehaviour {
 					audioSource.Play();
 					Instantiate(newgame2);
 					endf = true;
-					ng.GetComponent<loadgame>().endf = true;
+					lg.GetComponent<loadgame>().endf = true;
 				}
 			}
 		}
@@ -38,5 +38,5 @@ public class newgame : MonoBehaviour {
 	public AudioClip adc;
 	public GameObject newgame2;
 	bool first;
-	GameObject ng;
+	GameObject lg;
 }

@@ -39,7 +39,7 @@ public class picturefade : MonoBehaviour {
 			GetComponent<GUITexture>().color = new Color(0.5f, 0.5f, 0.5f, Mathf.MoveTowards(GetComponent<GUITexture>().color.a, target, speed));
 			if(sizechangef == true)
 			{
-				GetComponent<GUITexture>().transform.localScale = new Vector3(Mathf.SmoothStep(GetComponent<GUITexture>().transform.localScale.x, targetsize, 0.12f), GetComponent<GUITexture>().transform.localScale.y, GetComponent<GUITexture>().transform.localScale.z);
+				transform.localScale = new Vector3(Mathf.SmoothStep(transform.localScale.x, targetsize, 0.12f), transform.localScale.y, transform.localScale.z);
 			}
 			
 			if(GetComponent<GUITexture>().color.a > 0.499f)
@@ -86,7 +86,7 @@ public class picturefade : MonoBehaviour {
 			GetComponent<GUITexture>().color = new Color(0.5f, 0.5f, 0.5f, Mathf.MoveTowards(GetComponent<GUITexture>().color.a, target, speed));
 			if(sizechangef == true)
 			{
-				GetComponent<GUITexture>().transform.localScale = new Vector3(Mathf.SmoothStep(GetComponent<GUITexture>().transform.localScale.x, targetsize, 0.12f), GetComponent<GUITexture>().transform.localScale.y, GetComponent<GUITexture>().transform.localScale.z);
+				transform.localScale = new Vector3(Mathf.SmoothStep(transform.localScale.x, targetsize, 0.12f), transform.localScale.y, transform.localScale.z);
 			}
 			
 			if(GetComponent<GUITexture>().color.a > 0.499f)

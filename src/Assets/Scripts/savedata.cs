@@ -30,7 +30,7 @@ public static class savedata
             PreviewLabs.PlayerPrefs.SetInt("q_enemylv" + saveslot.ToString(), pl.qstdata.enemylv);
             PreviewLabs.PlayerPrefs.SetString("q_explane" + saveslot.ToString(), pl.qstdata.explane);
             PreviewLabs.PlayerPrefs.SetString("q_hostname" + saveslot.ToString(), pl.qstdata.hostname);
-            PreviewLabs.PlayerPrefs.SetInt("q_kind" + saveslot.ToString(), (int)pl.qstdata.kind);
+            PreviewLabs.PlayerPrefs.SetInt("q_kind" + saveslot.ToString(), pl.qstdata.kind);
             PreviewLabs.PlayerPrefs.SetString("q_qstname" + saveslot.ToString(), pl.qstdata.questname);
             PreviewLabs.PlayerPrefs.SetString("q_regname" + saveslot.ToString(), pl.qstdata.regionname);
             PreviewLabs.PlayerPrefs.SetInt("q_reward" + saveslot.ToString(), pl.qstdata.reward);
@@ -38,7 +38,7 @@ public static class savedata
             PreviewLabs.PlayerPrefs.SetInt("q_targetnum" + saveslot.ToString(), pl.qstdata.targetnum);
         }
         PreviewLabs.PlayerPrefs.SetInt("nowquindex" + saveslot.ToString(), pl.questindex);
-        PreviewLabs.PlayerPrefs.SetInt("nowquestkind" + saveslot.ToString(), (int)pl.qstkind);
+        PreviewLabs.PlayerPrefs.SetInt("nowquestkind" + saveslot.ToString(), pl.qstkind);
         PreviewLabs.PlayerPrefs.SetInt("huntnum" + saveslot.ToString(), pl.huntsubdoneindex.Count);
         for (int i = 0; i < pl.huntsubdoneindex.Count; i++)
         {

@@ -6,7 +6,7 @@ public class fadeinout2 : MonoBehaviour {
 	public bool ready;
 	public GUITexture tex;
 	public float alpha;
-	private fadeinout black;
+	private fadeinout jpdese;
 	private fadeinout3 end;
 
 	// Use this for initialization
@@ -14,14 +14,14 @@ public class fadeinout2 : MonoBehaviour {
 
 		tex = this.gameObject.GetComponent<GUITexture>();
 		tex.color =  new Color(0.5f , 0.5f , 0.5f , alpha); 
-		black = GameObject.Find("jpdese").GetComponent<fadeinout>();
+		jpdese = GameObject.Find("jpdese").GetComponent<fadeinout>();
 		end = GameObject.Find("touch").GetComponent<fadeinout3>();
 	}
 	
 	// Update is called once per frame
 	void Update () {
 	
-		if(black.ready&&!end.end){
+		if(jpdese.ready&&!end.end){
 			if(alpha < 0.5){
 			alpha += 0.01f;
 		}

@@ -15,13 +15,13 @@ public class fadeinout3 : MonoBehaviour {
 
 	public GUITexture tex;
 	public float alpha;
-	private GameObject black;
+	private GameObject deserted2;
 	// Use this for initialization
 	void Start () {
 
 		tex = this.gameObject.GetComponent<GUITexture>();
 		tex.color =  new Color(0.5f , 0.5f , 0.5f , alpha); 
-		black = GameObject.Find("deserted2");
+		deserted2 = GameObject.Find("deserted2");
 
 		audioSource = this.gameObject.GetComponent<AudioSource>();
         audioSource.clip = adc;
@@ -30,7 +30,7 @@ public class fadeinout3 : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 	
-		if(black.GetComponent<fadeinout2>().ready&&!end){
+		if(deserted2.GetComponent<fadeinout2>().ready&&!end){
 			if(alpha < 0.5){
 			alpha += 0.05f;
 		}

@@ -12,7 +12,7 @@ public class loadgame : MonoBehaviour {
 	private GameObject	ng;
 	private bool		first;
 
-	private float		i;
+	private float		timer;
 
 	// Use this for initialization
 	void Start () {
@@ -26,9 +26,9 @@ public class loadgame : MonoBehaviour {
 	void Update () {
 
 
-		i += Time.deltaTime;
+		timer += Time.deltaTime;
 		
-		if(i>0.3f){
+		if(timer>0.3f){
 			if(!first){
 				ng = GameObject.Find("newgame(Clone)");
 				first = true;

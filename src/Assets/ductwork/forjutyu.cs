@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class forjutyu : MonoBehaviour {
-	scroll_vert huntlist;
+	scroll_vert questlist;
 	public int nowchoise;
 	// Use this for initialization
 	void Start () {
@@ -12,14 +12,14 @@ public class forjutyu : MonoBehaviour {
 		if(glist == null){
 			glist = GameObject.Find("defendlist(Clone)");
 		}
-		huntlist = glist.GetComponent<scroll_vert>();
+		questlist = glist.GetComponent<scroll_vert>();
 		GetComponent<GUITexture>().color = new Color(0.2f,0.2f,0.2f,0.5f);
 	}
 	
 	// Update is called once per frame
 	void Update () {
 	
-		nowchoise = huntlist.nowchoise;
+		nowchoise = questlist.nowchoise;
 
 		if (nowchoise!=-1) {
 

@@ -4,14 +4,14 @@ public class movetoquestarea : MonoBehaviour {
 
 	string path;
 	public GameObject bgmchange;
-	int i = 6;//ロードシーンを抜けるまで待つ
+	int nowlevel = 6;//ロードシーンを抜けるまで待つ
 	void Start () {
 		path =  GameObject.Find ("Player").GetComponent<player>().qstdata.prefabpath;
 		DontDestroyOnLoad (gameObject);
 		GameObject.Find("ALL_loadlevel").GetComponent<loadstage>().LoadLevel(GameObject.Find ("Player").GetComponent<player>().qstdata.scene, true);
 	}
 	void OnLevelWasLoaded(int level){
-		i = level;
+		nowlevel = level;
 		if (level != 6) {
 			Instantiate (bgmchange);
 			Instantiate (Resources.Load(path));		
@@ -20,7 +20,7 @@ public class movetoquestarea : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if (i != 6) {
+		if (nowlevel != 6) {
 			player p = GameObject.Find ("Player").GetComponent<player> ();
 			GameObject.Find ("log").GetComponent<log> ().Add ("依頼確認");
 			if (p.qstdata.kind == 0) {

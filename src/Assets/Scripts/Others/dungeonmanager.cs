@@ -6,10 +6,10 @@ public class dungeonmanager : MonoBehaviour {
     private GameObject[] enemy;
     public GameObject clear;
 
-    private bool f;
+    private bool levelsetf;
     public int count;
 
-    bool archive = true;//ifのキャッシュ
+    bool clearedf = true;//ifのキャッシュ
 
 	// Use this for initialization
 	void Start () {
@@ -19,7 +19,7 @@ public class dungeonmanager : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        if (!f)
+        if (!levelsetf)
         {
             foreach (GameObject go in enemy)
             {
@@ -35,23 +35,23 @@ public class dungeonmanager : MonoBehaviour {
                     se.nowhp = se.maxhp;
                 }
             }
-            f = true;
+            levelsetf = true;
         }
         count = 0;
         foreach (GameObject go in enemy)
         {
             if (go != null)
             {
-                archive = false;
+                clearedf = false;
                 count++;
             }
         }
 
-        if (archive)
+        if (clearedf)
         {
             Instantiate(clear);
             Destroy(gameObject);
         }
-        archive = true;
+        clearedf = true;
 	}	
 }

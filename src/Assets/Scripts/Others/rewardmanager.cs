@@ -6,7 +6,7 @@ public class rewardmanager : MonoBehaviour {
     private GUITexture hoshu;
     private GUITexture back;
     private GUITexture cardpic;
-    private GUIText name;
+    private GUIText cardname;
     private GUITexture ret;
     private carddata cardd;
     private float rate;
@@ -22,14 +22,14 @@ public class rewardmanager : MonoBehaviour {
         unique = PreviewLabs.PlayerPrefs.GetInt("dung_unique");
         rate = PreviewLabs.PlayerPrefs.GetFloat("dung_rate");
         cardpic = GameObject.Find ("c_pic").GetComponent<GUITexture>();
-        name = GameObject.Find("c_name").GetComponent<GUIText>();
+        cardname = GameObject.Find("c_name").GetComponent<GUIText>();
         ret = GameObject.Find("ret").GetComponent<GUITexture>();
 
         ret.color = new Color(0,0,0,0);
         cardpic.color = new Color(0.5f, 0.5f, 0.5f, 0);
         idealsize = cardpic.transform.localScale;
         cardpic.transform.localScale = new Vector3(cardpic.transform.localScale.x*2,cardpic.transform.localScale.y*2,cardpic.transform.localScale.z*2);
-        name.text = string.Empty;
+        cardname.text = string.Empty;
         cardd = GameObject.Find("ALL_carddata").GetComponent<carddata>();
 
         if (rate < Random.Range(0f,100f))
@@ -51,7 +51,7 @@ public class rewardmanager : MonoBehaviour {
         cardpic.color = new Color(0.5f,0.5f,0.5f,Mathf.SmoothStep(cardpic.color.a, 0.5f, 0.3f));
         if (cardpic.color.a > 0.499f)
         {
-            name.text = "-" + cardd.data[unique].name + "-";
+            cardname.text = "-" + cardd.data[unique].name + "-";
             ret.color = new Color(0.5f,0.5f,0.5f,0.5f);
         }
     }

@@ -142,13 +142,13 @@ public class madokimanager : MonoBehaviour {
 		
 //カード選択////////////////////////////////////////////////////////
 		for(int t=0;t<pl.cardnum;t++){
-			int width=helper.GetRightPosX((t/3)*120+10*(t/3)+10);
-			int height=helper.GetRightPosY(10+10*(t%3)+(t%3)*120);
+			int posx=helper.GetRightPosX((t/3)*120+10*(t/3)+10);
+			int posy=helper.GetRightPosY(10+10*(t%3)+(t%3)*120);
 			if(Input.touchCount>0){	
 				Touch touch = Input.GetTouch(0);
 				if(touch.phase==TouchPhase.Ended){
-					if(helper.GetRightPosX(110)+width<=touch.position.x+scrollPosition.x&&helper.GetRightPosX(230)+width>=touch.position.x+scrollPosition.x){
-						if(height+helper.GetRightPosY(10)<=Screen.height-touch.position.y&&helper.GetRightPosY(130)+height>=Screen.height-touch.position.y){
+					if(helper.GetRightPosX(110)+posx<=touch.position.x+scrollPosition.x&&helper.GetRightPosX(230)+posx>=touch.position.x+scrollPosition.x){
+						if(posy+helper.GetRightPosY(10)<=Screen.height-touch.position.y&&helper.GetRightPosY(130)+posy>=Screen.height-touch.position.y){
 							if(t!=nowchoisecard){			
 								ads.Play();
 								nowchoisecard = t;
@@ -224,14 +224,14 @@ public class madokimanager : MonoBehaviour {
 		scrollPosition = GUI.BeginScrollView (new Rect(helper.GetRightPosX(110),helper.GetRightPosY(10),helper.GetRightPosX(700),oy), scrollPosition,new Rect(helper.GetRightPosX(10),helper.GetRightPosY(10),helper.GetRightPosX(max),iy),true,false);
 //カード一覧
 		for(int i=0;i<pl.cardnum;i++){
-			int width=helper.GetRightPosX((i/3)*120+10*(i/3)+10);
-			int height=helper.GetRightPosY(10+10*(i%3)+(i%3)*120);
+			int posx=helper.GetRightPosX((i/3)*120+10*(i/3)+10);
+			int posy=helper.GetRightPosY(10+10*(i%3)+(i%3)*120);
 			if(nowchoisecard==i){
 				GUI.color = new Color(1f,1f,1f,1f);
 			}else{
 				GUI.color = new Color(0.6f,0.6f,0.6f,1f);
 			}
-			GUI.DrawTexture(new Rect(width,height,helper.GetRightPosX(120),helper.GetRightPosY(120)),cardtex[i]);
+			GUI.DrawTexture(new Rect(posx,posy,helper.GetRightPosX(120),helper.GetRightPosY(120)),cardtex[i]);
 			GUI.color = new Color(1f,1f,1f,1f);
 			for(int j=0;j<4;j++){
 				if(pl.equipcardindex[j]==i){

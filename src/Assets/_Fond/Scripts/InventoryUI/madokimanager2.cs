@@ -6,7 +6,7 @@ public class madokimanager2 : MonoBehaviour {
 	public Texture backwhite,normalslot,pushedslot;
 //ショートカットスロット
 	GameObject[] slot; GameObject[] sloticon;
-	GameObject exp;GameObject name;GameObject maxcptext;GameObject toslotb;
+	GameObject explain;GameObject skillname;GameObject maxcptext;GameObject toslotb;
 	GameObject choise_mado;
 	public Font font;
 	public GUIStyle gstyle;
@@ -29,8 +29,8 @@ public class madokimanager2 : MonoBehaviour {
 		sloticon[2] = transform.FindChild("slot2_mado").gameObject;
 		sloticon[3] = transform.FindChild("slot3_mado").gameObject;
 
-		exp = transform.FindChild("skillexplain").gameObject;
-		name = transform.FindChild("skillname").gameObject;
+		explain = transform.FindChild("skillexplain").gameObject;
+		skillname = transform.FindChild("skillname").gameObject;
 		maxcptext = transform.FindChild("skilllist").gameObject;
 		toslotb = transform.FindChild("toslot").gameObject;
 		choise_mado = transform.FindChild("choise_mado").gameObject;
@@ -102,12 +102,12 @@ public class madokimanager2 : MonoBehaviour {
 								if(nowchoise!=k){
 									nowchoise = k;
 									choise_mado.GetComponent<GUITexture>().texture = icontex[k];
-									exp.GetComponent<GUIText>().text = magicd.data[k].explanation.Replace("_","\n");
-									name.GetComponent<GUIText>().text = magicd.data[k].name;
+									explain.GetComponent<GUIText>().text = magicd.data[k].explanation.Replace("_","\n");
+									skillname.GetComponent<GUIText>().text = magicd.data[k].name;
 								}else{
 									choise_mado.GetComponent<GUITexture>().texture = null;
-									exp.GetComponent<GUIText>().text = " ";
-									name.GetComponent<GUIText>().text = " ";
+									explain.GetComponent<GUIText>().text = " ";
+									skillname.GetComponent<GUIText>().text = " ";
 									nowchoise = -1;
 								}	
 							}
