@@ -1,15 +1,15 @@
 using UnityEngine;
 
 public class MDATA{
-	public MDATA(string passive,string prefabpath, string name,string iconpath,string explane,string comp,string cc)
+	public MDATA(string passive,string prefabpath, string name,string iconpath,string explane,string consumemp,string getcp)
 	{
 		this.passive = int.Parse(passive);
 		this.prefabpath = prefabpath;
 		this.name = name;
 		this.iconpath = iconpath;
 		this.explanation = explane;
-		this.consumemp = int.Parse (comp);
-		this.getcp = int.Parse (cc);
+		this.consumemp = int.Parse (consumemp);
+		this.getcp = int.Parse (getcp);
 	}
 	
 	public string prefabpath

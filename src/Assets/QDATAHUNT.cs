@@ -14,20 +14,20 @@ public class QDATAHUNT  {
 
 	public QDATAHUNT(string kind,
 	            string lv,string pro,
-	       string a,string b,string c,string d,string e,string f,string g,string h,string i)
+	       string questname,string targetname,string targetnum,string reward,string regionname,string prefabpath,string scene,string hostname,string explane)
 	{
 		this.kind = short.Parse(kind);
 		this.enemylv = int.Parse(lv);
 		this.unlockprogress = int.Parse(pro);
-		this.questname = a;
-		this.targetname = b;
-		this.targetnum = int.Parse(c);
-		this.reward = int.Parse(d);
-		this.regionname = e;
-		this.prefabpath = f;
-		this.scene = g;
-		this.hostname = h;
-		this.explane = i;
+		this.questname = questname;
+		this.targetname = targetname;
+		this.targetnum = int.Parse(targetnum);
+		this.reward = int.Parse(reward);
+		this.regionname = regionname;
+		this.prefabpath = prefabpath;
+		this.scene = scene;
+		this.hostname = hostname;
+		this.explane = explane;
 	}
 
 	//固有1 == 地上捕獲, 2== 地上防衛, 3== 地上回収

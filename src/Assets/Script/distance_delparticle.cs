@@ -4,12 +4,12 @@ public class distance_delparticle : MonoBehaviour {
 	
 	public float dist=70;
 	private GameObject pl;
-	private int i;
+	private int count;
 
 	// Use this for initialization
 	void Start () {
 		
-		i=Random.Range(0,20);
+		count=Random.Range(0,20);
 		pl=GameObject.Find("Player");
 		
 	}
@@ -17,9 +17,9 @@ public class distance_delparticle : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 	
-		i++;
+		count++;
 		
-		if(i>=20){
+		if(count>=20){
 			
 			if(Vector3.SqrMagnitude(pl.transform.position-transform.position)>=dist*dist){
 				
@@ -30,7 +30,7 @@ public class distance_delparticle : MonoBehaviour {
 				GetComponent<ParticleSystem>().Play();
 			}
 
-			i=0;
+			count=0;
 		}
 		
 	}

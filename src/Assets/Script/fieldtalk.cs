@@ -6,7 +6,7 @@ public class fieldtalk : MonoBehaviour {
 	public GameObject voidtalkobj;
 	public GameObject talkbutton;
 	private GameObject guis;
-	private GameObject ga;
+	private GameObject talkobj;
 	
 	private GameObject tb;
 	
@@ -24,7 +24,7 @@ public class fieldtalk : MonoBehaviour {
 	}
 	
 	void OnTriggerStay(Collider coll){
-		if(ga==null){
+		if(talkobj==null){
 			
 			guis.SetActive(true);
 			
@@ -38,8 +38,8 @@ public class fieldtalk : MonoBehaviour {
 					Touch t = Input.GetTouch(i);
 					if(tb.GetComponent<GUITexture>().HitTest(t.position)){
 						if(t.phase==TouchPhase.Ended){
-							ga=(GameObject)Instantiate(voidtalkobj);
-							ga.GetComponent<testaddtext>().path=talkpath_byprogress[GameObject.Find("Player").GetComponent<player>().mainprogress];
+							talkobj=(GameObject)Instantiate(voidtalkobj);
+							talkobj.GetComponent<testaddtext>().path=talkpath_byprogress[GameObject.Find("Player").GetComponent<player>().mainprogress];
 							break;
 						}
 					}

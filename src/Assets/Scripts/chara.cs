@@ -55,7 +55,7 @@ public class chara : MonoBehaviour {
 	private float ashiotocount;
 	private bool dieplayf = false;
 	private int twice = 0;
-	private int uco = 0;
+	private int targetcount = 0;
 
 	private CapsuleCollider ccr;
 	public GameObject PlayerAshioto;
@@ -231,10 +231,10 @@ public class chara : MonoBehaviour {
 	
 	void Update () {
 		if(target_chara!=null){
-			uco+=1;
-			if(uco==2){
+			targetcount+=1;
+			if(targetcount==2){
 				target_chara = null;
-				uco = 0;
+				targetcount = 0;
 			}
 		}
 	}
@@ -352,7 +352,7 @@ public class chara : MonoBehaviour {
 			if(lastdamagetime>=autohealbegintime){
 				healperiod += Time.deltaTime;
 				if(healperiod>1){
-				    nowhp += (int)(maxhp/30);
+				    nowhp += maxhp/30;
 				    if(nowhp>maxhp){nowhp=maxhp;}
 				    healperiod = 0;
 				}
@@ -391,8 +391,8 @@ public class chara : MonoBehaviour {
 		    //二回に一度行う処理　前回の位置と現在位置の距離の二乗が0.05より大きいなら移動フラグをtrue
 		    if(twice % 2 == 0){
 			    prepos.y = 0;
-			    float curpos = (prepos-new Vector3(transform.position.x,0,transform.position.z)).sqrMagnitude;
-			    if(curpos > 0.05f || curpos<-0.05f){
+			    float movesqr = (prepos-new Vector3(transform.position.x,0,transform.position.z)).sqrMagnitude;
+			    if(movesqr > 0.05f || movesqr<-0.05f){
 				    movef = true;
 			    }else{
 				    movef = false;
@@ -419,8 +419,8 @@ public class chara : MonoBehaviour {
 		    //二回に一度行う処理　前回の位置と現在位置の距離の二乗が0.05より大きいなら移動フラグをtrue
 		    if(twice % 2 == 0){
 			    prepos.y = 0;
-			    float curpos = (prepos-new Vector3(transform.position.x,0,transform.position.z)).sqrMagnitude;
-			    if(curpos > 0.05f || curpos<-0.05f){
+			    float movesqr = (prepos-new Vector3(transform.position.x,0,transform.position.z)).sqrMagnitude;
+			    if(movesqr > 0.05f || movesqr<-0.05f){
 				    movef = true;
 			    }else{
 				    movef = false;

@@ -29,24 +29,24 @@ public class damageball : MonoBehaviour {
 		}else{
 			bxx = GetComponent<CapsuleCollider>();
 		}
-		GameObject temo = GameObject.Find(ownername);
-		if(ownersearchf && temo!=null){
-			ca = temo.GetComponent<chara>();
+		GameObject owner = GameObject.Find(ownername);
+		if(ownersearchf && owner!=null){
+			ca = owner.GetComponent<chara>();
 		}
 	}
 	
 	void OnTriggerStay(Collider other){
 		if(stayf && hitcount%stayhitframe==0){
-			chara plcar = other.gameObject.GetComponent<chara>();
-			if(plcar!=null){
-			    if(notownedattack==true || (ca!=null&&plcar.attribute != ca.attribute)){
+			chara hitchara = other.gameObject.GetComponent<chara>();
+			if(hitchara!=null){
+			    if(notownedattack==true || (ca!=null&&hitchara.attribute != ca.attribute)){
 				    if(notownedattack==false){
-				        plcar.damaged(ca.pw+basedamage,ca.transform.position,ca.gameObject,true);
+				        hitchara.damaged(ca.pw+basedamage,ca.transform.position,ca.gameObject,true);
 						if(hitef!=null){
 						    Instantiate(hitef,transform.position,Quaternion.identity);
 						}
 				    }else{
-						plcar.damaged(basedamage,transform.position,null,false);	
+						hitchara.damaged(basedamage,transform.position,null,false);	
 						if(hitef!=null){
 						    Instantiate(hitef,transform.position,Quaternion.identity);
 						}
@@ -57,18 +57,18 @@ public class damageball : MonoBehaviour {
 	}
 	void OnTriggerEnter(Collider other){
 		if(stayf==false){
-			chara plcar = other.gameObject.GetComponent<chara>();
-			if(plcar!=null){	
-			    if(notownedattack==true || (ca!=null&&plcar.attribute != ca.attribute)){
+			chara hitchara = other.gameObject.GetComponent<chara>();
+			if(hitchara!=null){	
+			    if(notownedattack==true || (ca!=null&&hitchara.attribute != ca.attribute)){
 				    if(notownedattack==false){
-				        plcar.damaged(ca.pw+basedamage,ca.transform.position,ca.gameObject,true);
+				        hitchara.damaged(ca.pw+basedamage,ca.transform.position,ca.gameObject,true);
 						other.gameObject.GetComponent<ImpactReceiver>().AddImpact(other.gameObject.transform.position - ca.transform.position, (ca.pw+basedamage)*flyrate);
 						if(hitef!=null){
 						    Instantiate(hitef,transform.position,Quaternion.identity);
 						}
 				    }else{
-						if(ignoredamage_attri != plcar.attribute){
-						    plcar.damaged(basedamage,transform.position,null,false);	
+						if(ignoredamage_attri != hitchara.attribute){
+						    hitchara.damaged(basedamage,transform.position,null,false);	
 						    other.gameObject.GetComponent<ImpactReceiver>().AddImpact(other.gameObject.transform.position - transform.position, basedamage*flyrate);
 						    if(hitef!=null){
 						        Instantiate(hitef,transform.position,Quaternion.identity);
