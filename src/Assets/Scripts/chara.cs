@@ -392,7 +392,7 @@ public class chara : MonoBehaviour {
 		    if(twice % 2 == 0){
 			    prepos.y = 0;
 			    float movesqr = (prepos-new Vector3(transform.position.x,0,transform.position.z)).sqrMagnitude;
-			    if(movesqr > 0.05f || movesqr<-0.05f){
+			    if(movesqr > 0.05f){
 				    movef = true;
 			    }else{
 				    movef = false;
@@ -420,7 +420,7 @@ public class chara : MonoBehaviour {
 		    if(twice % 2 == 0){
 			    prepos.y = 0;
 			    float movesqr = (prepos-new Vector3(transform.position.x,0,transform.position.z)).sqrMagnitude;
-			    if(movesqr > 0.05f || movesqr<-0.05f){
+			    if(movesqr > 0.05f){
 				    movef = true;
 			    }else{
 				    movef = false;
